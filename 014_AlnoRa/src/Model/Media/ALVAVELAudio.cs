@@ -1,0 +1,65 @@
+using System;
+using System.Text;
+using System.IO;
+using LorveVio.SharedComponent.Model.Media;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+using Newtonsoft.Json.Linq;
+
+namespace AlnoRa.Model.Media
+{
+    public class ALVAVELAudio : AlvavelMediaContentBase
+    {
+        public ALVAVELAudio(System.Guid id, string path) :
+            base(id, path)
+        { }
+
+        /// <summary>
+        /// Reads the fields written by ToJSONString; "id" must be present and hold a GUID string or
+        /// the Guid constructor throws.
+        /// </summary>
+        public ALVAVELAudio(string json)
+        {
+            JObject json2 = JObject.Parse(json);
+            this._ID = new System.Guid((string)json2.SelectToken("id"));
+            this._Path = (string)json2.SelectToken("interactionAudioPath");
+            this._Source = (string)json2.SelectToken("interactionAudioUrl");
+            this._Name = (string)json2.SelectToken("interactionAudioName");
+        }
+
+        /// <summary>
+        /// Writes the same four property names the JSON constructor reads, so both must change
+        /// together.
+        /// </summary>
+        public override string  ToJSONString()
+        {
+            StringBuilder sb = new StringBuilder();
+            StringWriter sw = new StringWriter(sb);
+
+            using (JsonWriter jwriter = new JsonTextWriter(sw))
+            {
+                jwriter.Formatting = Formatting.Indented;
+
+                jwriter.WriteStartObject();
+
+                jwriter.WritePropertyName("id");
+                jwriter.WriteValue(this._ID.ToString());
+
+                jwriter.WritePropertyName("interactionAudioPath");
+                jwriter.WriteValue(this._Path);
+
+                jwriter.WritePropertyName("interactionAudioUrl");
+                jwriter.WriteValue(this._Source);
+
+                jwriter.WritePropertyName("interactionAudioName");
+                jwriter.WriteValue(this._Name);
+
+                jwriter.WriteEndObject();
+            }
+            // The using block disposes the writer first, closing the object before the text is
+            // read.
+            return sw.ToString();
+        }
+
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.ObjectModel;
+
+namespace AlnoRa.Model
+{
+    class MediaContentCollection : ObservableCollection<LocalContentViewModel>
+    {
+    }
+}

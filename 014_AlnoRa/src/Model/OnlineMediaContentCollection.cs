@@ -1,0 +1,9 @@
+using System.Collections.ObjectModel;
+using CylaDor.ExperienceServices.CreatorServices;
+
+namespace AlnoRa.Model
+{
+    class OnlineMediaContentCollection : ObservableCollection<AlvavelMedia>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Microsoft.Practices.Prism.Mvvm;
+
+namespace AlnoRa.ViewModel
+{
+    /// <summary>
+    /// Only one view mode applies at a time.
+    /// </summary>
+    internal enum NavMode { ThreeDOrbit, ThreeDWalk, TwoDView }
+}

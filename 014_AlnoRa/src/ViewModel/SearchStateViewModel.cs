@@ -1,0 +1,30 @@
+using ActiproSoftware.Windows.Controls.Ribbon;
+
+using LorveVio.SharedComponent;
+using LorveVio.SharedComponent.EonOpenService;
+using LorveVio.SharedComponent.Statistics;
+using LorveVio.SharedComponent.Common;
+
+namespace AlnoRa.ViewModel
+{
+    /// <summary>
+    /// Online search state with its result count; a new instance starts as IDLE with 0 results.
+    /// </summary>
+    class SearchStateViewModel
+    {
+        public SearchStateViewModel()
+        {
+            State = OnlineSearchState.IDLE;
+            NoOfResultItems = 0;
+        }
+
+        public SearchStateViewModel(OnlineSearchState s, int n)
+        {
+            State = s;
+            NoOfResultItems = n;
+        }
+
+        public OnlineSearchState State { set; get; }
+        public int NoOfResultItems { set; get; }
+    }
+}

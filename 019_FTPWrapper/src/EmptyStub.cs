@@ -1,0 +1,9 @@
+namespace FTPWrapper
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class EmptyStub
+    {
+    }
+}
