@@ -78,6 +78,26 @@ namespace QuavoTro
         public delegate void _IControlEvent_OnStopCompleteEventHandler();
 
         /// <summary>
+        /// Managed event view of _IControlEvent, one event per delegate above. The event provider
+        /// named here turns each subscription into an Advise on the source's connection point.
+        /// </summary>
+        [ComEventInterface(typeof(_IControlEvent), typeof(_IControlEvent_EventProvider))]
+        [ComVisible(false)]
+        [TypeLibType(16)]
+        public interface _IControlEvent_Event
+        {
+            event _IControlEvent_OnEventEventHandler OnEvent;
+
+            event _IControlEvent_OnStartCompleteEventHandler OnStartComplete;
+
+            event _IControlEvent_OnStopCompleteEventHandler OnStopComplete;
+
+            event _IControlEvent_OnDownloadFilesCompleteEventHandler OnDownloadFilesComplete;
+
+            event _IControlEvent_OnShutdownCompleteEventHandler OnShutdownComplete;
+        }
+
+        /// <summary>
         /// Dual interface: early-bound callers use the vtable, which follows declaration order
         /// exactly, while late-bound callers use the DispIds. Reordering, inserting or removing a
         /// method shifts every later vtable slot and breaks the call without any compile error. The
@@ -89,6 +109,62 @@ namespace QuavoTro
         [TypeLibType(4160)]
         public interface IControl2
         {
+            /// <summary>
+            /// Properties 017's AxControl2 reads and writes. Each sits at its DispId position so the
+            /// vtable keeps the order of the dispatch ids.
+            /// </summary>
+            [DispId(1)]
+            System.String Codebase
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                return: MarshalAsAttribute(UnmanagedType.BStr)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                param: MarshalAsAttribute(UnmanagedType.BStr)]
+                set;
+            }
+
+            [DispId(2)]
+            System.String SimulationFile
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                return: MarshalAsAttribute(UnmanagedType.BStr)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                param: MarshalAsAttribute(UnmanagedType.BStr)]
+                set;
+            }
+
+            [DispId(3)]
+            System.Int32 AutoPlay
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                set;
+            }
+
+            [DispId(4)]
+            System.Int32 Toolbar
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                set;
+            }
+
             /// <summary>
             /// InternalCall: the call is forwarded through the COM interface and any failure
             /// HRESULT surfaces as an exception.
@@ -120,6 +196,43 @@ namespace QuavoTro
             MarshalAsAttribute(UnmanagedType.BStr)] System.String bstrNodeName, [System.Runtime.InteropServices.In()]
             [
             MarshalAsAttribute(UnmanagedType.Struct)] ref System.Object pvarNodeValue);
+
+            [DispId(9)]
+            System.String Background
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                return: MarshalAsAttribute(UnmanagedType.BStr)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                param: MarshalAsAttribute(UnmanagedType.BStr)]
+                set;
+            }
+
+            [DispId(10)]
+            System.Int32 Progressbar
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                set;
+            }
+
+            [DispId(11)]
+            System.Int32 SettingsButton
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                set;
+            }
 
             [DispId(12)]
             [
@@ -173,6 +286,21 @@ namespace QuavoTro
             void Pause([System.Runtime.InteropServices.In()]
             System.Int32 bNewVal);
 
+            [DispId(20)]
+            System.String PrototypebaseURL
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                return: MarshalAsAttribute(UnmanagedType.BStr)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                param: MarshalAsAttribute(UnmanagedType.BStr)]
+                set;
+            }
+
             /// <summary>
             /// The Int32 carries a COM BOOL: zero is false and any other value is true.
             /// </summary>
@@ -189,6 +317,36 @@ namespace QuavoTro
             [
             MethodImplAttribute(MethodImplOptions.InternalCall)]
             System.Int32 GetFullsize();
+
+            [DispId(23)]
+            System.String TrackerURL
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                return: MarshalAsAttribute(UnmanagedType.BStr)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                param: MarshalAsAttribute(UnmanagedType.BStr)]
+                set;
+            }
+
+            [DispId(24)]
+            System.String ConfigurationScheme
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                return: MarshalAsAttribute(UnmanagedType.BStr)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                param: MarshalAsAttribute(UnmanagedType.BStr)]
+                set;
+            }
 
             [DispId(25)]
             [
@@ -224,6 +382,34 @@ namespace QuavoTro
             MarshalAsAttribute(UnmanagedType.BStr)] System.String @property, [System.Runtime.InteropServices.In()]
             [
             MarshalAsAttribute(UnmanagedType.Struct)] ref System.Object newVal);
+
+            [DispId(27)]
+            System.String SchemeValues
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                return: MarshalAsAttribute(UnmanagedType.BStr)]
+                get;
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                param: MarshalAsAttribute(UnmanagedType.BStr)]
+                set;
+            }
+
+            /// <summary>
+            /// Read-only: the version comes back as a VARIANT.
+            /// </summary>
+            [DispId(28)]
+            System.Object Version
+            {
+                [
+                MethodImplAttribute(MethodImplOptions.InternalCall)]
+                [
+                return: MarshalAsAttribute(UnmanagedType.Struct)]
+                get;
+            }
 
             [DispId(29)]
             [
@@ -282,6 +468,17 @@ namespace QuavoTro
             MethodImplAttribute(MethodImplOptions.InternalCall)]
             void Unload([System.Runtime.InteropServices.In()]
             System.Int32 syncMode);
+        }
+
+        /// <summary>
+        /// Coclass interface: the default interface IControl2 and the _IControlEvent events under
+        /// one name. It carries IControl2's GUID, so a cast to it asks the object for IControl2.
+        /// </summary>
+        [ComImport]
+        [GuidAttribute("4A257F07-A815-46BD-B744-CC2470282C52")]
+        [CoClass(typeof(Control2Class))]
+        public interface Control2 : IControl2, _IControlEvent_Event
+        {
         }
 
         /// <summary>
@@ -542,6 +739,17 @@ namespace QuavoTro
             void ConversionNeeded([System.Runtime.InteropServices.In()]
             System.IntPtr pArray, [System.Runtime.InteropServices.In()]
             System.UInt32 dwCount);
+        }
+
+        /// <summary>
+        /// Coclass interface over the default interface IEonConverter, with its GUID; the class
+        /// has no event source.
+        /// </summary>
+        [ComImport]
+        [GuidAttribute("99E75B28-7E50-4A5B-90F8-FFB505F0B300")]
+        [CoClass(typeof(EonConverter4Class))]
+        public interface EonConverter4 : IEonConverter
+        {
         }
 
         /// <summary>
