@@ -14,6 +14,76 @@ namespace ZenteVex
     public class EvoVoIPClass : IEvoVoIP, EvoVoIP, IEvoVoIPEvents_Event
     {
         /// <summary>
+        /// The IEvoVoIPEvents events. The runtime hands each add and remove to the event provider
+        /// named on IEvoVoIPEvents_Event, which advises the engine's connection point.
+        /// </summary>
+        public virtual extern event IEvoVoIPEvents_OnConnectSuccessEventHandler OnConnectSuccess;
+
+        public virtual extern event IEvoVoIPEvents_OnConnectFailedEventHandler OnConnectFailed;
+
+        public virtual extern event IEvoVoIPEvents_OnConnectionLostEventHandler OnConnectionLost;
+
+        public virtual extern event IEvoVoIPEvents_OnAcceptedEventHandler OnAccepted;
+
+        public virtual extern event IEvoVoIPEvents_OnKickedEventHandler OnKicked;
+
+        public virtual extern event IEvoVoIPEvents_OnAddUserEventHandler OnAddUser;
+
+        public virtual extern event IEvoVoIPEvents_OnUpdateUserEventHandler OnUpdateUser;
+
+        public virtual extern event IEvoVoIPEvents_OnRemoveUserEventHandler OnRemoveUser;
+
+        public virtual extern event IEvoVoIPEvents_OnAddChannelEventHandler OnAddChannel;
+
+        public virtual extern event IEvoVoIPEvents_OnUpdateChannelEventHandler OnUpdateChannel;
+
+        public virtual extern event IEvoVoIPEvents_OnRemoveChannelEventHandler OnRemoveChannel;
+
+        public virtual extern event IEvoVoIPEvents_OnCommandErrorEventHandler OnCommandError;
+
+        public virtual extern event IEvoVoIPEvents_OnJoinedChannelEventHandler OnJoinedChannel;
+
+        public virtual extern event IEvoVoIPEvents_OnChannelMessageEventHandler OnChannelMessage;
+
+        public virtual extern event IEvoVoIPEvents_OnUserMessageEventHandler OnUserMessage;
+
+        public virtual extern event IEvoVoIPEvents_OnUserTalkingEventHandler OnUserTalking;
+
+        public virtual extern event IEvoVoIPEvents_OnUserStoppedTalkingEventHandler OnUserStoppedTalking;
+
+        public virtual extern event IEvoVoIPEvents_OnHotKeyToggleEventHandler OnHotKeyToggle;
+
+        public virtual extern event IEvoVoIPEvents_OnServerUpdateEventHandler OnServerUpdate;
+
+        public virtual extern event IEvoVoIPEvents_OnTestKeyToggleEventHandler OnTestKeyToggle;
+
+        public virtual extern event IEvoVoIPEvents_OnBroadcastMessageEventHandler OnBroadcastMessage;
+
+        public virtual extern event IEvoVoIPEvents_OnLoggedOutEventHandler OnLoggedOut;
+
+        public virtual extern event IEvoVoIPEvents_OnLeftChannelEventHandler OnLeftChannel;
+
+        public virtual extern event IEvoVoIPEvents_OnFileTransferBeginEventHandler OnFileTransferBegin;
+
+        public virtual extern event IEvoVoIPEvents_OnFileTransferCompletedEventHandler OnFileTransferCompleted;
+
+        public virtual extern event IEvoVoIPEvents_OnFileTransferFailedEventHandler OnFileTransferFailed;
+
+        public virtual extern event IEvoVoIPEvents_OnListCommandCompletedEventHandler OnListCommandCompleted;
+
+        public virtual extern event IEvoVoIPEvents_OnAddFileEventHandler OnAddFile;
+
+        public virtual extern event IEvoVoIPEvents_OnRemoveFileEventHandler OnRemoveFile;
+
+        public virtual extern event IEvoVoIPEvents_OnUserAudioDataEventHandler OnUserAudioData;
+
+        public virtual extern event IEvoVoIPEvents_OnUserLoggedInEventHandler OnUserLoggedIn;
+
+        public virtual extern event IEvoVoIPEvents_OnUserLoggedOutEventHandler OnUserLoggedOut;
+
+        public virtual extern event IEvoVoIPEvents_OnSoundDeviceErrorEventHandler OnSoundDeviceError;
+
+        /// <summary>
         /// Every DispId must equal the dispatch id the COM object assigns to that member.
         /// Late-bound callers dispatch by this number, so renumbering, reusing or swapping ids
         /// sends calls to the wrong member. InternalCall with extern leaves the body to the

@@ -1757,7 +1757,8 @@ namespace ZenteVex
 
         public void Dispose()
         {
-            Finalize();
+            // C# does not allow a direct Finalize call; reflection invokes it virtually instead.
+            typeof(object).GetMethod("Finalize", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(this, null);
             // SuppressFinalize keeps the garbage collector from running the finalizer again after
             // the explicit call above.
             System.GC.SuppressFinalize(this);

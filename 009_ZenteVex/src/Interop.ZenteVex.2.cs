@@ -317,4 +317,12 @@ namespace ZenteVex
         [DispId(0x75)]
         bool GetUserStereo([In] int nUserID, [In, Out] ref bool lpbLeftSpeaker, [In, Out] ref bool lpbRightSpeaker);
     }
+    /// <summary>
+    /// Coclass interface: the default interface IEvoVoIP and the IEvoVoIPEvents events under one
+    /// name. It carries IEvoVoIP's GUID, so a cast to it asks the object for IEvoVoIP.
+    /// </summary>
+    [ComImport, Guid("C465C687-0ED3-4B1C-94C6-3F2CDD62D537"), CoClass(typeof(EvoVoIPClass))]
+    public interface EvoVoIP : IEvoVoIP, IEvoVoIPEvents_Event
+    {
+    }
 }

@@ -167,6 +167,47 @@ namespace ZenteVex
     [ComVisible(false)]
     public delegate void IEvoVoIPEvents_OnUserTalkingEventHandler([In] int nUserID);
     /// <summary>
+    /// Managed event view of IEvoVoIPEvents, one event per delegate above. The event provider
+    /// named here turns each subscription into an Advise on the engine's connection point.
+    /// </summary>
+    [ComEventInterface(typeof(IEvoVoIPEvents), typeof(IEvoVoIPEvents_EventProvider)), ComVisible(false), TypeLibType(((short) 16))]
+    public interface IEvoVoIPEvents_Event
+    {
+        event IEvoVoIPEvents_OnConnectSuccessEventHandler OnConnectSuccess;
+        event IEvoVoIPEvents_OnConnectFailedEventHandler OnConnectFailed;
+        event IEvoVoIPEvents_OnConnectionLostEventHandler OnConnectionLost;
+        event IEvoVoIPEvents_OnAcceptedEventHandler OnAccepted;
+        event IEvoVoIPEvents_OnKickedEventHandler OnKicked;
+        event IEvoVoIPEvents_OnAddUserEventHandler OnAddUser;
+        event IEvoVoIPEvents_OnUpdateUserEventHandler OnUpdateUser;
+        event IEvoVoIPEvents_OnRemoveUserEventHandler OnRemoveUser;
+        event IEvoVoIPEvents_OnAddChannelEventHandler OnAddChannel;
+        event IEvoVoIPEvents_OnUpdateChannelEventHandler OnUpdateChannel;
+        event IEvoVoIPEvents_OnRemoveChannelEventHandler OnRemoveChannel;
+        event IEvoVoIPEvents_OnCommandErrorEventHandler OnCommandError;
+        event IEvoVoIPEvents_OnJoinedChannelEventHandler OnJoinedChannel;
+        event IEvoVoIPEvents_OnChannelMessageEventHandler OnChannelMessage;
+        event IEvoVoIPEvents_OnUserMessageEventHandler OnUserMessage;
+        event IEvoVoIPEvents_OnUserTalkingEventHandler OnUserTalking;
+        event IEvoVoIPEvents_OnUserStoppedTalkingEventHandler OnUserStoppedTalking;
+        event IEvoVoIPEvents_OnHotKeyToggleEventHandler OnHotKeyToggle;
+        event IEvoVoIPEvents_OnServerUpdateEventHandler OnServerUpdate;
+        event IEvoVoIPEvents_OnTestKeyToggleEventHandler OnTestKeyToggle;
+        event IEvoVoIPEvents_OnBroadcastMessageEventHandler OnBroadcastMessage;
+        event IEvoVoIPEvents_OnLoggedOutEventHandler OnLoggedOut;
+        event IEvoVoIPEvents_OnLeftChannelEventHandler OnLeftChannel;
+        event IEvoVoIPEvents_OnFileTransferBeginEventHandler OnFileTransferBegin;
+        event IEvoVoIPEvents_OnFileTransferCompletedEventHandler OnFileTransferCompleted;
+        event IEvoVoIPEvents_OnFileTransferFailedEventHandler OnFileTransferFailed;
+        event IEvoVoIPEvents_OnListCommandCompletedEventHandler OnListCommandCompleted;
+        event IEvoVoIPEvents_OnAddFileEventHandler OnAddFile;
+        event IEvoVoIPEvents_OnRemoveFileEventHandler OnRemoveFile;
+        event IEvoVoIPEvents_OnUserAudioDataEventHandler OnUserAudioData;
+        event IEvoVoIPEvents_OnUserLoggedInEventHandler OnUserLoggedIn;
+        event IEvoVoIPEvents_OnUserLoggedOutEventHandler OnUserLoggedOut;
+        event IEvoVoIPEvents_OnSoundDeviceErrorEventHandler OnSoundDeviceError;
+    }
+    /// <summary>
     /// Sequential layout with 4-byte packing so fields line up with the native structure; field
     /// order, types and packing must not change. The short fields, and the short flags in User, are
     /// booleans stored as 16-bit values, where non-zero means true.
