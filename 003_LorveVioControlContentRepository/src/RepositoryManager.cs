@@ -563,8 +563,7 @@ namespace LorveVio.Control.ContentRepository
         /// <param name="metadata">Metadata of the content</param>
         public bool IsLocalContentUpToDate(EonLocalContent metadata)
         {
-            // Compares only the copy under PrototypesPath, whatever the content type. A blank
-            // Filename is generated and written back into metadata as a side effect.
+            // A blank Filename is generated and written back into metadata as a side effect.
             if (metadata == null)
             {
                 throw new ArgumentNullException("metadata");
@@ -581,7 +580,7 @@ namespace LorveVio.Control.ContentRepository
                     metadata.Filename = filename;
                 }
 
-                string localcontent = Path.Combine(Configurations.PrototypesPath, filename);
+                string localcontent = Path.Combine(Utility.GetContentDestinationPath(metadata), filename);
 
                 if (!File.Exists(localcontent))
                 {
@@ -703,7 +702,7 @@ namespace LorveVio.Control.ContentRepository
             try
             {
                 string userAccount = Environment.MachineName.ToUpper() + "\\" + Environment.UserName.ToUpper();
-                System.Security.AccessControl.FileSecurity fileSecurity = File.GetAccessControl(path);
+                System.Security.AccessControl.FileSecurity fileSecurity = new FileInfo(path).GetAccessControl();
                 fileSecurity.SetAccessRuleProtection(true, false);
                 System.Security.AccessControl.AuthorizationRuleCollection rules = fileSecurity.GetAccessRules(true, true, typeof(System.Security.Principal.NTAccount));
                 foreach (System.Security.AccessControl.AuthorizationRule rule in rules)
@@ -715,7 +714,7 @@ namespace LorveVio.Control.ContentRepository
                 fileSecurity.AddAccessRule(new System.Security.AccessControl.FileSystemAccessRule(userAccount, System.Security.AccessControl.FileSystemRights.FullControl, System.Security.AccessControl.AccessControlType.Allow));
                 fileSecurity.AddAccessRule(new System.Security.AccessControl.FileSystemAccessRule("SYSTEM", System.Security.AccessControl.FileSystemRights.FullControl, System.Security.AccessControl.AccessControlType.Allow));
 
-                File.SetAccessControl(path, fileSecurity);
+                new FileInfo(path).SetAccessControl(fileSecurity);
             }
             catch (Exception ex)
             {
@@ -742,6 +741,8 @@ namespace LorveVio.Control.ContentRepository
             {
                 fullpath = fullpath + ".metadata";
             }
+
+            setACLUserOnly(fullpath);
         }
 
 

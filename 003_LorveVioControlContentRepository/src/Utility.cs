@@ -125,6 +125,7 @@ namespace LorveVio.Control.ContentRepository
                 // Every failure, including a null metadata, is logged and turns into a null
                 // return; callers must check for null.
                 log.Error("Unable to generate filename", ex);
+                filename = null;
             }
             return filename;
         }

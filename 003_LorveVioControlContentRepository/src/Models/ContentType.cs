@@ -57,6 +57,101 @@ namespace LorveVio.Control.ContentRepository.Models
         [XmlEnum(Name = "Audio")]
         Audio = 8,
         /// <summary>
+        /// this is recognized as scene saved by the editor (.eos)
+        /// </summary>
+        [XmlEnum(Name = "Scene")]
+        Scene = 9,
+        /// <summary>
+        /// this is recognized as thumbnail image of a content
+        /// </summary>
+        [XmlEnum(Name = "Thumbnail")]
+        Thumbnail = 10,
+        /// <summary>
+        /// this is recognized as eon prototype file (.eop)
+        /// </summary>
+        [XmlEnum(Name = "Eop")]
+        Eop = 11,
+        /// <summary>
+        /// this is recognized as content that lives on the web portal
+        /// </summary>
+        [XmlEnum(Name = "WebPortal")]
+        WebPortal = 12,
+        /// <summary>
+        /// this is recognized as project of the viewer
+        /// </summary>
+        [XmlEnum(Name = "LorveVioProject")]
+        LorveVioProject = 13,
+        /// <summary>
+        /// this is recognized as component placed in a scene
+        /// </summary>
+        [XmlEnum(Name = "Component")]
+        Component = 14,
+        /// <summary>
+        /// this is recognized as landscape mesh
+        /// </summary>
+        [XmlEnum(Name = "LandScapeMesh")]
+        LandScapeMesh = 15,
+        /// <summary>
+        /// this is recognized as fools content
+        /// </summary>
+        [XmlEnum(Name = "Fools")]
+        Fools = 16,
+        /// <summary>
+        /// this is recognized as event content
+        /// </summary>
+        [XmlEnum(Name = "Event")]
+        Event = 17,
+        /// <summary>
+        /// this is recognized as simulation content
+        /// </summary>
+        [XmlEnum(Name = "Simulation")]
+        Simulation = 18,
+        /// <summary>
+        /// this is recognized as smart object
+        /// </summary>
+        [XmlEnum(Name = "SmartObject")]
+        SmartObject = 19,
+        /// <summary>
+        /// this is recognized as plug-in content
+        /// </summary>
+        [XmlEnum(Name = "PlugIn")]
+        PlugIn = 20,
+        /// <summary>
+        /// this is recognized as scenario content
+        /// </summary>
+        [XmlEnum(Name = "Scenario")]
+        Scenario = 21,
+        /// <summary>
+        /// this is recognized as asset bundle
+        /// </summary>
+        [XmlEnum(Name = "AssetBundle")]
+        AssetBundle = 22,
+        /// <summary>
+        /// this is recognized as eon object
+        /// </summary>
+        [XmlEnum(Name = "EonObject")]
+        EonObject = 23,
+        /// <summary>
+        /// this is recognized as virtual studio set
+        /// </summary>
+        [XmlEnum(Name = "VirtualStudioSet")]
+        VirtualStudioSet = 24,
+        /// <summary>
+        /// this is recognized as portal gate
+        /// </summary>
+        [XmlEnum(Name = "Gate")]
+        Gate = 25,
+        /// <summary>
+        /// this is recognized as animated collaborator
+        /// </summary>
+        [XmlEnum(Name = "ANIMATED_COLLABORATOR")]
+        ANIMATED_COLLABORATOR = 26,
+        /// <summary>
+        /// this is recognized as animated model
+        /// </summary>
+        [XmlEnum(Name = "ANIMATED_MODEL")]
+        ANIMATED_MODEL = 27,
+        /// <summary>
         /// the default type
         /// </summary>
         [XmlEnum(Name = "Unknown")]
