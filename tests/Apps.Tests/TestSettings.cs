@@ -18,6 +18,10 @@ namespace Apps.Tests
 
         public static string S3Url { get { return Get("APPS_S3_URL", "http://" + Host + ":4568"); } }
 
+        public static string S3AccessKey { get { return Get("APPS_S3_KEY", "S3RVER"); } }
+
+        public static string S3SecretKey { get { return Get("APPS_S3_SECRET", "S3RVER"); } }
+
         public static string ServicesUrl { get { return Get("APPS_SERVICES_URL", "http://" + Host + ":8731/"); } }
 
         private static string Get(string name, string fallback)
