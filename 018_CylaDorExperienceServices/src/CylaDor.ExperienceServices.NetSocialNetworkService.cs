@@ -14,8 +14,8 @@ namespace CylaDor.ExperienceServices
     {
         protected static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         /// <summary>
-        /// Process-wide content cache keyed by content ID. It is shared by all callers and nothing
-        /// here removes entries.
+        /// Process-wide content cache keyed by content ID and file type. It is shared by all
+        /// callers and nothing here removes entries.
         /// </summary>
         protected static HybridDictionary HashContent = new HybridDictionary();
 
@@ -93,9 +93,9 @@ namespace CylaDor.ExperienceServices
                 {
                     client.ClientCredentials.UserName.UserName = Configurations.Username;
                     client.ClientCredentials.UserName.Password = Configurations.Password;
-                    // Only exceptions raised while starting the call reach the catch below. The
-                    // outcome of the asynchronous request is never observed.
-                    client.IncreaseDownloadCountAsync(userid, contentid);
+                    // One-way: the call returns once the request is sent, before Dispose closes
+                    // the client.
+                    client.IncreaseDownloadCount(userid, contentid);
                 }
             }
             catch (Exception exception)
@@ -127,24 +127,21 @@ namespace CylaDor.ExperienceServices
             return false;
         }
 
-        public static CreatorServices.AlvavelMediaCollection GetMusicListByALVAVEL(int id)
+        public static CreatorServices.EonMediaCollection GetMusicListByEON(int id)
         {
             using (CreatorServices.CreatorServiceClient client = new CreatorServices.CreatorServiceClient())
             {
                 client.ClientCredentials.UserName.UserName = Configurations.Username;
                 client.ClientCredentials.UserName.Password = Configurations.Password;
-                return client.GetMusicListByALVAVEL(id);
+                return client.GetMusicListByEON(id);
             }
         }
 
-        /// <summary>
-        /// The cache key is contentID alone, so a later call with a different fileType gets
-        /// whatever was stored first.
-        /// </summary>
-        public static CreatorServices.AlvavelContent GetContent(int contentID, CreatorServices.FileFormat fileType)
+        public static CreatorServices.EonContent GetContent(int contentID, CreatorServices.FileFormat fileType)
         {
-            CreatorServices.AlvavelContent content = null;
-            if (!HashContent.Contains(contentID))
+            CreatorServices.EonContent content = null;
+            var key = (contentID, fileType);
+            if (!HashContent.Contains(key))
             {
                 using (CreatorServices.CreatorServiceClient client = new CreatorServices.CreatorServiceClient())
                 {
@@ -163,14 +160,14 @@ namespace CylaDor.ExperienceServices
                 {
                     // HybridDictionary.Add throws on a duplicate key. This line only runs after
                     // the Contains check above found none.
-                    HashContent.Add(contentID, content);
+                    HashContent.Add(key, content);
                 }
                 return content;
             }
-            return (HashContent[contentID] as CreatorServices.AlvavelContent);
+            return (HashContent[key] as CreatorServices.EonContent);
         }
 
-        public static CreatorServices.AlvavelMediaCollection GetPowerpointListByUser(int userID)
+        public static CreatorServices.EonMediaCollection GetPowerpointListByUser(int userID)
         {
             using (CreatorServices.CreatorServiceClient client = new CreatorServices.CreatorServiceClient())
             {
@@ -180,7 +177,7 @@ namespace CylaDor.ExperienceServices
             }
         }
 
-        public static CreatorServices.AlvavelMediaCollection GetVideoListByUser(int userID)
+        public static CreatorServices.EonMediaCollection GetVideoListByUser(int userID)
         {
             using (CreatorServices.CreatorServiceClient client = new CreatorServices.CreatorServiceClient())
             {
@@ -190,7 +187,7 @@ namespace CylaDor.ExperienceServices
             }
         }
 
-        public static CreatorServices.AlvavelContentCollection GetMyEopContent(int userID)
+        public static CreatorServices.EonContentCollection GetMyEopContent(int userID)
         {
             using (CreatorServices.CreatorServiceClient client = new CreatorServices.CreatorServiceClient())
             {
@@ -200,7 +197,7 @@ namespace CylaDor.ExperienceServices
             }
         }
 
-        public static CreatorServices.AlvavelContentCollection GetUserContent(int userID, CreatorServices.FileFormat fileType)
+        public static CreatorServices.EonContentCollection GetUserContent(int userID, CreatorServices.FileFormat fileType)
         {
             using (CreatorServices.CreatorServiceClient client = new CreatorServices.CreatorServiceClient())
             {

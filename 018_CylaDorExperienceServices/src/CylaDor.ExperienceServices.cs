@@ -96,7 +96,7 @@ namespace CylaDor.ExperienceServices
             }
         }
 
-        public static AppStoreService.MelroNoLicenseInformationCollection RetrieveApplicationLicense(AppStoreService.AlvavelInstalledAppsCollection installedapplications)
+        public static AppStoreService.MelroNoLicenseInformationCollection RetrieveApplicationLicense(AppStoreService.EonInstalledAppsCollection installedapplications)
         {
             AppStoreService.MelroNoStoreServiceClient client = new AppStoreService.MelroNoStoreServiceClient();
             try

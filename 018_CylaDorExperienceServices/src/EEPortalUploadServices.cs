@@ -28,7 +28,7 @@ namespace CylaDor.ExperienceServices
             }
         }
 
-        public static Boolean UploadMedia(AlvavelMedia MediaMetadata, Stream MediaFileByteStream, out int MediaID, out string MediaURL)
+        public static Boolean UploadMedia(EonMedia MediaMetadata, Stream MediaFileByteStream, out int MediaID, out string MediaURL)
         {
             using (FileTransferServiceClient client = new FileTransferServiceClient())
             {

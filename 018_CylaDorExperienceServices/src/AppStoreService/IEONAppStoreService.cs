@@ -13,7 +13,11 @@ namespace CylaDor.ExperienceServices.AppStoreService
         [EnumMember]
         STANDARD = 2,
         [EnumMember]
-        PROFESSIONAL = 3
+        PROFESSIONAL = 3,
+        // Other names callers use for the same licence types.
+        Evaluation = TRIAL,
+        Standard = STANDARD,
+        Professional = PROFESSIONAL
     }
 
     [DataContract(Name="ColiseumType", Namespace="http://schemas.datacontract.org/2004/07/CreatorService"), GeneratedCode("System.Runtime.Serialization", "4.0.0.0")]
@@ -56,7 +60,7 @@ namespace CylaDor.ExperienceServices.AppStoreService
         MelroNoInfo GetMelroNoInformation(int ApplicationID);
 
         [OperationContract(Action="http://tempuri.org/IEONAppStoreService/RetrieveApplicationLicense", ReplyAction="http://tempuri.org/IEONAppStoreService/RetrieveApplicationLicenseResponse")]
-        MelroNoLicenseInformationCollection RetrieveApplicationLicense(AlvavelInstalledAppsCollection installedapplications);
+        MelroNoLicenseInformationCollection RetrieveApplicationLicense(EonInstalledAppsCollection installedapplications);
         [OperationContract(Action="http://tempuri.org/IEONAppStoreService/GetAlvavelAppsInfo", ReplyAction="http://tempuri.org/IEONAppStoreService/GetAlvavelAppsInfoResponse")]
         MelroNoInfoCollection GetAlvavelAppsInfo(int[] applicationIDlist);
         [OperationContract(Action="http://tempuri.org/IEONAppStoreService/ManualActivateApp", ReplyAction="http://tempuri.org/IEONAppStoreService/ManualActivateAppResponse"), FaultContract(typeof(MelroNoStoreException), Action="http://tempuri.org/IEONAppStoreService/ManualActivateAppMelroNoStoreExceptionFault", Name="MelroNoStoreException", Namespace="http://schemas.datacontract.org/2004/07/MelroNoStoreServiceService.DataContracts.Exceptions")]

@@ -20,6 +20,22 @@ namespace CylaDor.ExperienceServices.CreatorServices
         [EnumMember]
         Avatar = 3,
         [EnumMember]
-        Object = 4
+        Object = 4,
+        [EnumMember]
+        Coliseum = 5,
+        [EnumMember]
+        Room = 6,
+        [EnumMember]
+        SpecialSourceData = 7,
+        [EnumMember]
+        SceneFile = 8,
+        [EnumMember]
+        Boutique = 9,
+        [EnumMember]
+        AnimatedCollaborator = 10,
+        [EnumMember]
+        ModelOnly = 11,
+        // Other name callers use for Unknown.
+        None = Unknown
     }
 }

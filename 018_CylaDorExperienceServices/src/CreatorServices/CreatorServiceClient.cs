@@ -140,30 +140,10 @@ namespace CylaDor.ExperienceServices.CreatorServices {
         private System.Threading.SendOrPostCallback onSignLicenseMessageCompletedDelegate;
         
         /// <summary>
-        /// Reads the endpoint for this contract from configuration. ClientBase throws if
-        /// configuration holds no endpoint, or more than one, for the contract.
+        /// Sends to the creator service under Configurations.ServicesBaseAddress.
         /// </summary>
-        public CreatorServiceClient() {
-        }
-        
-        /// <summary>
-        /// Picks a named endpoint element from configuration, for when several endpoints exist for
-        /// the contract.
-        /// </summary>
-        public CreatorServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-        
-        /// <summary>
-        /// Takes the binding and behaviours from the named configuration element, but sends to the
-        /// given address instead of the one in configuration.
-        /// </summary>
-        public CreatorServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
-        public CreatorServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+        public CreatorServiceClient() : 
+                base(CylaDor.ExperienceServices.Configurations.ServiceBinding(false), CylaDor.ExperienceServices.Configurations.ServiceAddress("CreatorService.svc")) {
         }
         
         /// <summary>

@@ -13,7 +13,7 @@ namespace CylaDor.ExperienceServices.CreatorServices {
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="AlvavelMediaFormat", Namespace="http://schemas.datacontract.org/2004/07/CreatorService")]
-    public enum AlvavelMediaFormat : int {
+    public enum EonMediaFormat : int {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Unknown = 0,
@@ -29,6 +29,11 @@ namespace CylaDor.ExperienceServices.CreatorServices {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Image = 4,
+        
+        // Other names callers use for the same formats.
+        Audio = Song,
+        
+        PPTX = Powerpoint,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -61,6 +66,42 @@ namespace CylaDor.ExperienceServices.CreatorServices {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         EMZ = 8,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Scene = 10,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Prototype = 11,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Eon = 12,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Thumbnail = 13,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Native = 14,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        UnityAssetBundle = 15,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EOS = 16,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        EonScene = 17,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        PST = 18,
+        
+        // Other spellings callers use for the same formats.
+        eop = EOP,
+        
+        Eoz = EOZ,
+        
+        Edz = EDZ,
+        
+        EON = Eon,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
@@ -84,6 +125,7 @@ namespace CylaDor.ExperienceServices.CreatorServices {
         
         bool EndValidateCreatorUser(out bool isCreatorMemberExpired, out CylaDor.ExperienceServices.CreatorServices.UserData userInfoData, System.IAsyncResult result);
         
+        [System.ServiceModel.FaultContractAttribute(typeof(CylaDor.ExperienceServices.CreatorServices.UserValidationException), Action="http://tempuri.org/ICreatorService/ValidateUserSocialNetworkUserValidationExceptionFault", Name="UserValidationException", Namespace="http://schemas.datacontract.org/2004/07/CreatorService.DataContracts.Exceptions")]
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICreatorService/ValidateUserSocialNetwork", ReplyAction="http://tempuri.org/ICreatorService/ValidateUserSocialNetworkResponse")]
         CylaDor.ExperienceServices.CreatorServices.UserData ValidateUserSocialNetwork(string userID, CylaDor.ExperienceServices.CreatorServices.DravaLio userloginInfo);
         
@@ -137,52 +179,52 @@ namespace CylaDor.ExperienceServices.CreatorServices {
         bool EndIsContentOwner(System.IAsyncResult result);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICreatorService/GetMyEopContent", ReplyAction="http://tempuri.org/ICreatorService/GetMyEopContentResponse")]
-        CylaDor.ExperienceServices.CreatorServices.AlvavelContentCollection GetMyEopContent(int userID);
+        CylaDor.ExperienceServices.CreatorServices.EonContentCollection GetMyEopContent(int userID);
         
         [System.ServiceModel.OperationContractAttribute(AsyncPattern=true, Action="http://tempuri.org/ICreatorService/GetMyEopContent", ReplyAction="http://tempuri.org/ICreatorService/GetMyEopContentResponse")]
         System.IAsyncResult BeginGetMyEopContent(int userID, System.AsyncCallback callback, object asyncState);
         
-        CylaDor.ExperienceServices.CreatorServices.AlvavelContentCollection EndGetMyEopContent(System.IAsyncResult result);
+        CylaDor.ExperienceServices.CreatorServices.EonContentCollection EndGetMyEopContent(System.IAsyncResult result);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICreatorService/GetContent", ReplyAction="http://tempuri.org/ICreatorService/GetContentResponse")]
-        CylaDor.ExperienceServices.CreatorServices.AlvavelContent GetContent(int contentID, CylaDor.ExperienceServices.CreatorServices.FileFormat fileType);
+        CylaDor.ExperienceServices.CreatorServices.EonContent GetContent(int contentID, CylaDor.ExperienceServices.CreatorServices.FileFormat fileType);
         
         [System.ServiceModel.OperationContractAttribute(AsyncPattern=true, Action="http://tempuri.org/ICreatorService/GetContent", ReplyAction="http://tempuri.org/ICreatorService/GetContentResponse")]
         System.IAsyncResult BeginGetContent(int contentID, CylaDor.ExperienceServices.CreatorServices.FileFormat fileType, System.AsyncCallback callback, object asyncState);
         
-        CylaDor.ExperienceServices.CreatorServices.AlvavelContent EndGetContent(System.IAsyncResult result);
+        CylaDor.ExperienceServices.CreatorServices.EonContent EndGetContent(System.IAsyncResult result);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICreatorService/GetCategoryList", ReplyAction="http://tempuri.org/ICreatorService/GetCategoryListResponse")]
-        CylaDor.ExperienceServices.CreatorServices.AlvavelCategoryCollection GetCategoryList();
+        CylaDor.ExperienceServices.CreatorServices.EonCategoryCollection GetCategoryList();
         
         [System.ServiceModel.OperationContractAttribute(AsyncPattern=true, Action="http://tempuri.org/ICreatorService/GetCategoryList", ReplyAction="http://tempuri.org/ICreatorService/GetCategoryListResponse")]
         System.IAsyncResult BeginGetCategoryList(System.AsyncCallback callback, object asyncState);
         
-        CylaDor.ExperienceServices.CreatorServices.AlvavelCategoryCollection EndGetCategoryList(System.IAsyncResult result);
+        CylaDor.ExperienceServices.CreatorServices.EonCategoryCollection EndGetCategoryList(System.IAsyncResult result);
         
-        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICreatorService/GetMusicListByALVAVEL", ReplyAction="http://tempuri.org/ICreatorService/GetMusicListByALVAVELResponse")]
-        CylaDor.ExperienceServices.CreatorServices.AlvavelMediaCollection GetMusicListByALVAVEL(int categoryID);
+        [System.ServiceModel.OperationContractAttribute(Name="GetMusicListByALVAVEL", Action="http://tempuri.org/ICreatorService/GetMusicListByALVAVEL", ReplyAction="http://tempuri.org/ICreatorService/GetMusicListByALVAVELResponse")]
+        CylaDor.ExperienceServices.CreatorServices.EonMediaCollection GetMusicListByEON(int categoryID);
         
-        [System.ServiceModel.OperationContractAttribute(AsyncPattern=true, Action="http://tempuri.org/ICreatorService/GetMusicListByALVAVEL", ReplyAction="http://tempuri.org/ICreatorService/GetMusicListByALVAVELResponse")]
-        System.IAsyncResult BeginGetMusicListByALVAVEL(int categoryID, System.AsyncCallback callback, object asyncState);
+        [System.ServiceModel.OperationContractAttribute(Name="GetMusicListByALVAVEL", AsyncPattern=true, Action="http://tempuri.org/ICreatorService/GetMusicListByALVAVEL", ReplyAction="http://tempuri.org/ICreatorService/GetMusicListByALVAVELResponse")]
+        System.IAsyncResult BeginGetMusicListByEON(int categoryID, System.AsyncCallback callback, object asyncState);
         
-        CylaDor.ExperienceServices.CreatorServices.AlvavelMediaCollection EndGetMusicListByALVAVEL(System.IAsyncResult result);
+        CylaDor.ExperienceServices.CreatorServices.EonMediaCollection EndGetMusicListByEON(System.IAsyncResult result);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICreatorService/GetVideoListByUser", ReplyAction="http://tempuri.org/ICreatorService/GetVideoListByUserResponse")]
-        CylaDor.ExperienceServices.CreatorServices.AlvavelMediaCollection GetVideoListByUser(int userID);
+        CylaDor.ExperienceServices.CreatorServices.EonMediaCollection GetVideoListByUser(int userID);
         
         [System.ServiceModel.OperationContractAttribute(AsyncPattern=true, Action="http://tempuri.org/ICreatorService/GetVideoListByUser", ReplyAction="http://tempuri.org/ICreatorService/GetVideoListByUserResponse")]
         System.IAsyncResult BeginGetVideoListByUser(int userID, System.AsyncCallback callback, object asyncState);
         
-        CylaDor.ExperienceServices.CreatorServices.AlvavelMediaCollection EndGetVideoListByUser(System.IAsyncResult result);
+        CylaDor.ExperienceServices.CreatorServices.EonMediaCollection EndGetVideoListByUser(System.IAsyncResult result);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICreatorService/GetPowerpointListByUser", ReplyAction="http://tempuri.org/ICreatorService/GetPowerpointListByUserResponse")]
-        CylaDor.ExperienceServices.CreatorServices.AlvavelMediaCollection GetPowerpointListByUser(int userID);
+        CylaDor.ExperienceServices.CreatorServices.EonMediaCollection GetPowerpointListByUser(int userID);
         
         [System.ServiceModel.OperationContractAttribute(AsyncPattern=true, Action="http://tempuri.org/ICreatorService/GetPowerpointListByUser", ReplyAction="http://tempuri.org/ICreatorService/GetPowerpointListByUserResponse")]
         System.IAsyncResult BeginGetPowerpointListByUser(int userID, System.AsyncCallback callback, object asyncState);
         
-        CylaDor.ExperienceServices.CreatorServices.AlvavelMediaCollection EndGetPowerpointListByUser(System.IAsyncResult result);
+        CylaDor.ExperienceServices.CreatorServices.EonMediaCollection EndGetPowerpointListByUser(System.IAsyncResult result);
         
         [System.ServiceModel.OperationContractAttribute(IsOneWay=true, Action="http://tempuri.org/ICreatorService/IncreaseDownloadCount")]
         void IncreaseDownloadCount(int userID, int contentID);
@@ -193,12 +235,12 @@ namespace CylaDor.ExperienceServices.CreatorServices {
         void EndIncreaseDownloadCount(System.IAsyncResult result);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICreatorService/GetUserContent", ReplyAction="http://tempuri.org/ICreatorService/GetUserContentResponse")]
-        CylaDor.ExperienceServices.CreatorServices.AlvavelContentCollection GetUserContent(int userID, CylaDor.ExperienceServices.CreatorServices.FileFormat fileType);
+        CylaDor.ExperienceServices.CreatorServices.EonContentCollection GetUserContent(int userID, CylaDor.ExperienceServices.CreatorServices.FileFormat fileType);
         
         [System.ServiceModel.OperationContractAttribute(AsyncPattern=true, Action="http://tempuri.org/ICreatorService/GetUserContent", ReplyAction="http://tempuri.org/ICreatorService/GetUserContentResponse")]
         System.IAsyncResult BeginGetUserContent(int userID, CylaDor.ExperienceServices.CreatorServices.FileFormat fileType, System.AsyncCallback callback, object asyncState);
         
-        CylaDor.ExperienceServices.CreatorServices.AlvavelContentCollection EndGetUserContent(System.IAsyncResult result);
+        CylaDor.ExperienceServices.CreatorServices.EonContentCollection EndGetUserContent(System.IAsyncResult result);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/ICreatorService/UpdateContentVideoURL", ReplyAction="http://tempuri.org/ICreatorService/UpdateContentVideoURLResponse")]
         [System.ServiceModel.FaultContractAttribute(typeof(CylaDor.ExperienceServices.CreatorServices.ContentOwnershipException), Action="http://tempuri.org/ICreatorService/UpdateContentVideoURLContentOwnershipExceptionFault" +
@@ -268,6 +310,19 @@ namespace CylaDor.ExperienceServices.CreatorServices {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         UserNotActivated = 3,
+        
+        // Other names callers use for the same codes.
+        InvalidUserFault = InvalidUserNamePassword,
+        
+        WRONG_CONFIRMATION_PASSWORD = InvalidUserNamePassword,
+        
+        CreatorVersionObsoleteFault = InvalidSoftwareVersion,
+        
+        VERSION_CONTROL = InvalidSoftwareVersion,
+        
+        NeedActivationFault = UserNotActivated,
+        
+        ACTIVATION_ERROR = UserNotActivated,
     }
 }
 
@@ -303,11 +358,17 @@ namespace CylaDor.ExperienceServices.UploadService {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Object = 4,
+        
+        [System.Runtime.Serialization.EnumMemberAttribute()]
+        Prototype_Component = 5,
+        
+        // Other name callers use for Scene.
+        EON_SCENE = Scene,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="AlvavelMediaFormat", Namespace="http://schemas.datacontract.org/2004/07/CreatorService")]
-    public enum AlvavelMediaFormat : int {
+    public enum EonMediaFormat : int {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Unknown = 0,
@@ -323,6 +384,11 @@ namespace CylaDor.ExperienceServices.UploadService {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         Image = 4,
+        
+        // Other names callers use for the same formats.
+        Audio = Song,
+        
+        PPTX = Powerpoint,
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
@@ -392,5 +458,14 @@ namespace CylaDor.ExperienceServices.UploadService {
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
         ShareLink = 3,
+        
+        // Other names callers use for the same settings.
+        MEMBER = Public,
+        
+        PRIVATE = Private,
+        
+        SHARED = ShareLink,
+        
+        Shared = ShareLink,
     }
 }

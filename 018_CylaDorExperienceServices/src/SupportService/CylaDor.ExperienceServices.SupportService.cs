@@ -282,7 +282,7 @@ namespace CylaDor.ExperienceServices.SupportService
     [DebuggerStepThrough, GeneratedCode("System.ServiceModel", "4.0.0.0")]
     public class SupportServiceClient : ClientBase<ISupportService>, ISupportService
     {
-        public SupportServiceClient()
+        public SupportServiceClient() : base(Configurations.ServiceBinding(true), Configurations.ServiceAddress("SupportService.svc"))
         {
         }
 
@@ -292,24 +292,12 @@ namespace CylaDor.ExperienceServices.SupportService
             return base.Channel.UploadBugReport(request);
         }
 
-        public SupportServiceClient(string endpointConfigurationName) : base(endpointConfigurationName)
-        {
-        }
-
         public bool UploadBugReport(Issueinformation issueinformation, Stream bugreportfile)
         {
             SupportUploadMessage message = new SupportUploadMessage();
             message.issueinformation = issueinformation;
             message.bugreportfile = bugreportfile;
             return ((ISupportService) this).UploadBugReport(message).IsSuccess;
-        }
-
-        public SupportServiceClient(string endpointConfigurationName, string remoteAddress) : base(endpointConfigurationName, remoteAddress)
-        {
-        }
-
-        public SupportServiceClient(string endpointConfigurationName, EndpointAddress remoteAddress) : base(endpointConfigurationName, remoteAddress)
-        {
         }
 
         public SupportServiceClient(Binding binding, EndpointAddress remoteAddress) : base(binding, remoteAddress)

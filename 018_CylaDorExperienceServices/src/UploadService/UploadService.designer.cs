@@ -7,13 +7,13 @@ namespace CylaDor.ExperienceServices.UploadService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="AlvavelMedia", Namespace="http://schemas.datacontract.org/2004/07/CreatorService")]
     [System.SerializableAttribute()]
-    public partial class AlvavelMedia : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+    public partial class EonMedia : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
         
         [System.NonSerializedAttribute()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private CylaDor.ExperienceServices.UploadService.AlvavelCategoryCollection CategoriesField;
+        private CylaDor.ExperienceServices.UploadService.EonCategoryCollection CategoriesField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private System.DateTime DateModifiedField;
@@ -28,7 +28,7 @@ namespace CylaDor.ExperienceServices.UploadService {
         private int IDField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
-        private CylaDor.ExperienceServices.UploadService.AlvavelMediaFormat MediaFormatField;
+        private CylaDor.ExperienceServices.UploadService.EonMediaFormat MediaFormatField;
         
         [System.Runtime.Serialization.OptionalFieldAttribute()]
         private string MediaNameField;
@@ -55,7 +55,7 @@ namespace CylaDor.ExperienceServices.UploadService {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public CylaDor.ExperienceServices.UploadService.AlvavelCategoryCollection Categories {
+        public CylaDor.ExperienceServices.UploadService.EonCategoryCollection Categories {
             get {
                 return this.CategoriesField;
             }
@@ -120,7 +120,7 @@ namespace CylaDor.ExperienceServices.UploadService {
         }
         
         [System.Runtime.Serialization.DataMemberAttribute()]
-        public CylaDor.ExperienceServices.UploadService.AlvavelMediaFormat MediaFormat {
+        public CylaDor.ExperienceServices.UploadService.EonMediaFormat MediaFormat {
             get {
                 return this.MediaFormatField;
             }
@@ -250,7 +250,7 @@ namespace CylaDor.ExperienceServices.UploadService {
     public partial class MediaUploadMessage {
         
         [System.ServiceModel.MessageHeaderAttribute(Namespace="http://tempuri.org/")]
-        public CylaDor.ExperienceServices.UploadService.AlvavelMedia MediaMetadata;
+        public CylaDor.ExperienceServices.UploadService.EonMedia MediaMetadata;
         
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=0)]
         public System.IO.Stream MediaFileByteStream;
@@ -258,7 +258,7 @@ namespace CylaDor.ExperienceServices.UploadService {
         public MediaUploadMessage() {
         }
         
-        public MediaUploadMessage(CylaDor.ExperienceServices.UploadService.AlvavelMedia MediaMetadata, System.IO.Stream MediaFileByteStream) {
+        public MediaUploadMessage(CylaDor.ExperienceServices.UploadService.EonMedia MediaMetadata, System.IO.Stream MediaFileByteStream) {
             this.MediaMetadata = MediaMetadata;
             this.MediaFileByteStream = MediaFileByteStream;
         }
@@ -296,7 +296,7 @@ namespace CylaDor.ExperienceServices.UploadService {
     public partial class AlvavelContentUploadMessage {
         
         [System.ServiceModel.MessageHeaderAttribute(Namespace="http://tempuri.org/")]
-        public CylaDor.ExperienceServices.UploadService.AlvavelContent AlvavelContentMetadata;
+        public CylaDor.ExperienceServices.UploadService.EonContent AlvavelContentMetadata;
         
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://tempuri.org/", Order=0)]
         public System.IO.Stream ContentFileStream;
@@ -304,7 +304,7 @@ namespace CylaDor.ExperienceServices.UploadService {
         public AlvavelContentUploadMessage() {
         }
         
-        public AlvavelContentUploadMessage(CylaDor.ExperienceServices.UploadService.AlvavelContent AlvavelContentMetadata, System.IO.Stream ContentFileStream) {
+        public AlvavelContentUploadMessage(CylaDor.ExperienceServices.UploadService.EonContent AlvavelContentMetadata, System.IO.Stream ContentFileStream) {
             this.AlvavelContentMetadata = AlvavelContentMetadata;
             this.ContentFileStream = ContentFileStream;
         }
@@ -316,19 +316,8 @@ namespace CylaDor.ExperienceServices.UploadService {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class FileTransferServiceClient : System.ServiceModel.ClientBase<CylaDor.ExperienceServices.UploadService.IFileTransferService>, CylaDor.ExperienceServices.UploadService.IFileTransferService {
         
-        public FileTransferServiceClient() {
-        }
-        
-        public FileTransferServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-        
-        public FileTransferServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
-        public FileTransferServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+        public FileTransferServiceClient() : 
+                base(CylaDor.ExperienceServices.Configurations.ServiceBinding(true), CylaDor.ExperienceServices.Configurations.ServiceAddress("FileTransferService.svc")) {
         }
         
         public FileTransferServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
@@ -369,7 +358,7 @@ namespace CylaDor.ExperienceServices.UploadService {
             return base.Channel.UploadMedia(request);
         }
         
-        public bool UploadMedia(CylaDor.ExperienceServices.UploadService.AlvavelMedia MediaMetadata, System.IO.Stream MediaFileByteStream, out int MediaID, out string MediaURL) {
+        public bool UploadMedia(CylaDor.ExperienceServices.UploadService.EonMedia MediaMetadata, System.IO.Stream MediaFileByteStream, out int MediaID, out string MediaURL) {
             CylaDor.ExperienceServices.UploadService.MediaUploadMessage inValue = new CylaDor.ExperienceServices.UploadService.MediaUploadMessage();
             inValue.MediaMetadata = MediaMetadata;
             inValue.MediaFileByteStream = MediaFileByteStream;
@@ -384,7 +373,7 @@ namespace CylaDor.ExperienceServices.UploadService {
             return base.Channel.UploadAlvavelContent(request);
         }
 
-        public bool UploadAlvavelContent(CylaDor.ExperienceServices.UploadService.AlvavelContent AlvavelContentMetadata, System.IO.Stream ContentFileStream, out int ContentID, out string PortalShareURL) {
+        public bool UploadAlvavelContent(CylaDor.ExperienceServices.UploadService.EonContent AlvavelContentMetadata, System.IO.Stream ContentFileStream, out int ContentID, out string PortalShareURL) {
             CylaDor.ExperienceServices.UploadService.AlvavelContentUploadMessage inValue = new CylaDor.ExperienceServices.UploadService.AlvavelContentUploadMessage();
             inValue.AlvavelContentMetadata = AlvavelContentMetadata;
             inValue.ContentFileStream = ContentFileStream;
