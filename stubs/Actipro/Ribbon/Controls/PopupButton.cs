@@ -1,9 +1,11 @@
 // Stand-in for Actipro's ActiproSoftware.Windows.Controls.Ribbon.Controls.PopupButton: a ribbon
 // button that opens PopupContent below itself; a click inside the popup closes it.
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Markup;
 using ActiproSoftware.Windows.Controls.Ribbon.Controls.Primitives;
 
@@ -18,6 +20,7 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         private readonly Popup popup;
+        private long closedByPressTick = long.MinValue;
 
         public PopupButton()
         {
@@ -33,6 +36,13 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
             this.popup.SetBinding(Popup.IsOpenProperty, new Binding("IsPopupOpen") { Source = this, Mode = BindingMode.TwoWay });
             // As a logical child the popup passes on DataContext and routes clicks and commands up.
             this.AddLogicalChild(this.popup);
+            this.popup.Closed += (sender, e) =>
+            {
+                if (Mouse.LeftButton == MouseButtonState.Pressed)
+                {
+                    this.closedByPressTick = Environment.TickCount64;
+                }
+            };
             this.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(this.OnItemClick));
             this.AddHandler(RibbonGallery.ItemClickEvent, new ObjectItemRoutedEventHandler(this.OnItemClick));
         }
@@ -51,6 +61,12 @@ namespace ActiproSoftware.Windows.Controls.Ribbon.Controls
 
         protected override void OnClick()
         {
+            // A press on this button that just closed the popup does not open it again.
+            if (!this.IsPopupOpen && Environment.TickCount64 - this.closedByPressTick < 1000)
+            {
+                this.closedByPressTick = long.MinValue;
+                return;
+            }
             this.IsPopupOpen = !this.IsPopupOpen;
         }
 
