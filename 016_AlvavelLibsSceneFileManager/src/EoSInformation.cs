@@ -4,7 +4,6 @@ using System.IO;
 using CylaDor.ExperienceServices;
 using LorveVio.Control.ContentRepository;
 using LorveVio.Control.ContentRepository.Models;
-using CylaDor.ExperienceServices.CreatorServices.Response;
 using CylaDor.ExperienceServices.CreatorServices;
 using System.ComponentModel;
 using log4net;
@@ -20,7 +19,7 @@ namespace Alvavel.Libs.SceneFileManager
     {
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
         private string _WorkingDirectory;
-        private AlvavelLocalContent _Metadata;
+        private EonLocalContent _Metadata;
         /// <summary>
         /// Placeholder image under the application folder, used whenever no snapshot is set.
         /// </summary>
@@ -46,7 +45,7 @@ namespace Alvavel.Libs.SceneFileManager
             // folder that exists.
             if(!Directory.Exists(workingdirectory))
                 Directory.CreateDirectory(workingdirectory);
-            _Metadata = new AlvavelLocalContent();
+            _Metadata = new EonLocalContent();
             _Metadata.Type = ContentType.Scene;
             // Set through the property so listeners are told the snapshot changed.
             CurrentSnapshotURL = defaultsnapshot;
@@ -71,7 +70,7 @@ namespace Alvavel.Libs.SceneFileManager
             }
         }
 
-        public AlvavelLocalContent SceneMetadata {
+        public EonLocalContent SceneMetadata {
             get {
                 return _Metadata;
             }

@@ -887,7 +887,7 @@ namespace Alvavel.Libs.SceneFileManager
                                 string filename = _FilenamePrefix + remoteID.ToString() + "." + Path.GetFileName(uri.LocalPath);
                                 if ((String.Compare(filename, Path.GetFileName(prototype.Value), true) != 0) && !File.Exists(localpath))
                                 {
-                                    prototype.Value = Path.Combine(Configurations.PrototypesPath, Path.GetFileName(prototype.Value));
+                                    prototype.Value = Path.Combine(Configurations.PrototypesPath, filename);
                                     localpath = prototype.Value;
                                 }
                             }
@@ -1057,9 +1057,13 @@ namespace Alvavel.Libs.SceneFileManager
                         if (NetworkMonitor.CheckForInternetConnection() && !remoteEmpty)
                         {
                             ContentDownloadRequest request = new ContentDownloadRequest();
-                            // localNode may be null or blank here if only a URL was given. A null
-                            // node throws, which leaves the result false.
-                            request.DestinationPath = localNode.Value;
+                            // With only a URL, the file goes under AudiosPath by the URL's file name.
+                            string destination = localEmpty ? Path.Combine(Configurations.AudiosPath, Path.GetFileName(remoteNode.Value)) : localNode.Value;
+                            if (localNode != null)
+                            {
+                                localNode.Value = destination;
+                            }
+                            request.DestinationPath = destination;
                             request.SourceURLPath = remoteNode.Value;
                             request.Type = ContentType.Audio;
                             request.IsDownloaded = false;
@@ -1111,7 +1115,13 @@ namespace Alvavel.Libs.SceneFileManager
                         if (NetworkMonitor.CheckForInternetConnection() && !remoteEmpty)
                         {
                             ContentDownloadRequest request = new ContentDownloadRequest();
-                            request.DestinationPath = localNode.Value;
+                            // With only a URL, the file goes under VideosPath by the URL's file name.
+                            string destination = localEmpty ? Path.Combine(Configurations.VideosPath, Path.GetFileName(remoteNode.Value)) : localNode.Value;
+                            if (localNode != null)
+                            {
+                                localNode.Value = destination;
+                            }
+                            request.DestinationPath = destination;
                             request.SourceURLPath = remoteNode.Value;
                             request.Type = ContentType.Video;
                             request.IsDownloaded = false;
@@ -1157,8 +1167,11 @@ namespace Alvavel.Libs.SceneFileManager
                     // archive.
                     if (!remoteEmpty)
                     {
-                        localNode.Value = Path.Combine(Configurations.PresentationsPath, Path.GetFileNameWithoutExtension(remoteNode.Value));
-                        localEmpty = string.IsNullOrWhiteSpace(localNode.Value);
+                        if (localNode != null)
+                        {
+                            localNode.Value = Path.Combine(Configurations.PresentationsPath, Path.GetFileNameWithoutExtension(remoteNode.Value));
+                        }
+                        localEmpty = localNode == null || string.IsNullOrWhiteSpace(localNode.Value);
                     }
                     else if (!localEmpty)
                     {
@@ -1462,7 +1475,7 @@ namespace Alvavel.Libs.SceneFileManager
                                                 }
                                                 if (theContent != null && theContent.ID > 0)
                                                 {
-                                                    RepositoryManager.Instance.SaveContentMetadataToLocalStorage(ContentConversion.ConvertFromEonContent(theContent));
+                                                    RepositoryManager.Instance.SaveContentMetadataToLocalStorage(ContentConversion.ConvertFromAlvavelContent(theContent));
                                                 }
                                             }
                                         }

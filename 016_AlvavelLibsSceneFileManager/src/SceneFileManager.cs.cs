@@ -21,6 +21,8 @@ using LorveVio.Control.ContentRepository;
 using LorveVio.Control.ContentRepository.Models;
 using Alvavel.Libs.Utilities;
 
+using Configurations = LorveVio.Control.ContentRepository.Configurations;
+
 namespace Alvavel.Libs.SceneFileManager
 {
     public class EoSFile
@@ -1162,7 +1164,7 @@ namespace Alvavel.Libs.SceneFileManager
                         {
                             DestinationPath = localFullpath,
                             SourceURLPath = sourcePath,
-                            Type = ContentType.EoP,
+                            Type = ContentType.Eop,
                             ContentID = contentId,
                             FileSize = ContentFileSize,
                             IsDownloaded = false
@@ -1477,7 +1479,7 @@ namespace Alvavel.Libs.SceneFileManager
         /// This overload always returns false. It only reads the prototype attribute and does not
         /// use the loader.
         /// </summary>
-        public static bool ValidateEop(XmlNode objectNode, AlvavelContentLoader loader)
+        public static bool ValidateEop(XmlNode objectNode, EonContentLoader loader)
         {
             bool result = false;
             try

@@ -10,7 +10,7 @@ namespace Alvavel.Libs.SceneFileManager.Utilities
 {
     public class ContentConversion
     {
-        public static AlvavelLocalContent ConvertFromAlvavelContent(AlvavelContent _content)
+        public static EonLocalContent ConvertFromAlvavelContent(EonContent _content)
         {
             // Local file name is "EEP.", the catalogue ID, a dot, then the file name from the URL,
             // so two items with the same file name get different names. For ID 42 and a URL ending
@@ -19,7 +19,7 @@ namespace Alvavel.Libs.SceneFileManager.Utilities
             // Thumbnail uses the same naming rule, keyed by the same ID.
             var _thumb = string.Format("EEP.{0}.{1}", _content.ID, Path.GetFileName(_content.ThumbnailURL));
 
-            AlvavelLocalContent _contentToInsert = new AlvavelLocalContent
+            EonLocalContent _contentToInsert = new EonLocalContent
             {
                 RemoteID = _content.ID,
                 Name = _content.Name,
@@ -90,7 +90,7 @@ namespace Alvavel.Libs.SceneFileManager.Utilities
         /// matter. Duplicate names can still give a match when the two sets differ, as with
         /// ["a","a"] against ["a","b"].
         /// </summary>
-        public static bool CompareCategory(AlvavelCategoryCollection col, List<string> CategoryStrs)
+        public static bool CompareCategory(EonCategoryCollection col, List<string> CategoryStrs)
         {
             if (col.Count != CategoryStrs.Count)
                 return false;

@@ -31,7 +31,7 @@ namespace Alvavel.Libs.Utilities
             }
             string localfilepath = inputfilepath + CHECKSUMEXT;
             string remotechecksumurl = inputfileurl + CHECKSUMEXT;
-            bool localexists = File.Exists(localfilepath);
+            bool localexists;
             using (WebClient wc = new WebClient())
             {
                 try
@@ -42,6 +42,8 @@ namespace Alvavel.Libs.Utilities
                 catch (Exception ex)
                 {
                     log.Error("Unable to retrieve checksum for " + inputfileurl, ex);
+                    // A failed fetch deletes a cached checksum file, so look for it afterwards.
+                    localexists = File.Exists(localfilepath);
                 }
             }
             if (localexists)
