@@ -68,21 +68,6 @@ namespace CylaDor.ExperienceServices.CreatorServices {
         EMZ = 8,
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
-        Scene = 10,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Prototype = 11,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Eon = 12,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Thumbnail = 13,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
-        Native = 14,
-        
-        [System.Runtime.Serialization.EnumMemberAttribute()]
         UnityAssetBundle = 15,
         
         [System.Runtime.Serialization.EnumMemberAttribute()]
@@ -96,6 +81,16 @@ namespace CylaDor.ExperienceServices.CreatorServices {
         
         // Other spellings callers use for the same formats.
         eop = EOP,
+        
+        Prototype = EOP,
+        
+        Eon = EOP,
+        
+        Native = EOP,
+        
+        Thumbnail = EOP,
+        
+        Scene = ENV,
         
         Eoz = EOZ,
         
