@@ -74,7 +74,7 @@ namespace ExperienceServices
         EonContent ToContent(StoreContent c, FileFormat fileType)
         {
             string file = fileType == FileFormat.Unknown ? c.Files.Values.FirstOrDefault()
-                : c.Files.Where(f => string.Equals(f.Key, fileType.ToString(), StringComparison.OrdinalIgnoreCase)).Select(f => f.Value).FirstOrDefault();
+                : c.Files.Where(f => Enum.TryParse(f.Key, true, out FileFormat format) && format == fileType).Select(f => f.Value).FirstOrDefault();
             if (file == null) return null;
             string path = Path.Combine(store.FilesFolder, file);
             return new EonContent
