@@ -16,9 +16,6 @@ using System.Windows.Threading;
 using LorveVio.SharedComponent.View;
 using log4net;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
 
 #endregion
@@ -349,7 +346,7 @@ namespace LorveVio.SharedComponent
                             {
                                 try
                                 {
-                                    Process.Start(new ProcessStartInfo(args.Uri.AbsoluteUri));
+                                    Process.Start(new ProcessStartInfo(args.Uri.AbsoluteUri) { UseShellExecute = true });
                                     args.Handled = true;
                                 }
                                 catch

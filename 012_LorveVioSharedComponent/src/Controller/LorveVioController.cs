@@ -10,7 +10,6 @@ using System.Windows;
 using Alvavel.Libs.SceneFileManager;
 using LorveVio.SharedComponent.View;
 using LorveVio.Control.ContentRepository.Models;
-using Alvavel.Libs.Utilities.Extensions;
 using LorveVio.SharedComponent.Model.Media;
 using System.Threading;
 
@@ -114,6 +113,16 @@ namespace LorveVio.SharedComponent.Controller
 		    ViewMode2D = 1,
             ViewMode3D = 2,
             ViewMode3DWalk = 3
+        }
+
+        /// <summary>
+        /// Navigation mode reported by the engine's NavigationMode event (same values as the 3D
+        /// view modes).
+        /// </summary>
+        public enum NavigationMode
+        {
+            MODE_ORBIT = ViewMode.ViewMode3D,
+            MODE_WALK = ViewMode.ViewMode3DWalk
         }
         #endregion
 		
@@ -505,22 +514,22 @@ namespace LorveVio.SharedComponent.Controller
             {
                 PlanLoadingWindow win = sender as PlanLoadingWindow;
                 // CleanUp runs synchronously on the WPF dispatcher thread and replaces
-                // _EOSInformation with a new instance; the version check below therefore reads
-                // metadata from that new instance.
+                // _EOSInformation with a new instance, which EoSFile.Load then fills.
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(CleanUp));
                 if (path.EndsWith(".eos"))
                 {
                     CurrentEnvironmentPath = path;
                     EonContentVersion contentVersion;
                     // The running assembly version is the ceiling: a scene whose ContentVersion is
-                    // greater is refused, and a missing ContentVersion is accepted.
+                    // greater is refused, and a missing ContentVersion is accepted. The version is
+                    // read from the scene's metadata, so the file is loaded before the check.
                     if(EonContentVersion.ParseString(Assembly.GetExecutingAssembly().GetName().Version.ToString(), out contentVersion))
                     {
-                        if (_EOSInformation.SceneMetadata.ContentVersion == null || _EOSInformation.SceneMetadata.ContentVersion <= contentVersion)
+                        EoSFile _EoSFile = new EoSFile();
+                        win.UpdateStatus("Parsing Scene File...");
+                        if (_EoSFile.Load(_EOSInformation, path))
                         {
-                            EoSFile _EoSFile = new EoSFile();
-                            win.UpdateStatus("Parsing Scene File...");
-                            if (_EoSFile.Load(_EOSInformation, path))
+                            if (_EOSInformation.SceneMetadata.ContentVersion == null || _EOSInformation.SceneMetadata.ContentVersion <= contentVersion)
                             {
                                 // The loader is created once and reused, so the LoadCompleted
                                 // handler is attached only once across repeated loads.
@@ -531,16 +540,16 @@ namespace LorveVio.SharedComponent.Controller
                                 }
                                 _ContentLoader.LoadPlan(_EOSInformation.SceneMetadata.Source);
                             }
-                        }
-                        else
-                        {
-                            if (MessageBox.Show("This 3D scene is created with a newer version of the software.\nYou are required to install the latest version before loading this scene.\nDo you want to download the latest version and update your software?","Obsolete Version Detected",MessageBoxButton.YesNo,MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
+                            else
                             {
-                                System.Diagnostics.Process.Start("http://downloads.example/downloads/download-creator.aspx");
+                                if (MessageBox.Show("This 3D scene is created with a newer version of the software.\nYou are required to install the latest version before loading this scene.\nDo you want to download the latest version and update your software?","Obsolete Version Detected",MessageBoxButton.YesNo,MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
+                                {
+                                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://downloads.example/downloads/download-creator.aspx") { UseShellExecute = true });
+                                }
+                                // Thrown after the dialog whatever the user answered, so the caller
+                                // always sees the refused load as an exception.
+                                throw new ApplicationException("Current Version is Not Supported!");
                             }
-                            // Thrown after the dialog whatever the user answered, so the caller
-                            // always sees the refused load as an exception.
-                            throw new ApplicationException("Current Version is Not Supported!");
                         }
                     }
                     else

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Microsoft.Win32;
-using ActiproSoftware.Windows.Controls.Docking;
+using LorveVio.SharedComponent.Controller;
 
 namespace LorveVio.SharedComponent.View
 {
@@ -17,6 +17,8 @@ namespace LorveVio.SharedComponent.View
     {
         private static readonly ILog log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         private const String userkey_setting = @"Software\EON Reality\EON\UserSettings\7.0\Configurations";
+
+        private LorveVioController _copy;
 
         public StereoSettings()
         {
