@@ -22,8 +22,8 @@ namespace ApplicationRepository
     // Methods in this class should throw exceptions when an error occurs.
     class ApplicationManager : IApplications
     {
-        private static readonly ApplicationManager instance = new ApplicationManager();
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+        private static readonly ApplicationManager instance = new ApplicationManager();
         private string rooteonapplicationrepository = LorveVio.Control.ContentRepository.Configurations.ApplicationPath;
         private string rooteonapplicationarchive = LorveVio.Control.ContentRepository.Configurations.ArchivedApplicationPath;
         private string eonmetadatafilename = Shared.eonmetadatafilename;
@@ -104,7 +104,7 @@ namespace ApplicationRepository
                 System.Security.AccessControl.InheritanceFlags.ObjectInherit, System.Security.AccessControl.PropagationFlags.InheritOnly, System.Security.AccessControl.AccessControlType.Allow);
             System.Security.AccessControl.DirectorySecurity security = new System.Security.AccessControl.DirectorySecurity(targetfolder, System.Security.AccessControl.AccessControlSections.Group);
             security.AddAccessRule(everyone_rule);
-            Directory.SetAccessControl(targetfolder, security);
+            new DirectoryInfo(targetfolder).SetAccessControl(security);
         }
         public bool RecursiveDelete(string dir, bool recursive)
         {
@@ -119,28 +119,19 @@ namespace ApplicationRepository
                 {
                     // Recursively iterate through all subdirectories
                     string[] subdirectoryList = Directory.GetDirectories(dir);
+                    string[] dircontents = Directory.GetFiles(dir);
 
-                    for (int i = 0; i < subdirectoryList.Length; i++)
+                    foreach (string file in dircontents)
                     {
-                        string[] files = Directory.GetFiles(subdirectoryList[i]);
-                        string[] dircontents = Directory.GetFiles(dir);
+                        File.Delete(file);
+                    }
 
-                        foreach (string file in dircontents)
+                    if (recursive)
+                    {
+                        foreach (string subdirectory in subdirectoryList)
                         {
-                            File.Delete(file);
-                        }
-
-                        if (recursive)
-                        {
-                            foreach (string file in files)
-                            {
-                                File.Delete(file);
-                            }
-
-                            foreach (string subdirectory in subdirectoryList)
-                            {
-                                RecursiveDelete(subdirectory, recursive);
-                            }
+                            RecursiveDelete(subdirectory, recursive);
+                            Directory.Delete(subdirectory);
                         }
                     }
                     retval = true;

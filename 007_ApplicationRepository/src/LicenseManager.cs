@@ -29,8 +29,8 @@ namespace ApplicationRepository
         }
 
         private static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
-        private string rooteonapplicationrepository = Configurations.ApplicationPath;
-        private string rooteonapplicationarchive = Configurations.ArchivedApplicationPath;
+        private string rooteonapplicationrepository = LorveVio.Control.ContentRepository.Configurations.ApplicationPath;
+        private string rooteonapplicationarchive = LorveVio.Control.ContentRepository.Configurations.ArchivedApplicationPath;
 
         private string eonmetadatafilename = Shared.eonmetadatafilename;
 
@@ -160,7 +160,7 @@ namespace ApplicationRepository
 
         public bool SaveLicenseInformation(LicenseInfor licenseInfo)
         {
-            string licenseFile = Path.Combine(rooteonapplicationarchive, licenseInfo.ApplicationId.ToString() + "\\" + licensefilename);
+            string licenseFile = Path.Combine(rooteonapplicationarchive, licenseInfo.ApplicationId.ToString(), licensefilename);
 
             try
             {
