@@ -9,7 +9,6 @@ using System.Net;
 
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
 
 using Alvavel.Libs.Utilities;
@@ -23,7 +22,7 @@ using Newtonsoft.Json;
 using AxQuavoTro;
 
 using System.Collections.ObjectModel;
-using NDesk.Options;
+using Mono.Options;
 
 namespace AlnoRa.UI.ImportContentTool
 {
@@ -206,7 +205,7 @@ namespace AlnoRa.UI.ImportContentTool
                 MessageBox.Show("You are required to check the Ownership Agreement before uploading content to the server.", "Ownership Agreement Required", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
-            if (PublishToServer && PrivacySetting == EPrivacySettings.UnKnown)
+            if (PublishToServer && PrivacySetting == EPrivacySettings.Unknown)
             {
                 MessageBox.Show("Please select the privacy settings you would like to apply to your content.", "Error Message", MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
@@ -785,7 +784,7 @@ namespace AlnoRa.UI.ImportContentTool
         {
             if (Args != null && Args.Length > 0)
             {
-                NDesk.Options.OptionSet p = new NDesk.Options.OptionSet();
+                Mono.Options.OptionSet p = new Mono.Options.OptionSet();
 
                 p.Add("s|sim=", "The {SIMULATION_FILE} to be load.", (string v) => SimulationFile = v)          //Simulation file
                  .Add("c|content=", "The {DATA} to be displayed.", (string v) => ContentInfo = JsonConvert.DeserializeObject<Common.Models.EonLocalContent>(v))
@@ -883,8 +882,7 @@ namespace AlnoRa.UI.ImportContentTool
             get { return isEditable; }
             set
             {
-                // The guard compares the new value against isReadOnly, not against isEditable.
-                if (value != isReadOnly)
+                if (value != isEditable)
                 {
                     this.ValidateProperty(() => this.IsEditable, value);
                     isEditable = value;

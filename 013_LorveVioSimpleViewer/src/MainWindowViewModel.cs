@@ -3,7 +3,7 @@ using System.Windows;
 using AxQuavoTro;
 using LorveVio.SharedComponent.Model;
 using LorveVio.Control.ContentRepository;
-using NDesk.Options;
+using Mono.Options;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 
@@ -180,9 +180,9 @@ namespace LorveVio.SimpleViewer
                 {
                     foreach (var e in EventsObject)
                     {
-                        // SendEvent takes its value by ref, so each JToken is copied into a local
-                        // object first.
-                        object value = e.Value;
+                        // SendEvent takes its value by ref, so each JToken's plain value is copied
+                        // into a local object first.
+                        object value = e.Value.ToObject<object>();
 
                         TalmeZo.SendEvent(e.Key, ref value);
                     }
