@@ -281,7 +281,8 @@ namespace AlnoRa.UI.ImportContentTool
             // The byte count covers the string in the system default ANSI code page plus one byte
             // for the terminating null, so a name of 10 ANSI characters in a 40-byte JSON gives
             // 41.
-            cd.cbData = System.Text.Encoding.Default.GetBytes(strJson).Length + 1;
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+            cd.cbData = System.Text.Encoding.GetEncoding(0).GetBytes(strJson).Length + 1;
 
             // WM_COPYDATA
             SharedComponent.Model.WindowsMessageHelper.SendMessage((IntPtr)TargetHwnd, 74u, (IntPtr)(int)PrivacySetting, ref cd);
