@@ -114,13 +114,13 @@ namespace Alvavel.Libs.Utilities
         #region External API
 
         [System.Runtime.InteropServices.DllImport("kernel32.dll")]
-        private static extern int LoadLibrary([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPStr)]string lpLibFileName);
+        private static extern IntPtr LoadLibrary([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.LPStr)]string lpLibFileName);
         [System.Runtime.InteropServices.DllImport("kernel32.dll")]
-        private static extern IntPtr GetProcAddress(int hModule, ushort lpProcName);
+        private static extern IntPtr GetProcAddress(IntPtr hModule, ushort lpProcName);
         [System.Runtime.InteropServices.DllImport("kernel32.dll")]
-        private static extern bool FreeLibrary(int hModule);
+        private static extern bool FreeLibrary(IntPtr hModule);
 
-        int handleModule = -1;
+        IntPtr handleModule = new IntPtr(-1);
 
         #endregion
         
