@@ -178,7 +178,7 @@ namespace BelreRel
                         if (e.Args.Length >= 1)
                         {
                             string arg = e.Args[0];
-                            if (Globals.CheckArgument(arg) == Globals.LoadProtocol.NotProtocol)
+                            if (Globals.CheckArgument(arg) == Globals.LoadProtocol.local_file)
                             {
                                 localFilePath = arg.Replace("\\\\", "\\");
                                 if (System.IO.File.Exists(localFilePath))

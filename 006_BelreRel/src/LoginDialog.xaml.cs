@@ -115,24 +115,24 @@ namespace BelreRel
 
         private void Facebookbt_Click(object sender, ExecuteRoutedEventArgs e)
         {
-            string callbackUrl = Properties.Settings.Default.EonExpWebUrl + "/Login/facebook-login.aspx?firstrequest=true";
+            string callbackUrl = Properties.Settings.Default.AlvavelExpWebUrl + "/Login/facebook-login.aspx?firstrequest=true";
             this.SocialMediaLogin(callbackUrl);
         }
         private void Googlebt_Click(object sender, ExecuteRoutedEventArgs e)
         {
-            string callbackUrl = Properties.Settings.Default.EonExpWebUrl + "/Login/google-login.aspx?firstrequest=true";
+            string callbackUrl = Properties.Settings.Default.AlvavelExpWebUrl + "/Login/google-login.aspx?firstrequest=true";
             
             this.SocialMediaLogin(callbackUrl);
         }
         private void Linkedinbt_Click(object sender, ExecuteRoutedEventArgs e)
         {
-            string callbackUrl = Properties.Settings.Default.EonExpWebUrl + "/Login/linkedin-login.aspx?firstrequest=true";
+            string callbackUrl = Properties.Settings.Default.AlvavelExpWebUrl + "/Login/linkedin-login.aspx?firstrequest=true";
 
             this.SocialMediaLogin(callbackUrl);
         }
         private void Twitterbt_Click(object sender, ExecuteRoutedEventArgs e)
         {
-            string callbackUrl = Properties.Settings.Default.EonExpWebUrl + "/Login/twitter-login.aspx?firstrequest=true";
+            string callbackUrl = Properties.Settings.Default.AlvavelExpWebUrl + "/Login/twitter-login.aspx?firstrequest=true";
 
             this.SocialMediaLogin(callbackUrl);
         }

@@ -138,7 +138,7 @@ namespace BelreRel
                     }
                    
                 }
-                else if (sm == StartupMode.NormalEepml)
+                else if (sm == StartupMode.NormalPlayer)
                 {
                     bool isloading = false;
                     string localsceneid = string.Empty;
@@ -148,7 +148,7 @@ namespace BelreRel
                     {
                         string commandline = eventArgs.CommandLine.ToArray()[0];
                         Globals.LoadProtocol lp = Globals.CheckArgument(commandline);
-                        if (lp == Globals.LoadProtocol.isEEPML)
+                        if (lp == Globals.LoadProtocol.local_file)
                         {
                             // Doubled backslashes are collapsed, so C:\\dir\\file becomes
                             // C:\dir\file.

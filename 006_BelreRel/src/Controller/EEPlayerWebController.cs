@@ -34,7 +34,7 @@ namespace BelreRel.Controller
             HTMLDocument doc = (HTMLDocument)_webcontrol.Document;
             // A page under the portal URL whose title lacks "*Experience Player* " is taken as an
             // expired session. The title check is case-sensitive.
-            if (doc != null && !doc.title.Contains("*Experience Player* ") && (e.Uri.AbsoluteUri.ToString().StartsWith(Settings.Default.EonExpWebUrl, StringComparison.InvariantCultureIgnoreCase)))
+            if (doc != null && !doc.title.Contains("*Experience Player* ") && (e.Uri.AbsoluteUri.ToString().StartsWith(Settings.Default.AlvavelExpWebUrl, StringComparison.InvariantCultureIgnoreCase)))
             {_IsLogin = false;
                 log.Info("Session Expired!");
 
@@ -100,7 +100,7 @@ namespace BelreRel.Controller
 
         void _webcontrol_Navigating(object sender, NavigatingCancelEventArgs e)
         {
-            String DownloadUrl = Settings.Default.EonExpWebUrl +  "/player/app-download.aspx";
+            String DownloadUrl = Settings.Default.AlvavelExpWebUrl +  "/player/app-download.aspx";
 
           
             // Download links are cancelled so the browser never loads them; the URL is handled by
@@ -149,7 +149,7 @@ namespace BelreRel.Controller
             if (_IsLogin == false)
             {
 
-                String URL = Settings.Default.EonExpWebUrl;
+                String URL = Settings.Default.AlvavelExpWebUrl;
 
                 URL = URL + "/Login/playerlogin.aspx?plact=1";
                 // Null credentials become empty strings. Both are percent-escaped into a
@@ -165,7 +165,7 @@ namespace BelreRel.Controller
         }
         public void LogOutHomePage(String username)
         {
-            String URL = Settings.Default.EonExpWebUrl;
+            String URL = Settings.Default.AlvavelExpWebUrl;
 
             URL = URL + "/Login/PlayerLogin.aspx" + "?plid=" + Uri.EscapeDataString(username ?? string.Empty) + "&plact=2";
             Uri URI = new Uri(URL, UriKind.RelativeOrAbsolute);

@@ -316,7 +316,7 @@ namespace BelreRel.Model
             stateTimer.Stop();
 
             FileDownloadState downloadstate = ApplicationRepositoryFactory.GetApplicationManager().RetrieveDownloadState(downloadindex);
-            if (downloadstate == FileDownloadState.SUCCESS)
+            if (downloadstate == FileDownloadState.DownloadFinished)
             {
                 try
                 {
@@ -374,7 +374,7 @@ namespace BelreRel.Model
             stateTimer.Stop();
 
             FileDownloadState downloadstate = ApplicationRepositoryFactory.GetApplicationManager().RetrieveDownloadState(downloadindex);
-            if (downloadstate == FileDownloadState.SUCCESS)
+            if (downloadstate == FileDownloadState.DownloadFinished)
             {
                 try
                 {
@@ -499,7 +499,7 @@ namespace BelreRel.Model
             {
                 switch (_appinforepository.ApplicationLicenseInfo.LicenseType)
                 {
-                    case LicenseType.TRIAL:
+                    case LicenseType.EVALUATION:
                         return "Trial";
                     case LicenseType.STANDARD:
                         return "Standard";

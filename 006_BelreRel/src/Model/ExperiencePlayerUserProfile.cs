@@ -162,7 +162,7 @@ namespace BelreRel.Model
         public bool StereoEnabled()
         {
             return ((LicenseFeatureBit & 4ul) != 0) || IbenchMobileEnabled() || IdeskEnabled() ||
-                EonStandaloneDynLoad.Instance.ValidateStereoLicense() ? true : false;
+                AlvavelStandaloneDynLoad.Instance.ValidateStereoLicense() ? true : false;
         }
 
         /// <summary>

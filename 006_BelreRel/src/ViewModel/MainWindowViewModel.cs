@@ -334,7 +334,7 @@ namespace BelreRel.ViewModel
         public ICommand SetZeroParallaxToSelectedObjCommand { get; private set; }
         public ICommand StereoOnOffCommand { get; private set; }
 
-        private NavMode _CurrentNavMode = NavMode.WALK;
+        private NavMode _CurrentNavMode = NavMode.ThreeDWalk;
         public NavMode CurrentNavMode
         {
             get { return _CurrentNavMode; }
@@ -609,7 +609,7 @@ namespace BelreRel.ViewModel
             // sends the same flag once a scene loads.
             if (_EonController != null)
             {
-                bool bHasStereoLicense = BelreRel.Model.ExperiencePlayerUserProfile.Instance.StereoEnabled() || EonStandaloneDynLoad.Instance.ValidateStereoLicense();
+                bool bHasStereoLicense = BelreRel.Model.ExperiencePlayerUserProfile.Instance.StereoEnabled() || AlvavelStandaloneDynLoad.Instance.ValidateStereoLicense();
                 _EonController.SendEventToEon("HasStereoLicense=" + Convert.ToString(bHasStereoLicense));
             }
         }
@@ -847,7 +847,7 @@ namespace BelreRel.ViewModel
                 try
                 {
                     FileInfo localInfo = new FileInfo(IBENCHMOBILEPROTOTYPEVIEWERPATH);
-                    var req = WebRequest.Create(BelreRel.Properties.Settings.Default.EonIbenchMobileViewerURL);
+                    var req = WebRequest.Create(BelreRel.Properties.Settings.Default.AlvavelIbenchMobileViewerURL);
                     req.Method = "HEAD";
                     req.Timeout = 30 * 1000;
                     HttpWebResponse remoteResponse = req.GetResponse() as HttpWebResponse;
@@ -865,7 +865,7 @@ namespace BelreRel.ViewModel
             }
             if (bDirty)
             {
-                string url = BelreRel.Properties.Settings.Default.EonIbenchMobileViewerURL;
+                string url = BelreRel.Properties.Settings.Default.AlvavelIbenchMobileViewerURL;
                 if (!_DownloadUrlQueue.Contains(url))
                 {
                     _DownloadUrlQueue.Enqueue(url);
@@ -1203,6 +1203,11 @@ namespace BelreRel.ViewModel
                 }
                 if (loadreadonlywikihandler != null)
                 {
+                    _EonController.LoadReadOnlyWiki -= loadreadonlywikihandler;
+                    loadreadonlywikihandler = null;
+                }
+                if (loadreadonlyqwikihandler != null)
+                {
                     _EonController.LoadReadOnlyQWiki -= loadreadonlyqwikihandler;
                     loadreadonlyqwikihandler = null;
                 }
@@ -1255,7 +1260,7 @@ namespace BelreRel.ViewModel
                     }
                     log.Debug("Set Navigation Mode to Walk");
                     _EonController.SetViewMode(LorveVioController.ViewMode.WALK);
-                    this.CurrentNavMode = NavMode.WALK;
+                    this.CurrentNavMode = NavMode.ThreeDWalk;
                 }
             }
         }
@@ -1265,13 +1270,13 @@ namespace BelreRel.ViewModel
             switch (mode)
             {
                 case (int)LorveVioController.NavigationMode.MODE_WALK:
-                    CurrentNavMode = NavMode.VIEWER;
+                    CurrentNavMode = NavMode.ThreeDWalk;
                     break;
                 case (int)LorveVioController.NavigationMode.MODE_ORBIT:
-                    CurrentNavMode = NavMode.ORBIT;
+                    CurrentNavMode = NavMode.ThreeDOrbit;
                     break;
                 default:
-                    CurrentNavMode = NavMode.WALK;
+                    CurrentNavMode = NavMode.ThreeDWalk;
                     break;
             }
         }
@@ -1473,7 +1478,7 @@ namespace BelreRel.ViewModel
                         BribeNor.UI.SharedComponent.Utilities.SceneUtils.DownloadContent(
                             content,
                             SceneUtils.ContentFormat.Scene,
-                            ref result);
+                            out result);
                     }  
                     e.Result = result;
                 };
@@ -1624,7 +1629,7 @@ namespace BelreRel.ViewModel
                 return;
             }
             _EonController.SetViewMode(LorveVioController.ViewMode.WALK);
-            this.CurrentNavMode = NavMode.WALK;
+            this.CurrentNavMode = NavMode.ThreeDWalk;
         }
 
         void ThreeDOrbitCommandExecute(object obj)
@@ -1635,7 +1640,7 @@ namespace BelreRel.ViewModel
             }
             log.Debug("Set view mode to 3D Orbit View Mode");
             _EonController.SetViewMode(LorveVioController.ViewMode.MODE_3D);
-            this.CurrentNavMode = NavMode.ORBIT;
+            this.CurrentNavMode = NavMode.ThreeDOrbit;
         }
 
         void TwoDModeCommandExecute(object obj)
@@ -1646,7 +1651,7 @@ namespace BelreRel.ViewModel
             }
             log.Debug("Set view mode to 2D View Mode");
             _EonController.SetViewMode(LorveVioController.ViewMode.MODE_2D);
-            this.CurrentNavMode = NavMode.VIEWER;
+            this.CurrentNavMode = NavMode.TwoDView;
         }
 
         void FullScreenCommandExecute(object obj)
@@ -1726,11 +1731,11 @@ namespace BelreRel.ViewModel
             LicenseInfor licenseInfor = ApplicationRepositoryFactory.GetApplicationManager().GetLicenseInfo(app.ApplicationID);
             switch (licenseInfor.LicenseType)
             {
-                case LicenseType.Trial:
+                case LicenseType.EVALUATION:
                     _EonController.SendTrialModeCommand(app.ApplicationID);
                     break;
-                case LicenseType.Standard:
-                case LicenseType.Upgraded:
+                case LicenseType.STANDARD:
+                case LicenseType.PROFESSIONAL:
                     _EonController.SendStandardModeCommand(app.ApplicationID);
                     break;
             }
@@ -1762,7 +1767,7 @@ namespace BelreRel.ViewModel
                 _EonController.SendPrimaryScreenSize(SystemParameters.PrimaryScreenWidth, SystemParameters.PrimaryScreenHeight);
                 // Keeps the engine's screen size in step when display settings change.
                 Microsoft.Win32.SystemEvents.DisplaySettingsChanged += new EventHandler(SystemEvents_DisplaySettingsChanged);
-                bool bHasStereoLicense = BelreRel.Model.ExperiencePlayerUserProfile.Instance.StereoEnabled() || EonStandaloneDynLoad.Instance.ValidateStereoLicense();
+                bool bHasStereoLicense = BelreRel.Model.ExperiencePlayerUserProfile.Instance.StereoEnabled() || AlvavelStandaloneDynLoad.Instance.ValidateStereoLicense();
                 _EonController.SendEventToEon("HasStereoLicense=" + Convert.ToString(bHasStereoLicense));
             }
             else if (CurrentRunningMode == RunningMode.APPLICATION)
@@ -1822,7 +1827,7 @@ namespace BelreRel.ViewModel
                 {
                     bLoop = false;
                     bool bIbenchLicense = BelreRel.Model.ExperiencePlayerUserProfile.Instance.IbenchMobileEnabled()
-                        || EonStandaloneDynLoad.Instance.ValidateIbenchMobileLicense();
+                        || AlvavelStandaloneDynLoad.Instance.ValidateIbenchMobileLicense();
                     if (!bIbenchLicense)
                     {
                         CustomMessageBox customDialog = new CustomMessageBox();
@@ -1861,7 +1866,7 @@ namespace BelreRel.ViewModel
                 // Checked again after the loop; without a licence SimPath stays on the bundled
                 // viewer.
                 if (BelreRel.Model.ExperiencePlayerUserProfile.Instance.IbenchMobileEnabled()
-                    || EonStandaloneDynLoad.Instance.ValidateIbenchMobileLicense())
+                    || AlvavelStandaloneDynLoad.Instance.ValidateIbenchMobileLicense())
                 {
                     SimPath = IBENCHMOBILEPROTOTYPEVIEWERPATH;
                     CurrentRenderingMode = StereoMode.STEREO;
@@ -1875,7 +1880,7 @@ namespace BelreRel.ViewModel
                 {
                     bLoop = false;
                     bool bIdeskLicense = BelreRel.Model.ExperiencePlayerUserProfile.Instance.IdeskEnabled()
-                        || EonStandaloneDynLoad.Instance.ValidateIdeskLicense();
+                        || AlvavelStandaloneDynLoad.Instance.ValidateIdeskLicense();
                     if (!bIdeskLicense)
                     {
                         CustomMessageBox customDialog = new CustomMessageBox();
@@ -1909,7 +1914,7 @@ namespace BelreRel.ViewModel
                 } while (bLoop);
 
                 if (BelreRel.Model.ExperiencePlayerUserProfile.Instance.IdeskEnabled()
-                    || EonStandaloneDynLoad.Instance.ValidateIdeskLicense())
+                    || AlvavelStandaloneDynLoad.Instance.ValidateIdeskLicense())
                 {
                     SimPath = IDESKPROTOTYPEVIEWERPATH;
                     // Only a non-stereo mode is changed to interleaved; a stereo mode already
@@ -2002,7 +2007,7 @@ namespace BelreRel.ViewModel
                 {
                     bLoop = false;
                     bool bIbenchLicense = BelreRel.Model.ExperiencePlayerUserProfile.Instance.IbenchMobileEnabled()
-                        || EonStandaloneDynLoad.Instance.ValidateIbenchMobileLicense();
+                        || AlvavelStandaloneDynLoad.Instance.ValidateIbenchMobileLicense();
                     if (!bIbenchLicense)
                     {
                         CustomMessageBox customDialog = new CustomMessageBox();
@@ -2036,7 +2041,7 @@ namespace BelreRel.ViewModel
                 } while (bLoop);
 
                 if (BelreRel.Model.ExperiencePlayerUserProfile.Instance.IbenchMobileEnabled()
-                    || EonStandaloneDynLoad.Instance.ValidateIbenchMobileLicense())
+                    || AlvavelStandaloneDynLoad.Instance.ValidateIbenchMobileLicense())
                 {
                     SimPath = IBENCHMBOILEEOSVIEWERPATH;
                     CurrentRenderingMode = StereoMode.STEREO;
@@ -2050,7 +2055,7 @@ namespace BelreRel.ViewModel
                 {
                     bLoop = false;
                     bool bIdeskLicense = BelreRel.Model.ExperiencePlayerUserProfile.Instance.IdeskEnabled()
-                        || EonStandaloneDynLoad.Instance.ValidateIdeskLicense();
+                        || AlvavelStandaloneDynLoad.Instance.ValidateIdeskLicense();
                     if (!bIdeskLicense)
                     {
                         CustomMessageBox customDialog = new CustomMessageBox();
@@ -2084,7 +2089,7 @@ namespace BelreRel.ViewModel
                 } while (bLoop);
 
                 if (BelreRel.Model.ExperiencePlayerUserProfile.Instance.IdeskEnabled()
-                    || EonStandaloneDynLoad.Instance.ValidateIdeskLicense())
+                    || AlvavelStandaloneDynLoad.Instance.ValidateIdeskLicense())
                 {
                     SimPath = IDESKEOSVIEWERPATH;
                     if (CurrentRenderingMode == StereoMode.NONSTEREO)
@@ -2140,7 +2145,7 @@ namespace BelreRel.ViewModel
 
         private void ShowHelpCommandExecute(object obj)
         {
-            Process.Start(BelreRel.Properties.Settings.Default.EonExpWebUrl + @"/support/experience-faq.aspx");
+            Process.Start(BelreRel.Properties.Settings.Default.AlvavelExpWebUrl + @"/support/experience-faq.aspx");
         }
 
         /// <summary>
@@ -2273,7 +2278,7 @@ namespace BelreRel.ViewModel
         void ViewAppInfoCommandExecute(object obj)
         {
             EonApplication app = obj as EonApplication;
-            EonApplicationInfo dlg = new EonApplicationInfo(app) { Owner = _MainView };
+            AlvavelApplicationInfo dlg = new AlvavelApplicationInfo(app) { Owner = _MainView };
             dlg.ShowDialog();
         }
 
@@ -2674,7 +2679,7 @@ namespace BelreRel.ViewModel
                                 BribeNor.UI.SharedComponent.Utilities.SceneUtils.DownloadContent(
                                     content, 
                                     SceneUtils.ContentFormat.Scene, 
-                                    ref result);
+                                    out result);
                             }
                         }
                         else if (RequestedRunningMode == RunningMode.PROTOTYPE)
@@ -2684,8 +2689,8 @@ namespace BelreRel.ViewModel
                             {
                                 BribeNor.UI.SharedComponent.Utilities.SceneUtils.DownloadContent(
                                     content,
-                                    SceneUtils.ContentFormat.Prototype,
-                                    ref result);
+                                    SceneUtils.ContentFormat.Component,
+                                    out result);
                             }
                         }
                         else if (RequestedRunningMode == RunningMode.SIMULATION)
@@ -2703,7 +2708,7 @@ namespace BelreRel.ViewModel
                                 BribeNor.UI.SharedComponent.Utilities.SceneUtils.DownloadContent(
                                     content,
                                     SceneUtils.ContentFormat.Simulation,
-                                    ref result);
+                                    out result);
                             }
                         }
                         e.Result = result;
@@ -2755,7 +2760,7 @@ namespace BelreRel.ViewModel
         /// </summary>
         public bool CanRunEonSceneStereo()
         {
-            return ForceLogin() && (BelreRel.Model.ExperiencePlayerUserProfile.Instance.StereoEnabled() || EonStandaloneDynLoad.Instance.ValidateStereoLicense());
+            return ForceLogin() && (BelreRel.Model.ExperiencePlayerUserProfile.Instance.StereoEnabled() || AlvavelStandaloneDynLoad.Instance.ValidateStereoLicense());
         }
 
         /// <summary>
@@ -2831,7 +2836,7 @@ namespace BelreRel.ViewModel
                 {
                     bLoop = false;
                     bool bLicense = BelreRel.Model.ExperiencePlayerUserProfile.Instance.StereoEnabled()
-                        || EonStandaloneDynLoad.Instance.ValidateStereoLicense();
+                        || AlvavelStandaloneDynLoad.Instance.ValidateStereoLicense();
                     if (!bLicense)
                     {
                         CustomMessageBox customDialog = new CustomMessageBox();
