@@ -196,15 +196,16 @@ namespace BelreRel.Model
         {
             try
             {
+                IsErrorMessageShown = false;
                 CylaDor.ExperienceServices.CreatorServices.UserData eUser = null;
                 IsAuthenticated = EEPortalServices.RetrieveUserProfile(out eUser, _username, _password);
 
-                LicenseFeatureBit = eUser.LicenseInformation.LicenseFeatureBit;
-                
                 if (IsAuthenticated == false)
                 {
                     return false; 
                 }
+
+                LicenseFeatureBit = eUser.LicenseInformation.LicenseFeatureBit;
 
                 // The user id and remembered credentials are recorded only after the service has
                 // accepted the user.
@@ -215,7 +216,7 @@ namespace BelreRel.Model
                 if (IsRememberMe)
                 {
                     Settings.Default["CacheUserName"] = _username;
-                    Settings.Default["CacheProtectedPassword"] = SymmetricEncryption.Encrypt(_password, "<encryption-passphrase>", "<encryption-salt>", "SHA1", 2, "<init-vector-16ch>", 256);
+                    Settings.Default["CacheProtectedPassword"] = SymmetricEncryption.Encrypt(_password, "PASSPHRASE_PLACEHOLDER", "SALT_PLACEHOLDER", "SHA1", 2, "IV_PLACEHOLDER16", 256);
                 }
                 else
                 {

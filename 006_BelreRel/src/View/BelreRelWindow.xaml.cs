@@ -255,7 +255,7 @@ namespace BelreRel.View
         private void RequestNavigate(object sender, RequestNavigateEventArgs e)
         {
             // Opens the link with the shell's default handler rather than inside the window.
-            System.Diagnostics.Process.Start(e.Uri.AbsoluteUri);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
         }
         
         /// <summary>

@@ -2145,7 +2145,7 @@ namespace BelreRel.ViewModel
 
         private void ShowHelpCommandExecute(object obj)
         {
-            Process.Start(BelreRel.Properties.Settings.Default.AlvavelExpWebUrl + @"/support/experience-faq.aspx");
+            Process.Start(new ProcessStartInfo(BelreRel.Properties.Settings.Default.AlvavelExpWebUrl + @"/support/experience-faq.aspx") { UseShellExecute = true });
         }
 
         /// <summary>
@@ -2299,7 +2299,7 @@ namespace BelreRel.ViewModel
             // Only a non-empty help URL is opened.
             if (!url.Equals(string.Empty))
             {
-                Process.Start(url);
+                Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
             }
         }
 
