@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.IO;
 using System.Net;
-using BelreRel.Utility;
-using Alvavel.Libs.Utility;
 using System.Reflection;
 
 namespace BelreRel.Model

@@ -21,7 +21,6 @@ using ApplicationRepository;
 using LorveVio.Control.ContentRepository;
 using LorveVio.SharedComponent;
 using LorveVio.SharedComponent.Controller;
-using LorveVio.SharedComponent.CustomControl;
 using LorveVio.SharedComponent.Model;
 using LorveVio.SharedComponent.Profile;
 using LorveVio.SharedComponent.Utilities;
