@@ -1246,7 +1246,7 @@ namespace BelreRel.ViewModel
         /// </summary>
         void _EonController_ViewModeSet(int viewmode)
         {
-            if (viewmode == (int)LorveVioController.ViewMode.MODE_2D)
+            if (viewmode == (int)LorveVioController.ViewMode.ViewMode2D)
             {
                 MessageBoxResult result = System.Windows.MessageBox.Show("Camera Views Supported only in 3D Mode \n Do you want to Switch to 3D Walk mode?"
                       , "No Support in 2D Mode", MessageBoxButton.YesNo, MessageBoxImage.Warning);
@@ -1258,7 +1258,7 @@ namespace BelreRel.ViewModel
                         return;
                     }
                     log.Debug("Set Navigation Mode to Walk");
-                    _EonController.SetViewMode(LorveVioController.ViewMode.WALK);
+                    _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode3DWalk);
                     this.CurrentNavMode = NavMode.ThreeDWalk;
                 }
             }
@@ -1627,7 +1627,7 @@ namespace BelreRel.ViewModel
             {
                 return;
             }
-            _EonController.SetViewMode(LorveVioController.ViewMode.WALK);
+            _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode3DWalk);
             this.CurrentNavMode = NavMode.ThreeDWalk;
         }
 
@@ -1638,7 +1638,7 @@ namespace BelreRel.ViewModel
                 return;
             }
             log.Debug("Set view mode to 3D Orbit View Mode");
-            _EonController.SetViewMode(LorveVioController.ViewMode.MODE_3D);
+            _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode3D);
             this.CurrentNavMode = NavMode.ThreeDOrbit;
         }
 
@@ -1649,7 +1649,7 @@ namespace BelreRel.ViewModel
                 return;
             }
             log.Debug("Set view mode to 2D View Mode");
-            _EonController.SetViewMode(LorveVioController.ViewMode.MODE_2D);
+            _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode2D);
             this.CurrentNavMode = NavMode.TwoDView;
         }
 
