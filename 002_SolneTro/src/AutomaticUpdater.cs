@@ -330,17 +330,18 @@ namespace SolneTro
                                 break;
                         }
 
+                        //send event that check for update dialog box has been finished irrespective of updated or not
+                        if (CheckUpdateFinished != null)
+                            CheckUpdateFinished();
                     };
                 checkupdate.Show();
             }
             catch (Exception e)
             {
                 log.Debug("Exception when checking for update " + e);
+                if (CheckUpdateFinished != null)
+                    CheckUpdateFinished();
             }
-
-            //send event that check for update dialog box has been finished irrespective of updated or not
-            if (CheckUpdateFinished != null)
-                CheckUpdateFinished();
         }
 
 
