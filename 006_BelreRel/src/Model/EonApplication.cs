@@ -242,6 +242,11 @@ namespace BelreRel.Model
             get { return _appinforepository.AboveBelowSimulationFilePath; }
         }
 
+        public string LeftRightStereoSimulationFilePath
+        {
+            get { return _appinforepository.LeftRightSimulationFilePath; }
+        }
+
         public string NormalSimulationFile
         {
             get { return _appinforepository.NormalSimulationFilePath; }

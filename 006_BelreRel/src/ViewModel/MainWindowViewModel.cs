@@ -2515,8 +2515,7 @@ namespace BelreRel.ViewModel
             }
             else if (CurrentRunningMode == RunningMode.APPLICATION)
             {
-                // Requires _CurrentApplication. STEREO_SIDEBYSIDE has no file of its own and falls
-                // to the normal simulation with stereo off.
+                // Requires _CurrentApplication.
                 switch (mode)
                 {
                     case StereoMode.STEREO:
@@ -2531,6 +2530,11 @@ namespace BelreRel.ViewModel
 
                     case StereoMode.STEREO_ABOVEBELOW:
                         StartSimulation(_CurrentApplication.AboveBelowStereoSimulationFilePath);
+                        IsStereoSimulation = true;
+                        break;
+
+                    case StereoMode.STEREO_SIDEBYSIDE:
+                        StartSimulation(_CurrentApplication.LeftRightStereoSimulationFilePath);
                         IsStereoSimulation = true;
                         break;
 
