@@ -242,6 +242,11 @@ namespace BelreRel.Model
             get { return _appinforepository.AboveBelowSimulationFilePath; }
         }
 
+        public string LeftRightStereoSimulationFilePath
+        {
+            get { return _appinforepository.LeftRightSimulationFilePath; }
+        }
+
         public string NormalSimulationFile
         {
             get { return _appinforepository.NormalSimulationFilePath; }
@@ -316,7 +321,7 @@ namespace BelreRel.Model
             stateTimer.Stop();
 
             FileDownloadState downloadstate = ApplicationRepositoryFactory.GetApplicationManager().RetrieveDownloadState(downloadindex);
-            if (downloadstate == FileDownloadState.SUCCESS)
+            if (downloadstate == FileDownloadState.DownloadFinished)
             {
                 try
                 {
@@ -374,7 +379,7 @@ namespace BelreRel.Model
             stateTimer.Stop();
 
             FileDownloadState downloadstate = ApplicationRepositoryFactory.GetApplicationManager().RetrieveDownloadState(downloadindex);
-            if (downloadstate == FileDownloadState.SUCCESS)
+            if (downloadstate == FileDownloadState.DownloadFinished)
             {
                 try
                 {
@@ -499,7 +504,7 @@ namespace BelreRel.Model
             {
                 switch (_appinforepository.ApplicationLicenseInfo.LicenseType)
                 {
-                    case LicenseType.TRIAL:
+                    case LicenseType.EVALUATION:
                         return "Trial";
                     case LicenseType.STANDARD:
                         return "Standard";
