@@ -55,7 +55,7 @@ namespace BelreRel.View {
             }
             switch (_autoUpdater.UpdateStatus)
             {
-                case SolneTro.View.CheckForUpdates.CheckUpdateStatus.UpdateAvailable:
+                case SolneTro.View.CheckForUpdates.CheckUpdateStatus.CHECK_NEW_UPDATE_FOUND:
                     {
                         if (_autoUpdater.DownloadingUpdate == true)
                         {
@@ -69,11 +69,11 @@ namespace BelreRel.View {
                         }
                     }
                     break;
-                case SolneTro.View.CheckForUpdates.CheckUpdateStatus.UpdateDownloaded:
+                case SolneTro.View.CheckForUpdates.CheckUpdateStatus.CHECK_UPDATE_DOWNLOADED_ALREADY:
                     tb_updatestatus.Text = "An update has been downloaded and is ready to install.";
                     button_applyupdate.Visibility = Visibility.Visible;
                     break;
-                case SolneTro.View.CheckForUpdates.CheckUpdateStatus.NoUpdateAvailable:
+                case SolneTro.View.CheckForUpdates.CheckUpdateStatus.CHECK_NO_NEW_UPDATE:
                     tb_updatestatus.Text = "BelreRel is up to date.";
                     break;
                 default:

@@ -33,10 +33,6 @@ namespace SolneTro.View
             CHECK_FAILED,
             CHECK_UPDATE_DOWNLOADED_ALREADY,
             CHECK_UNDEFINED,
-            // Names the about boxes use.
-            UpdateAvailable = CHECK_NEW_UPDATE_FOUND,
-            UpdateDownloaded = CHECK_UPDATE_DOWNLOADED_ALREADY,
-            NoUpdateAvailable = CHECK_NO_NEW_UPDATE,
         }
         
         public CheckUpdateStatus status = CheckUpdateStatus.CHECK_UNDEFINED;
