@@ -1,13 +1,9 @@
-using CylaDor.ExperienceServices.Controller;
 using CylaDor.ExperienceServices.CreatorServices;
-using AlnoRa.Control;
 using AlnoRa.Model;
 using AlnoRa.Model.Media;
-using EONControl;
 using LorveVio.Control.ContentRepository;
 using LorveVio.SharedComponent.Controller;
 using LorveVio.SharedComponent.Model.Media;
-using Microsoft.Practices.Prism.EventAggregation;
 using Newtonsoft.Json;
 using System;
 using System.Globalization;

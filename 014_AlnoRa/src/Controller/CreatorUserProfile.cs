@@ -116,7 +116,7 @@ namespace AlnoRa.Controller
         }
         public bool StereoEnabled()
         {
-            return ((currLicenseToken.Feature & (ulong)CylaDor.ExperienceServices.CreatorServices.CreatorFeature.Stereo) > 0 || IbenchMobileEnabled() || IdeskEnabled() || Alvavel.Libs.Utilities.EonStandaloneDynLoad.Instance.ValidateStereoLicense());
+            return ((currLicenseToken.Feature & (ulong)CylaDor.ExperienceServices.CreatorServices.CreatorFeature.Stereo) > 0 || IbenchMobileEnabled() || IdeskEnabled() || Alvavel.Libs.Utilities.AlvavelStandaloneDynLoad.Instance.ValidateStereoLicense());
         }
         public bool PublishSceneEnabled()
         {
@@ -532,7 +532,7 @@ namespace AlnoRa.Controller
                 if (IsRememberMe)
                 {
                     Properties.Settings.Default["CacheUserName"] = _username;
-                    Properties.Settings.Default["CacheProtectedPassword"] = (Alvavel.Libs.Utilities.SymmetricEncryption.Encrypt(_password, "<passphrase>", "<salt>", "SHA1", 2, "<init-vector>", 256));
+                    Properties.Settings.Default["CacheProtectedPassword"] = (Alvavel.Libs.Utilities.SymmetricEncryption.Encrypt(_password, "<passphrase>", "<salt>", "SHA1", 2, "<init-vector-16>", 256));
                 }
                 else
                 {

@@ -213,8 +213,8 @@ namespace AlnoRa.Model
             {
                 // URI thumbnails are returned unchanged; anything else is treated as a local file
                 // and is resolved by its file name under ThumbnailsPath.
-                if (Globals.CheckArgument(_content.Thumbnail) ==
-                    Globals.LoadProtocol.URI)
+                if (Globals.CheckArgument(_content.Thumbnail) !=
+                    Globals.LoadProtocol.local_file)
 
                     return _content.Thumbnail;
                 var filename = Path.GetFileName(_content.Thumbnail.ToString());
@@ -224,8 +224,8 @@ namespace AlnoRa.Model
             {
                 // Mirrors the getter, so a local path keeps only its file name and a URI is stored
                 // whole.
-                if (Globals.CheckArgument(value) ==
-                    Globals.LoadProtocol.URI)
+                if (Globals.CheckArgument(value) !=
+                    Globals.LoadProtocol.local_file)
 
                     _content.Thumbnail = value;
                 else

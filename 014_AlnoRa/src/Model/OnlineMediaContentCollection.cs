@@ -3,7 +3,7 @@ using CylaDor.ExperienceServices.CreatorServices;
 
 namespace AlnoRa.Model
 {
-    class OnlineMediaContentCollection : ObservableCollection<AlvavelMedia>
+    class OnlineMediaContentCollection : ObservableCollection<EonMedia>
     {
     }
 }

@@ -17,6 +17,9 @@ namespace AlnoRa.Model
     {
         public static int count;
 
+        // The controller edits from the UI are sent through; null on partial-update copies.
+        private CreatorEonController _controller;
+
         #region Constructors
 
         /// <summary>

@@ -4,8 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using AlnoRa.Controller;
-using System.Web.Script.Serialization;
-using System.Web;
 using System.IO;
 using LorveVio.Control.ContentRepository.Models;
 using System.Diagnostics;
@@ -41,6 +39,8 @@ namespace AlnoRa.Model
         /// is read when objects are added or their metadata is requested.
         /// </summary>
         Dictionary<String, LocalContentViewModel> _iSearchObjectDictionary = new Dictionary<string, LocalContentViewModel>();
+
+        private CreatorEonController _EonController;
 
         public SceneObjectCollection(CreatorEonController c)
             : base()
@@ -79,7 +79,7 @@ namespace AlnoRa.Model
             foreach(SceneObject so in this)
             {
                 foundReallocator = false;
-                if(LorveVio.SharedComponent.Globals.CheckArgument(so.PrototypeSource) == LorveVio.SharedComponent.Globals.LoadProtocol.eetp || LorveVio.SharedComponent.Globals.CheckArgument(so.PrototypeSource) == LorveVio.SharedComponent.Globals.LoadProtocol.http)
+                if(LorveVio.SharedComponent.Globals.CheckArgument(so.PrototypeSource) == LorveVio.SharedComponent.Globals.LoadProtocol.customprotocol || LorveVio.SharedComponent.Globals.CheckArgument(so.PrototypeSource) == LorveVio.SharedComponent.Globals.LoadProtocol.httpprotocol)
                 {
                     foundReallocator = true;
                 }
@@ -233,7 +233,7 @@ namespace AlnoRa.Model
                 so.ThumbnailURL = Path.GetFileName(metadata.ThumbnailURL);
                 // The catalog type fills in only an unknown type and never overrides one the
                 // engine sent.
-                if (so.Type == ContentType.None)
+                if (so.Type == ContentType.Unknown)
                 {
                     so.Type = metadata.Type;
                 }

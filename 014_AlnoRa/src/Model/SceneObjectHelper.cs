@@ -54,13 +54,13 @@ namespace AlnoRa.Model
                         contenttype = ContentType.Avatar;
                         break;
                     case "audio":
-                        contenttype = ContentType.SoundFile;
+                        contenttype = ContentType.Audio;
                         break;
                     case "video":
-                        contenttype = ContentType.VideoFile;
+                        contenttype = ContentType.Video;
                         break;
                     case "presentation":
-                        contenttype = ContentType.PowerPointFile;
+                        contenttype = ContentType.Presentation;
                         break;
                     default:
                         contenttype = ContentType.Object;

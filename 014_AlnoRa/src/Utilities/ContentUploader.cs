@@ -11,6 +11,7 @@ using LorveVio.SharedComponent;
 using _7ZipUtil;
 using System.Reflection;
 using log4net;
+using Configurations = LorveVio.Control.ContentRepository.Configurations;
 
 
 namespace AlnoRa.Utilities
@@ -155,7 +156,7 @@ namespace AlnoRa.Utilities
                 //check if content is finished processing
                 if (isSuccessful == true)
                 {
-                    EonContent result = EEPortalServices.GetContent(remoteID, FileFormat.UnityAssetBundle);
+                    CylaDor.ExperienceServices.CreatorServices.EonContent result = EEPortalServices.GetContent(remoteID, CylaDor.ExperienceServices.CreatorServices.FileFormat.UnityAssetBundle);
                     if (result != null && result.ColiseumType != CylaDor.ExperienceServices.CreatorServices.ColiseumType.None)
                     {
                         log.Debug("Finished uploading local eop to portal, conentID " + remoteID + " with name " + metadata.Name);

@@ -23,11 +23,15 @@ namespace AlnoRa.Utilities
             lock (_lockerqueue)
             {
                 // A download counts as running only if its start command reports success, so a
-                // failed start frees no slot later.
+                // failed start frees no slot later. The slot is taken before the start: an item
+                // already in the library finishes inside the start and gives it back at once
+                // through StartNextDownload.
                 if (numcurrentdownloading < numdownloadmax)
                 {
-                    if (download.StartDownloadCommandExecute(null))
-                        numcurrentdownloading++;
+                    numcurrentdownloading++;
+                    bool started = false;
+                    try { started = download.StartDownloadCommandExecute(null); }
+                    finally { if (!started) numcurrentdownloading--; }
                 }
                 else
                 {
@@ -65,8 +69,10 @@ namespace AlnoRa.Utilities
                             num--;
                             // A failed start is still dequeued and dropped, and its slot stays
                             // free until the next call.
-                            if (Temp.StartDownloadCommandExecute(null))
-                                numcurrentdownloading++;
+                            numcurrentdownloading++;
+                            bool started = false;
+                            try { started = Temp.StartDownloadCommandExecute(null); }
+                            finally { if (!started) numcurrentdownloading--; }
                         }
                     }
                 }

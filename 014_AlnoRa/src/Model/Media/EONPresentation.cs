@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows;
 using LorveVio.SharedComponent.Model.Media;
 using LorveVio.SharedComponent.Model;
 using Newtonsoft.Json;
@@ -8,10 +7,7 @@ using System.Text;
 using System.IO;
 using Microsoft.Win32;
 using LorveVio.SharedComponent;
-using LorveVio.SharedComponent.Model.References;
-using LorveVio.SharedComponent.Services;
 using System.Windows;
-using LorveVio.SharedComponent.Security;
 
 namespace AlnoRa.Model.Media
 {

@@ -12,7 +12,7 @@ namespace AlnoRa.Model
     /// <summary>
     /// Download queue whose commands act on every item with IsSelected set.
     /// </summary>
-    class AlvavelDownloadContentCollection : ObservableCollection<AlvavelDownloadContent>
+    class EonDownloadContentCollection : ObservableCollection<EonDownloadContent>
     {
         /// <summary>
         /// Keyed by content ID; Add throws if the same ID is added twice.
@@ -20,13 +20,13 @@ namespace AlnoRa.Model
         public HybridDictionary toRemove = new HybridDictionary();
 
 
-        public AlvavelDownloadContentCollection()
+        public EonDownloadContentCollection()
         { }
 
         public void StartDownloadCommandExecute(object obj)
         {
-            IEnumerable<AlvavelDownloadContent> selected = this.Where(items => items.IsSelected);
-            foreach (AlvavelDownloadContent item in selected)
+            IEnumerable<EonDownloadContent> selected = this.Where(items => items.IsSelected);
+            foreach (EonDownloadContent item in selected)
             {
                 DownloadMonitor.Instance.StartDownload(item);
             }
@@ -34,8 +34,8 @@ namespace AlnoRa.Model
 
         public void StopDownloadCommandExecute(object obj)
         {
-            IEnumerable<AlvavelDownloadContent> selected = this.Where(items => items.IsSelected);
-            foreach (AlvavelDownloadContent item in selected)
+            IEnumerable<EonDownloadContent> selected = this.Where(items => items.IsSelected);
+            foreach (EonDownloadContent item in selected)
             {
                 item.StopDownloadCommandExecute(null);
             }
@@ -45,11 +45,11 @@ namespace AlnoRa.Model
         {
             // Selection is copied to a list first because items are removed from the collection
             // inside the loop.
-            List<AlvavelDownloadContent> selectedItems = (from items in this where items.IsSelected select items).ToList<AlvavelDownloadContent>();
+            List<EonDownloadContent> selectedItems = (from items in this where items.IsSelected select items).ToList<EonDownloadContent>();
             // Nothing is asked or deleted when no item is selected.
             if ((selectedItems.Count > 0) && (System.Windows.Forms.MessageBox.Show("Are you sure you want to delete the selected content from the queue?", "Delete", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.OK))
             {
-                foreach (AlvavelDownloadContent item in selectedItems)
+                foreach (EonDownloadContent item in selectedItems)
                 {
                     // The download is stopped before the item leaves the queue.
                     item.StopDownloadCommandExecute(null);
@@ -60,8 +60,8 @@ namespace AlnoRa.Model
 
         public void AddToMyContentCommandExecute(object obj)
         {
-            List<AlvavelDownloadContent> selectedItems = (from items in this where items.IsSelected select items).ToList<AlvavelDownloadContent>();
-            foreach (AlvavelDownloadContent item in selectedItems)
+            List<EonDownloadContent> selectedItems = (from items in this where items.IsSelected select items).ToList<EonDownloadContent>();
+            foreach (EonDownloadContent item in selectedItems)
             {
                 if (item.AddToMyContentCommandExecute(null))
                 {
@@ -79,8 +79,8 @@ namespace AlnoRa.Model
         public System.Collections.ArrayList AddToMySceneCommandExecute(object obj)
         {
             System.Collections.ArrayList sceneIds = new System.Collections.ArrayList();
-            List<AlvavelDownloadContent> selectedItems = (from items in this where items.IsSelected select items).ToList<AlvavelDownloadContent>();
-            foreach (AlvavelDownloadContent item in selectedItems)
+            List<EonDownloadContent> selectedItems = (from items in this where items.IsSelected select items).ToList<EonDownloadContent>();
+            foreach (EonDownloadContent item in selectedItems)
             {
                 if (item.AddToMyContentCommandExecute(null))
                 {

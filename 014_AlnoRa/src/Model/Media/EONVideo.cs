@@ -7,11 +7,11 @@ using LorveVio.SharedComponent.Model.Media;
 
 namespace AlnoRa.Model.Media
 {
-    public class ALVAVELVideo : AlvavelMediaContentBase
+    public class EONVideo : EonMediaContentBase
     {
         #region Constructor
-        public ALVAVELVideo(Guid id, String path): base(id,path) { }
-        public ALVAVELVideo(String json)
+        public EONVideo(Guid id, String path): base(id,path) { }
+        public EONVideo(String json)
         {
             JObject video = JObject.Parse(json);
             this._ID = new Guid((String)video.SelectToken("id"));

@@ -8,9 +8,9 @@ using Newtonsoft.Json.Linq;
 
 namespace AlnoRa.Model.Media
 {
-    public class ALVAVELAudio : AlvavelMediaContentBase
+    public class EONAudio : EonMediaContentBase
     {
-        public ALVAVELAudio(System.Guid id, string path) :
+        public EONAudio(System.Guid id, string path) :
             base(id, path)
         { }
 
@@ -18,7 +18,7 @@ namespace AlnoRa.Model.Media
         /// Reads the fields written by ToJSONString; "id" must be present and hold a GUID string or
         /// the Guid constructor throws.
         /// </summary>
-        public ALVAVELAudio(string json)
+        public EONAudio(string json)
         {
             JObject json2 = JObject.Parse(json);
             this._ID = new System.Guid((string)json2.SelectToken("id"));

@@ -6,18 +6,19 @@ using AlnoRa.Controller;
 using AlnoRa.Utilities;
 using LorveVio.Control.ContentRepository;
 using LorveVio.SharedComponent.Model;
+using Configurations = LorveVio.Control.ContentRepository.Configurations;
 
 using CylaDor.ExperienceServices;
 using Alvavel.Libs.SceneFileManager.Utilities;
-using CylaDor.ExperienceServices.EEPortalServices;
+using static CylaDor.ExperienceServices.EEPortalServices;
 using CylaDor.ExperienceServices.CreatorServices;
 using Alvavel.Libs.Utilities;
 
 namespace AlnoRa.Model
 {
-    internal class AlvavelDownloadContent : ViewModelBase
+    internal class EonDownloadContent : ViewModelBase
     {
-        private AlvavelContent _content;
+        private EonContent _content;
         private DownloadManager _contentdownloader;
         private DownloadManager _thumbnaildownloader;
         private DownloadRecord _downloadrecord;
@@ -32,7 +33,7 @@ namespace AlnoRa.Model
         private int _DownloadProgressPercentage;
         private bool _IsSelected;
 
-        private void Init(AlvavelContent c, RepositoryManager repmanager)
+        private void Init(EonContent c, RepositoryManager repmanager)
         {
             _content = c;
             _repmanager = repmanager;
@@ -42,7 +43,7 @@ namespace AlnoRa.Model
             _contentdownloader.NotificationDownloadComplete += new DownloadManager.NotificationDownloadCompleteHandler(_downloader_NotificationDownloadComplete);
         }
 
-        public AlvavelDownloadContent(AlvavelContent c, RepositoryManager repmanager)
+        public EonDownloadContent(EonContent c, RepositoryManager repmanager)
         {
             Init(c, repmanager);
            
@@ -68,7 +69,7 @@ namespace AlnoRa.Model
         /// Resume constructor: rebuilds state from a saved record, so the destination folder is
         /// taken from the recorded file path, not created fresh.
         /// </summary>
-        public AlvavelDownloadContent(AlvavelContent c, RepositoryManager repmanager, string xmlfilepath, string thumbnailpath)
+        public EonDownloadContent(EonContent c, RepositoryManager repmanager, string xmlfilepath, string thumbnailpath)
         {
             Init(c, repmanager);
 
@@ -157,7 +158,7 @@ namespace AlnoRa.Model
             DownloadProgressPercentage = progress;
         }
 
-        public AlvavelContent ToAlvavelContent()
+        public EonContent ToEonContent()
         {
             return _content;
         }
@@ -354,7 +355,7 @@ namespace AlnoRa.Model
             {
                
 
-                LorveVio.Control.ContentRepository.Models.AlvavelLocalContent LC = ContentConversion.ConvertFromAlvavelContent(_content);
+                LorveVio.Control.ContentRepository.Models.EonLocalContent LC = ContentConversion.ConvertFromAlvavelContent(_content);
               
                 
                 //import the content too
