@@ -420,8 +420,10 @@ namespace AlnoRa.Controller
 
             if (e.FullPath.EndsWith("plansnapshot.png", StringComparison.InvariantCultureIgnoreCase))
             {
-                var img = System.Drawing.Image.FromFile(e.FullPath);
-                img.Save(snapshot, System.Drawing.Imaging.ImageFormat.Jpeg);
+                using (var img = System.Drawing.Image.FromFile(e.FullPath))
+                {
+                    img.Save(snapshot, System.Drawing.Imaging.ImageFormat.Jpeg);
+                }
             }
 
             // The snapshot URL is set on the UI thread, and ThumbnailCreated is raised only after

@@ -771,8 +771,7 @@ namespace AlnoRa.Model
 
         public bool? IsVisible
         {
-            // An unknown visibility reads as visible.
-            get { return _IsVisible.HasValue ? _IsVisible.Value : true; }
+            get { return _IsVisible; }
             set
             {
                 if (_IsVisible == null)
