@@ -1,13 +1,9 @@
-using CylaDor.ExperienceServices.Controller;
 using CylaDor.ExperienceServices.CreatorServices;
-using AlnoRa.Control;
 using AlnoRa.Model;
 using AlnoRa.Model.Media;
-using EONControl;
 using LorveVio.Control.ContentRepository;
 using LorveVio.SharedComponent.Controller;
 using LorveVio.SharedComponent.Model.Media;
-using Microsoft.Practices.Prism.EventAggregation;
 using Newtonsoft.Json;
 using System;
 using System.Globalization;
@@ -424,8 +420,10 @@ namespace AlnoRa.Controller
 
             if (e.FullPath.EndsWith("plansnapshot.png", StringComparison.InvariantCultureIgnoreCase))
             {
-                var img = System.Drawing.Image.FromFile(e.FullPath);
-                img.Save(snapshot, System.Drawing.Imaging.ImageFormat.Jpeg);
+                using (var img = System.Drawing.Image.FromFile(e.FullPath))
+                {
+                    img.Save(snapshot, System.Drawing.Imaging.ImageFormat.Jpeg);
+                }
             }
 
             // The snapshot URL is set on the UI thread, and ThumbnailCreated is raised only after
