@@ -34,9 +34,9 @@ namespace CylaDor.ExperienceServices
 
         /// <summary>
         /// Base address of the services; every client's endpoint is this plus the service's file
-        /// name.
+        /// name. The program's appSettings key "ServicesBaseAddress" overrides the default.
         /// </summary>
-        public static string ServicesBaseAddress { get; set; } = "http://portal.example/";
+        public static string ServicesBaseAddress { get; set; } = System.Configuration.ConfigurationManager.AppSettings["ServicesBaseAddress"] ?? "http://portal.example/";
 
         internal static EndpointAddress ServiceAddress(string service)
         {

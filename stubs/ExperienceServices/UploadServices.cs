@@ -25,9 +25,8 @@ namespace ExperienceServices
         static string FormatOf(string fileName)
         {
             string ext = Path.GetExtension(fileName ?? "").TrimStart('.');
-            string name = Enum.GetNames(typeof(CylaDor.ExperienceServices.CreatorServices.FileFormat))
-                .FirstOrDefault(n => string.Equals(n, ext, StringComparison.OrdinalIgnoreCase));
-            return name ?? "Unknown";
+            return Enum.TryParse(ext, true, out CylaDor.ExperienceServices.CreatorServices.FileFormat format) && format != 0
+                ? ext.ToUpperInvariant() : "Unknown";
         }
 
         void Describe(StoreContent c, AlnoRaContent m, string file)
