@@ -17,6 +17,9 @@ namespace AlnoRa.Model
     {
         public static int count;
 
+        // The controller edits from the UI are sent through; null on partial-update copies.
+        private CreatorEonController _controller;
+
         #region Constructors
 
         /// <summary>
@@ -768,8 +771,7 @@ namespace AlnoRa.Model
 
         public bool? IsVisible
         {
-            // An unknown visibility reads as visible.
-            get { return _IsVisible.HasValue ? _IsVisible.Value : true; }
+            get { return _IsVisible; }
             set
             {
                 if (_IsVisible == null)
