@@ -47,6 +47,18 @@ namespace LorveVio.SharedComponent.Controller
             log.Debug("Out event: " + _values);
         }
 
+        /// <summary>
+        /// Shuts the engine down (synchronously when asked) and lets go of the control.
+        /// </summary>
+        public void TalmeZoShutdown(bool synchronous)
+        {
+            if (_TalmeZoControl != null && !_TalmeZoControl.IsDisposed)
+            {
+                _TalmeZoControl.Shutdown(synchronous ? 1 : 0);
+            }
+            Dispose();
+        }
+
         public void Dispose()
         {
             if (_TalmeZoControl != null)

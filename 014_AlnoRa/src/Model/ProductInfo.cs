@@ -3,7 +3,7 @@ namespace AlnoRa.Model
     /// <summary>
     /// Queuing is the default value of an unset download status.
     /// </summary>
-    internal enum DownloadingStatus { Queuing, Downloading, Pause, Finished, Failed }
+    internal enum DownloadingStatus { Queuing, Downloading, Pause, Finished, Failed, None }
 }
 
 namespace AlnoRa.ViewModel

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using AlnoRa.CachedAsset;
 using AlnoRa.Controller;
 using AlnoRa.Model;
 using AlnoRa.Model.Media;
@@ -20,9 +19,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Globals = LorveVio.SharedComponent.Globals;
 using Point = System.Windows.Point;
-using AlnoRa.Model.Sprogare_Installer;
 using System.IO;
-using ActiproSoftware.Windows.Interactivity;
 using Application = System.Windows.Application;
 using System.Linq;
 using Action = System.Action;
@@ -531,7 +528,7 @@ namespace AlnoRa.ViewModel
 
             bool stereoenabled = false ;
 			// Check for standalone stereo license if online license is not valid
-            if (CreatorUserProfile.Instance.StereoEnabled() || EonStandaloneDynLoad.Instance.ValidateStereoLicense())
+            if (CreatorUserProfile.Instance.StereoEnabled() || AlvavelStandaloneDynLoad.Instance.ValidateStereoLicense())
                 stereoenabled = true;
             _EonController.SendEventToEon("HasStereoLicense=" + Convert.ToString(stereoenabled));
                 
@@ -620,7 +617,7 @@ namespace AlnoRa.ViewModel
                 String filepath = null;
                 switch (Globals.CheckArgument(sArg))
                 {
-                    case Globals.LoadProtocol.LocalFile:
+                    case Globals.LoadProtocol.local_file:
                         // Doubled backslashes in the argument are collapsed to single ones; any
                         // argument that is not a local file is logged and ignored.
                         filepath = sArg.Replace("\\\\", "\\");
@@ -689,7 +686,7 @@ namespace AlnoRa.ViewModel
 
         void _EonController_ViewModeSet(int viewmode)
         {
-            if (viewmode == (int)LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.TwoD)
+            if (viewmode == (int)LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.ViewMode2D)
             {
                 MessageBoxResult result = MessageBox.Show("Camera Views Supported only in 3D Mode \n Do you want to Switch to 3D Walk mode?", "No Support in 2D Mode", MessageBoxButton.YesNo, MessageBoxImage.Warning);
                 if (result == MessageBoxResult.Yes)
@@ -697,7 +694,7 @@ namespace AlnoRa.ViewModel
                     if (_EonController == null)
                         return;
                     log.Debug("Set Navigation Mode to Walk");
-                    _EonController.SetViewMode(LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.ThreeDWalk);
+                    _EonController.SetViewMode(LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.ViewMode3DWalk);
                     CurrentNavMode = NavMode.ThreeDWalk;
                 }
             }
@@ -708,14 +705,14 @@ namespace AlnoRa.ViewModel
         {
             switch (mode)
             {
-                case (int)LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.TwoD:
+                case (int)LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.ViewMode2D:
                     CurrentNavMode = NavMode.TwoDView;
                     break;
-                case (int)LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.ThreeDOrbit:
+                case (int)LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.ViewMode3D:
                     CurrentNavMode = NavMode.ThreeDOrbit;
                     break;
                 // Unknown modes fall back to walk mode.
-                case (int)LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.ThreeDWalk:
+                case (int)LorveVio.SharedComponent.Controller.LorveVioController.ViewMode.ViewMode3DWalk:
                 default:
                     CurrentNavMode = NavMode.ThreeDWalk;
                     break;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using AlnoRa.Controller;
 using Microsoft.Win32;
 using LorveVio.Control.ContentRepository;
-using LorveVio.Control.ContentRepository.Collections;
 using LorveVio.Control.ContentRepository.Models;
 using System.IO;
 using System.Threading;
@@ -671,10 +670,8 @@ namespace AlnoRa.ViewModel
                 EonLocalContent c = new EonLocalContent();
                 c.Type = _SelectedType;
                 string fullobjpath = openFileDialog.FileName;
-                // The .eop path is the source path with its extension replaced. Replace swaps
-                // every match of that text, not only the suffix, so a folder name that holds the
-                // same text as the extension is changed too.
-                c.Filename = fullobjpath.Replace(System.IO.Path.GetExtension(fullobjpath), ".eop");
+                // The .eop path is the source path with its extension replaced.
+                c.Filename = System.IO.Path.ChangeExtension(fullobjpath, ".eop");
 
                 string converterpath = @"C:\apps\EON 9.10.163.12165\Bin\EONContentTool.exe";
                 string msgCaption = "Processing...";
@@ -765,11 +762,8 @@ namespace AlnoRa.ViewModel
                 // with .eop, _ios.emp and _android.emp.
                 File.Move(androidpath, androidpathrenaming);
                 File.SetCreationTime(androidpathrenaming, DateTime.Now);
-                // Abort alone does not close a MessageBox that is blocked in native code. The
-                // dialog is also found by its dialog class and caption, and sent WM_CLOSE, so that
-                // Join can return. If the box has not been shown yet, FindWindow returns zero and
-                // Join waits on the abort alone.
-                msgbox.Abort();
+                // The wait box is found by its dialog class and caption and sent WM_CLOSE, so that
+                // Join can return.
                IntPtr HWND= FindWindow("#32770", msgCaption);
                if (HWND != IntPtr.Zero)
                {

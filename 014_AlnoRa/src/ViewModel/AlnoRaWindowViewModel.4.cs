@@ -22,7 +22,6 @@ using SolneTro;
 using LorveVio.Control.ContentRepository;
 using LorveVio.Control.ContentRepository.Models;
 using LorveVio.SharedComponent;
-using LorveVio.SharedComponent.Commands;
 using LorveVio.SharedComponent.Model;
 using LorveVio.SharedComponent.View;
 using LorveVio.SharedComponent.ViewModel;
@@ -34,6 +33,8 @@ using CylaDor.ExperienceServices;
 using CylaDor.ExperienceServices.CreatorServices;
 using GongSolutions.Wpf.DragDrop;
 #endregion
+
+using Configurations = LorveVio.Control.ContentRepository.Configurations;
 
 namespace AlnoRa.ViewModel
 {
@@ -828,7 +829,7 @@ namespace AlnoRa.ViewModel
         {
             try
             {
-                Process.Start(Properties.Settings.Default.ObdaTecWebUrl);
+                Process.Start(new ProcessStartInfo(Properties.Settings.Default.ObdaTecWebUrl) { UseShellExecute = true });
             }
             catch {}
         }
@@ -990,7 +991,7 @@ namespace AlnoRa.ViewModel
         private void OnLicenseToolExited(object sender, EventArgs e)
         {
             // Make sure we run this on the main thread.
-            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action<Window, string, string, string>(Globals.showCustomMessage), _MainView, "Please Re-start AlnoRa if you have installed a new license.");
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action<Window, string, string, string>(Globals.showCustomMessage), _MainView, "Please Re-start AlnoRa if you have installed a new license.", null, null);
         }
 
         #region LOCK/UNLOCK 3D Objects

@@ -9,7 +9,6 @@ using LorveVio.SharedComponent.Controller;
 using LorveVio.SharedComponent.Model;
 using LorveVio.SharedComponent.View;
 using LorveVio.SharedComponent.ViewModel;
-using Google.GData.Client;
 using GongSolutions.Wpf.DragDrop;
 using log4net;
 using Microsoft.Practices.Prism.Commands;
@@ -159,7 +158,7 @@ namespace AlnoRa.ViewModel
             if (bIsLocked && IsZSpaceHardwarePresent)
             {
                 if (!CreatorUserProfile.Instance.IbenchMobileEnabled() &&
-                    !Alvavel.Libs.Utilities.EonStandaloneDynLoad.Instance.ValidateIbenchMobileLicense())
+                    !Alvavel.Libs.Utilities.AlvavelStandaloneDynLoad.Instance.ValidateIbenchMobileLicense())
                 {
                     CustomMessageBox messageBox = new CustomMessageBox();
                     CustomMessageBoxViewModel viewModel = (CustomMessageBoxViewModel)messageBox.DataContext;
@@ -210,7 +209,7 @@ namespace AlnoRa.ViewModel
             if (bIsLocked && IsLeonar3doHardwarePresent)
             {
                 if (!CreatorUserProfile.Instance.IdeskEnabled() &&
-                   !Alvavel.Libs.Utilities.EonStandaloneDynLoad.Instance.ValidateIdeskLicense())
+                   !Alvavel.Libs.Utilities.AlvavelStandaloneDynLoad.Instance.ValidateIdeskLicense())
                 {
                     CustomMessageBox messageBox = new CustomMessageBox();
                     CustomMessageBoxViewModel viewModel = (CustomMessageBoxViewModel)messageBox.DataContext;
@@ -255,9 +254,9 @@ namespace AlnoRa.ViewModel
             // of this condition does not test bIsLocked, so a licensed Idesk device also restarts
             // the control when unlocking.
             if ((bIsLocked && IsZSpaceHardwarePresent && (CreatorUserProfile.Instance.IbenchMobileEnabled() ||
-                Alvavel.Libs.Utilities.EonStandaloneDynLoad.Instance.ValidateIbenchMobileLicense())) ||
+                Alvavel.Libs.Utilities.AlvavelStandaloneDynLoad.Instance.ValidateIbenchMobileLicense())) ||
                 (IsLeonar3doHardwarePresent && (CreatorUserProfile.Instance.IdeskEnabled() ||
-                Alvavel.Libs.Utilities.EonStandaloneDynLoad.Instance.ValidateIdeskLicense())))
+                Alvavel.Libs.Utilities.AlvavelStandaloneDynLoad.Instance.ValidateIdeskLicense())))
             {
                 // ReStart EonControl in VR Mode
                 var win = _MainView as AlnoRaWindow;
@@ -563,7 +562,7 @@ namespace AlnoRa.ViewModel
 
             log.Debug("Set view mode to 3D Walk mode");
 
-            _EonController.SetViewMode(LorveVioController.ViewMode.ThreeDWalk);
+            _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode3DWalk);
 
             CurrentNavMode = NavMode.ThreeDWalk;
 
@@ -577,7 +576,7 @@ namespace AlnoRa.ViewModel
 
             log.Debug("Set view mode to 3D Orbit View Mode");
 
-            _EonController.SetViewMode(LorveVioController.ViewMode.ThreeDOrbit);
+            _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode3D);
 
             CurrentNavMode = NavMode.ThreeDOrbit;
         }
@@ -590,7 +589,7 @@ namespace AlnoRa.ViewModel
 
             log.Debug("Set view mode to 2D View Mode");
 
-            _EonController.SetViewMode(LorveVioController.ViewMode.TwoD);
+            _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode2D);
 
             CurrentNavMode = NavMode.TwoDView;
 

@@ -17,16 +17,13 @@ using log4net;
 using Microsoft.Practices.Prism.Commands;
 using ActiproSoftware.Windows.Controls.Ribbon;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
-using ActiproSoftware.Windows.Controls.ToolBars;
 using GongSolutions.Wpf.DragDrop;
 using AxQuavoTro;
-using EON.ServiceMonitor;
 using LorveVio.SharedComponent.Controller;
 using LorveVio.SharedComponent.Model;
 using LorveVio.SharedComponent.View;
 using LorveVio.SharedComponent.ViewModel;
-using LorveVio.SharedComponent.Events;
-using LorveVio.SharedComponent.Model.Data.Quiz;
+using LorveVio.SharedComponent.Quiz.Models;
 using LorveVio.SharedComponent.Model.Media;
 using LorveVio.SharedComponent.Profile;
 using LorveVio.SharedComponent.Utilities;
@@ -39,15 +36,15 @@ using CylaDor.ExperienceServices.UploadService;
 using LorveVio.Control.ContentRepository;
 using LorveVio.Control.ContentRepository.Models;
 using AlnoRa.Controller;
-using AlnoRa.EonService;
 using AlnoRa.Model;
 using AlnoRa.Properties;
 using AlnoRa.View;
 using AlnoRa.Utilities;
-using LorveVio.Control.ContentRepository.Event;
-using LorveVio.SharedComponent.Model.Reactive;
-using ProductUpdater;
-using ActiproSoftware.Windows.Controls.Docking;
+
+using EonContent = CylaDor.ExperienceServices.CreatorServices.EonContent;
+using FileFormat = CylaDor.ExperienceServices.CreatorServices.FileFormat;
+using ColiseumType = CylaDor.ExperienceServices.CreatorServices.ColiseumType;
+using Configurations = LorveVio.Control.ContentRepository.Configurations;
 
 namespace AlnoRa.ViewModel
 {
@@ -111,7 +108,7 @@ namespace AlnoRa.ViewModel
                                 !ContentConversion.CompareType(fulleopcontent.ColiseumType, eopcontent.Type) || !ContentConversion.CompareCategory(
                                 fulleopcontent.Categories, eopcontent.Categories))
                             {
-                                EonLocalContent localcontent = ContentConversion.ConvertFromEonContent(fulleopcontent);
+                                EonLocalContent localcontent = ContentConversion.ConvertFromAlvavelContent(fulleopcontent);
                                 RepositoryManager.Instance.SaveContentMetadataToLocalStorage(localcontent);
                             }
                             else if (fulleopcontent.ContentURL != eopcontent.Source || fulleopcontent.ThumbnailURL != eopcontent.ThumbnailSource)
@@ -151,7 +148,7 @@ namespace AlnoRa.ViewModel
             e.Result = badcontentlist;
         }
 
-        private EonLocalContent ConverttoLocalContent(EonContent content)
+        private EonLocalContent ConverttoLocalContent(CylaDor.ExperienceServices.CreatorServices.EonContent content)
         {
             EonLocalContent localcontent = new EonLocalContent();
             localcontent.RemoteID = content.ID;
@@ -616,7 +613,7 @@ namespace AlnoRa.ViewModel
                 // grant stereo.
                 if (!CreatorUserProfile.Instance.StereoEnabled())
                 {
-                    licensevalidoffline = Alvavel.Libs.Utilities.EonStandaloneDynLoad.Instance.ValidateStereoLicense();
+                    licensevalidoffline = Alvavel.Libs.Utilities.AlvavelStandaloneDynLoad.Instance.ValidateStereoLicense();
                 }
                 // check stereo license validity
                 if (!licensevalidoffline)

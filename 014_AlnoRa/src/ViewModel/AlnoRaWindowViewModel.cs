@@ -3,9 +3,13 @@ using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Windows;
+using System.Linq;
+using AlnoRa.Utilities;
+using Microsoft.Practices.Prism.Commands;
 using System.Windows.Input;
 using Alvavel.Libs.SceneFileManager;
 using CylaDor.ExperienceServices;
+using CylaDor.ExperienceServices.CreatorServices;
 using ActiproSoftware.Windows.Controls.Ribbon.Input;
 using ActiproSoftware.Windows.DocumentManagement;
 using AlnoRa.Controller;
@@ -15,11 +19,14 @@ using AlnoRa.View;
 using LorveVio.Control.ContentRepository;
 using LorveVio.Control.ContentRepository.Models;
 using LorveVio.SharedComponent.Controller;
+using LorveVio.SharedComponent.Model;
 using LorveVio.SharedComponent.Model.Media;
 using LorveVio.SharedComponent.Utilities;
 using LorveVio.SharedComponent.View;
 using LorveVio.SharedComponent.ViewModel;
 using GongSolutions.Wpf.DragDrop;
+
+using Configurations = LorveVio.Control.ContentRepository.Configurations;
 
 namespace AlnoRa.ViewModel
 {
@@ -829,6 +836,849 @@ namespace AlnoRa.ViewModel
             }
         }
 
+        #endregion
+            #region FIELDS
+
+        private AxQuavoTro.AxControl2 talmeZoControl;
+        private EonWebController _webcontrol;
+        private BrowserWindow browserwindow;
+        private BrowserWindowViewModel browserwindowvm;
+        private AnnotationConfigurationWindow configurationwindow;
+        private AlnoRa.View.LorveVioSceneBrowser ExperienceSceneBrowser;
+        private AlnoRa.VirtualTourPlannerWindow VirtualTourPlannerWindow;
+        private LorveVio.SharedComponent.Quiz.Views.QuestionEditor _QuestionEditor;
+        private PlanLoadingWindow planloadwindow;
+        private System.Windows.Threading.DispatcherTimer _lockPlanTimer;
+        private AxSCREEN2VIDEOLib.AxScreen2Video axScreen2Video1;
+        private System.Runtime.InteropServices.HandleRef ownerHwnd;
+
+        private string previousopenfile = string.Empty;
+        private string _currentfilename = string.Empty;
+        private string filevideopath = string.Empty;
+        private string _SearchText;
+        private string _StatusMessage;
+        private string CREATORSIM;
+        private string IBENCHMOBILEEOSVIEWERSIM;
+        private string IDESKEOSVIEWERSIM;
+        private string IBENCHMOBILEINTERACTIONSIM;
+
+        private bool bStartUp;
+        private bool _IsDataDirty;
+        private bool _IsLockPlan;
+        private bool _DelayLockPlan;
+        private bool _IsExplodeButtonChecked;
+        private bool _IsWaitingForObjectLoaded;
+        private bool _IsObjectSelected;
+        private bool _IsSelectedObjectLocked;
+        private bool _IsSceneObjectFocus;
+        private bool _IsShowGrid;
+        private bool _IsShowFloatingIcons;
+        private bool _EditPivotPointMode;
+        private bool _IsThreeDApplcationScreenSelected;
+        private bool _IsPresentationScreenSelected;
+        private bool _IsVideoScreenSelected;
+        private bool _IsBoundingBoxSelected;
+        private bool _LorveVioWebBrowserCanGoBack;
+        private bool _LorveVioWebBrowserCanGoForward;
+        private bool _IsShowDownloadedContentOnly;
+        private bool _IsEnableObjectsInView = true;
+        private bool enableZSpace;
+
+        private StereoMode _DelayStereoMode;
+        private NavMode _CurrentNavMode;
+        private SceneObject _SelectedObject;
+        private Viewpoint _SelectedViewpoint;
+        private int _ScreenGrabNo;
+        private System.Windows.Data.ListCollectionView _LocalContentCollectionView;
+        private System.ComponentModel.ICollectionView _SceneObjectCollectionView;
+        private EonDownloadContentCollection _DownloadingCollection;
+        private System.Collections.ArrayList listAddDirecttoScene = new System.Collections.ArrayList();
+        private System.Collections.ArrayList StoredModelDownloadQueue = new System.Collections.ArrayList();
+        private RepositoryManager repositorymanager;
+        private System.ComponentModel.BackgroundWorker validateworker = new System.ComponentModel.BackgroundWorker();
+        private SolneTro.AutomaticUpdater autoupdate = new SolneTro.AutomaticUpdater();
+        private System.Collections.Hashtable DefaultUserContent = new System.Collections.Hashtable();
+        private Action bq;
+        private MeetNowExecutedHandler br;
+
+        private string ProductUpdatesDirPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AlnoRa", "Updates");
+        #endregion
+
+        #region CONSTRUCTOR
+        /// <summary>
+        /// Resolves the engine simulation paths, wires the updater, the content lists and their
+        /// filters, the content validation worker and creates the commands.
+        /// </summary>
+        public AlnoRaWindowViewModel()
+        {
+            bStartUp = true;
+            _SearchText = "";
+            _ScreenGrabNo = 1;
+            CREATORSIM = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "EonPrototypeViewer.edz");
+            IBENCHMOBILEEOSVIEWERSIM = Path.Combine(Configurations.UserSimulationPath, "IbenchMobileEosViewer.edz");
+            IDESKEOSVIEWERSIM = Path.Combine(Configurations.UserSimulationPath, "IdeskEosViewer.edz");
+            IBENCHMOBILEINTERACTIONSIM = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "IbenchMobileInteraction.edz");
+
+            repositorymanager = RepositoryManager.Instance;
+            ViewMakerUserData = new System.Collections.ObjectModel.ObservableCollection<Viewpoint>();
+            _DownloadingCollection = new EonDownloadContentCollection();
+
+            // Does nothing when the folder already exists.
+            Directory.CreateDirectory(ProductUpdatesDirPath);
+            autoupdate.CheckForUpdateStartUp = Properties.Settings.Default.CheckForUpdateStartUp;
+            autoupdate.ProductUpdatesDirPath = ProductUpdatesDirPath;
+            autoupdate.ProductName = "AlnoRa";
+            autoupdate.CurrentVersionString = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+            autoupdate.SaveAutomaticCheck += SetCheckForUpdateAtStartup;
+            autoupdate.StartUpdateInstaller += StartInstaller;
+            autoupdate.CheckUpdateFinished += EnableCheckUpdate;
+            // While the startup check runs, the manual command stays disabled.
+            IsCheckUpdateEnabled = !Properties.Settings.Default.CheckForUpdateStartUp;
+
+            LocalContentList = new LocalContentCollection(repositorymanager);
+            LocalContentList.LocalContentLoaded += LocalContentList_LocalContentLoaded;
+            _LocalContentCollectionView = new System.Windows.Data.ListCollectionView(LocalContentList);
+            _LocalContentCollectionView.Filter = ContentFilterCheck;
+            DownloadQueueCollectionView = new System.Windows.Data.ListCollectionView(_DownloadingCollection);
+            DownloadQueueCollectionView.Filter = DownloadQueueFilterCheck;
+
+            UserName = "Guest";
+
+            InitializeEx();
+            InitializeCommands();
+
+            AddContentIntoSceneCommand = new DelegateCommand<object>(LoadContentIntoActiveScene);
+            AddDefaultContenttoDownloadQueueCommand = new DelegateCommand<object>(AddDefaultContenttoDownloadQueueCommandExecute);
+            AddDownloadedContentIntoSceneCommand = new DelegateCommand<object>(AddDownloadedContent3DScene);
+            AddGateCommand = new DelegateCommand<object>(AddGateCommandExecute);
+            AddToMyContentCommand = new DelegateCommand<object>(AddToMyContentCommandExecute);
+            BoundingBoxScreenCommand = new DelegateCommand<object>(BoundingBoxScreenCommandExecute);
+            CheckForProductUpdateCommand = new DelegateCommand<object>(CheckForProductUpdateCommandExecute);
+            CheckForUnsaveCommand = new DelegateCommand<object>(CheckForUnsaveCommandExecute);
+            CloneCommand = new DelegateCommand<object>(CloneCommandExecute);
+            CloseWindowCommand = new DelegateCommand<object>(CloseWindowCommandExecute);
+            CreateThumbnailCommand = new DelegateCommand<object>(CreateThumbnailCommandExecute);
+            DeleteCommand = new DelegateCommand<object>(DeleteCommandExecute);
+            DeleteViewpointCommand = new DelegateCommand<object>(DeleteViewpointCommandExecute);
+            EditPivotPointCommand = new DelegateCommand<object>(EditPivotPointCommandExecute);
+            ExplodeObjectCommad = new DelegateCommand<object>(ExplodeObjectCommadExecute);
+            FacebookLoginCommand = new DelegateCommand<object>(FacebookLoginCommandExecute);
+            ForgetObjectViewpointCommand = new DelegateCommand<object>(ForgetObjectViewpointCommandExecute);
+            FullScreenCommand = new DelegateCommand<object>(FullScreenCommandExecute);
+            GoogleLoginCommand = new DelegateCommand<object>(GoogleLoginCommandExecute);
+            HideAllScreensCommand = new DelegateCommand<object>(HideAllScreensCommandExecute);
+            HomeCommand = new DelegateCommand<object>(HomeCommandExecute);
+            ImportContentCommand = new DelegateCommand<object>(ImportContentCommandExecute);
+            LevelToGridCommand = new DelegateCommand<object>(LevelToGridCommandExecute);
+            LinkedInLoginCommand = new DelegateCommand<object>(LinkedInLoginCommandExecute);
+            LoadInteractiveShapeCommand = new DelegateCommand<object>(LoadInteractiveShapeCommandExecute, LoadInteractiveShapeCommandCanExecute);
+            LoadViewpointCommand = new DelegateCommand<object>(LoadViewpointCommandExecute);
+            LockAllObjectsCommand = new DelegateCommand<object>(LockAllObjectsCommandExecute);
+            LockPlanCommand = new DelegateCommand<object>(LockPlanCommandExecute);
+            LogoutCommand = new DelegateCommand<object>(LogoutCommandExecute);
+            MeetNowCommand = new DelegateCommand<object>(MeetNowCommandExecute);
+            MultiUserTabCommand = new DelegateCommand<object>(MultiUserTabCommandExecute);
+            NewEnvironmentCommand = new DelegateCommand<object>(NewEnvironmentCommandExecute);
+            NewViewpointCommand = new DelegateCommand<object>(NewViewpointCommandExecute);
+            ObjectBackgroundCommand = new DelegateCommand<object>(ObjectBackgroundCommandExecute);
+            OpenAnnotationSettingCommand = new DelegateCommand<object>(OpenAnnotationSettingCommandExecute);
+            OpenColorChooserCommand = new DelegateCommand<object>(OpenColorChooserCommandExecute);
+            OpenEnvironmentCommand = new DelegateCommand<object>(OpenEnvironmentCommandExecute);
+            OpenFarClipConfigurationCommand = new DelegateCommand<object>(OpenFarClipConfigurationCommandExecute);
+            OpenStereoOptimizerCommand = new DelegateCommand<object>(OpenStereoOptimizerCommandExecute);
+            PauseDownloadCommand = new DelegateCommand<object>(PauseDownloadCommandExecute);
+            PlaceObjectsOnGridCommand = new DelegateCommand<object>(PlaceObjectsOnGridCommandExecute);
+            PlanVirtualTourCommand = new DelegateCommand<object>(PlanVirtualTourCommandExecute);
+            PresentationScreenCommand = new DelegateCommand<object>(PresentationScreenCommandExecute);
+            PublishEnvironmentCommand = new DelegateCommand<object>(PublishEnvironmentCommandExecute);
+            RemoveContentFromLocalRepositoryCommand = new DelegateCommand<object>(RemoveLocalContentExecute, ActionOnLocalContentCanExecute);
+            RenameViewpointCommand = new DelegateCommand<object>(RenameViewpointCommandExecute);
+            ResetPivotToCenterCommand = new DelegateCommand<object>(ResetPivotToCenterCommandExecute);
+            ResetScaleCommand = new DelegateCommand<object>(ResetScaleCommandExecute);
+            SaveAsEnvironmentCommand = new DelegateCommand<object>(SaveAsEnvironmentCommandExecute);
+            SaveEnvironmentCommand = new DelegateCommand<object>(SaveEnvironmentCommandExecute);
+            SaveObjectViewpointCommand = new DelegateCommand<object>(SaveObjectViewpointCommandExecute);
+            SaveViewpointCommand = new DelegateCommand<object>(SaveViewpointCommandExecute);
+            ScaleDownCommand = new DelegateCommand<object>(ScaleDownCommandExecute);
+            ScaleUpCommand = new DelegateCommand<object>(ScaleUpCommandExecute);
+            SceneBackgroundCommand = new DelegateCommand<object>(SceneBackgroundCommandExecute);
+            ScreenCaptureCommand = new DelegateCommand<object>(ScreenCaptureCommandExecute);
+            SetObjectViewCommand = new DelegateCommand<object>(SetObjectViewCommandExecute);
+            SetZeroParallaxToSelectedObjCommand = new DelegateCommand<object>(SetZeroParallaxToSelectedObjCommandExecute);
+            ShowAboutUsCommand = new DelegateCommand<object>(ShowAboutUsCommandExecute);
+            ShowActivateLicenseKeyCommand = new DelegateCommand<object>(ShowActivateLicenseKeyCommandExecute);
+            ShowApplicationSettingsCommand = new DelegateCommand<object>(ShowApplicationSettingsCommandExecute);
+            ShowExperienceJournalCommand = new DelegateCommand<object>(ShowExperienceJournalCommandExecute);
+            ShowFloatingIconsCommand = new DelegateCommand<object>(ShowFloatingIconsCommandExecute);
+            ShowGridCommand = new DelegateCommand<object>(ShowGridCommandExecute);
+            ShowHelpCommand = new DelegateCommand<object>(ShowHelpCommandExecute);
+            ShowLicenseToolCommand = new DelegateCommand<object>(ShowLicenseToolCommandExecute);
+            ShowObdaTecWebSiteCommand = new DelegateCommand<object>(ShowObdaTecWebSiteCommandExecute);
+            StartDownloadCommand = new DelegateCommand<object>(StartDownloadCommandExecute);
+            StereoOnOffCommand = new DelegateCommand<object>(StereoOnOffCommandExecute);
+            StereoTabCommand = new DelegateCommand<object>(StereoTabCommandExecute);
+            SubmitBugReportCommand = new DelegateCommand<object>(SubmitBugCommandExecute);
+            SwapEyeCommand = new DelegateCommand<object>(SwapEyeCommandExecute);
+            ThreeDApplicationCommand = new DelegateCommand<object>(ThreeDApplicationCommandExecute);
+            ThreeDOrbitCommand = new DelegateCommand<object>(ThreeDOrbitCommandExecute);
+            ThreeDWalkCommand = new DelegateCommand<object>(ThreeDWalkCommandExecute);
+            ToggleEnableZSpaceCommand = new DelegateCommand<object>(ToggleEnableZSpaceCommandExecute);
+            TwitterLoginCommand = new DelegateCommand<object>(TwitterLoginCommandExecute);
+            TwoDModeCommand = new DelegateCommand<object>(TwoDModeCommandExecute);
+            UnlockAllObjectsCommand = new DelegateCommand<object>(UnlockAllObjectsCommandExecute);
+            UnlockPlanCommand = new DelegateCommand<object>(UnlockPlanCommandExecute);
+            UpdateLocalContentCommand = new DelegateCommand<object>(UpdateLocalContentCommandExecute);
+            VideoScreenCommand = new DelegateCommand<object>(VideoScreenCommandExecute);
+            VideoTabSelectedCommand = new DelegateCommand<object>(VideoTabSelectedCommmandExecute);
+            ViewContentDetailsAtLocalRepositoryCommand = new DelegateCommand<object>(ViewDetailLocalContentExecute, ActionOnLocalContentCanExecute);
+            ViewEEPProfileCommand = new DelegateCommand<object>(ViewEEPProfileCommandExecute);
+            WebBrowserGoBackCommand = new DelegateCommand<object>(o => WebBrowserGoBack(o as System.Windows.Controls.WebBrowser), o => WebBrowserCanGoBack(o as System.Windows.Controls.WebBrowser));
+            WebBrowserGoForwardCommand = new DelegateCommand<object>(o => WebBrowserGoForward(o as System.Windows.Controls.WebBrowser), o => WebBrowserCanGoForward(o as System.Windows.Controls.WebBrowser));
+            WebBrowserGoHomeCommand = new DelegateCommand<object>(o => WebBrowserGoHome(o as System.Windows.Controls.WebBrowser));
+            WebBrowserRefreshCommand = new DelegateCommand<object>(o => WebBrowserRefresh(o as System.Windows.Controls.WebBrowser));
+            ZoomExtentsCommand = new DelegateCommand<object>(ZoomExtentsCommandExecute);
+
+            validateworker.DoWork += validateworker_DoWork;
+            validateworker.RunWorkerAsync();
+        }
+        #endregion
+
+        #region PROPERTIES
+        private bool _isSimulationLoaded;
+        public bool IsSimulationLoaded
+        {
+            get { return _isSimulationLoaded; }
+            set
+            {
+                _isSimulationLoaded = value;
+                OnPropertyChanged("IsSimulationLoaded");
+            }
+        }
+
+        private bool _lockPlanOnPlanLoaded;
+        public bool LockPlanOnPlanLoaded
+        {
+            get { return _lockPlanOnPlanLoaded; }
+            set
+            {
+                _lockPlanOnPlanLoaded = value;
+                OnPropertyChanged("LockPlanOnPlanLoaded");
+            }
+        }
+
+        private bool _skipFullscreenDialog;
+        public bool SkipFullscreenDialog
+        {
+            get { return _skipFullscreenDialog; }
+            set
+            {
+                _skipFullscreenDialog = value;
+                OnPropertyChanged("SkipFullscreenDialog");
+            }
+        }
+
+        private bool _simulationHasEditFeature;
+        public bool SimulationHasEditFeature
+        {
+            get { return _simulationHasEditFeature; }
+            set
+            {
+                _simulationHasEditFeature = value;
+                OnPropertyChanged("SimulationHasEditFeature");
+            }
+        }
+
+        private bool _isScreenRecordMode;
+        public bool IsScreenRecordMode
+        {
+            get { return _isScreenRecordMode; }
+            set
+            {
+                _isScreenRecordMode = value;
+                OnPropertyChanged("IsScreenRecordMode");
+            }
+        }
+
+        private bool _isCameraTabSelected;
+        public bool IsCameraTabSelected
+        {
+            get { return _isCameraTabSelected; }
+            set
+            {
+                _isCameraTabSelected = value;
+                OnPropertyChanged("IsCameraTabSelected");
+            }
+        }
+
+        private bool _isMyLibraryInFocus;
+        public bool IsMyLibraryInFocus
+        {
+            get { return _isMyLibraryInFocus; }
+            set
+            {
+                _isMyLibraryInFocus = value;
+                OnPropertyChanged("IsMyLibraryInFocus");
+            }
+        }
+
+        private bool _isExpandDownloadingQueue;
+        public bool IsExpandDownloadingQueue
+        {
+            get { return _isExpandDownloadingQueue; }
+            set
+            {
+                _isExpandDownloadingQueue = value;
+                OnPropertyChanged("IsExpandDownloadingQueue");
+            }
+        }
+
+        public bool IsShowDownloadedContentOnly
+        {
+            get { return _IsShowDownloadedContentOnly; }
+            set
+            {
+                _IsShowDownloadedContentOnly = value;
+                OnPropertyChanged("IsShowDownloadedContentOnly");
+                if (DownloadQueueCollectionView != null)
+                    DownloadQueueCollectionView.Refresh();
+            }
+        }
+
+        public bool IsEnableObjectsInView
+        {
+            get { return _IsEnableObjectsInView; }
+            set
+            {
+                _IsEnableObjectsInView = value;
+                OnPropertyChanged("IsEnableObjectsInView");
+                if (_LocalContentCollectionView != null)
+                    _LocalContentCollectionView.Refresh();
+            }
+        }
+
+        private bool _isEnableEnvironmentsInView;
+        public bool IsEnableEnvironmentsInView
+        {
+            get { return _isEnableEnvironmentsInView; }
+            set
+            {
+                _isEnableEnvironmentsInView = value;
+                OnPropertyChanged("IsEnableEnvironmentsInView");
+                if (_LocalContentCollectionView != null)
+                    _LocalContentCollectionView.Refresh();
+            }
+        }
+
+        private bool _isSceneBackgroundColor;
+        public bool IsSceneBackgroundColor
+        {
+            get { return _isSceneBackgroundColor; }
+            set
+            {
+                _isSceneBackgroundColor = value;
+                OnPropertyChanged("IsSceneBackgroundColor");
+            }
+        }
+
+        private bool _isObjectBackgroundColor;
+        public bool IsObjectBackgroundColor
+        {
+            get { return _isObjectBackgroundColor; }
+            set
+            {
+                _isObjectBackgroundColor = value;
+                OnPropertyChanged("IsObjectBackgroundColor");
+            }
+        }
+
+        private bool _isPlaceObjectsOnGrid;
+        public bool IsPlaceObjectsOnGrid
+        {
+            get { return _isPlaceObjectsOnGrid; }
+            set
+            {
+                _isPlaceObjectsOnGrid = value;
+                OnPropertyChanged("IsPlaceObjectsOnGrid");
+            }
+        }
+
+        private bool _isStereoSimulation;
+        public bool IsStereoSimulation
+        {
+            get { return _isStereoSimulation; }
+            set
+            {
+                _isStereoSimulation = value;
+                OnPropertyChanged("IsStereoSimulation");
+            }
+        }
+
+        private bool _isStereoLicensed;
+        public bool IsStereoLicensed
+        {
+            get { return _isStereoLicensed; }
+            set
+            {
+                _isStereoLicensed = value;
+                OnPropertyChanged("IsStereoLicensed");
+            }
+        }
+
+        private bool _isStereoOptimizerEnabled;
+        public bool IsStereoOptimizerEnabled
+        {
+            get { return _isStereoOptimizerEnabled; }
+            set
+            {
+                _isStereoOptimizerEnabled = value;
+                OnPropertyChanged("IsStereoOptimizerEnabled");
+            }
+        }
+
+        private bool _isClippingChangerDisplayed;
+        public bool IsClippingChangerDisplayed
+        {
+            get { return _isClippingChangerDisplayed; }
+            set
+            {
+                _isClippingChangerDisplayed = value;
+                OnPropertyChanged("IsClippingChangerDisplayed");
+            }
+        }
+
+        private bool _isCheckUpdateEnabled;
+        public bool IsCheckUpdateEnabled
+        {
+            get { return _isCheckUpdateEnabled; }
+            set
+            {
+                _isCheckUpdateEnabled = value;
+                OnPropertyChanged("IsCheckUpdateEnabled");
+            }
+        }
+
+        private byte _r;
+        public byte R
+        {
+            get { return _r; }
+            set
+            {
+                _r = value;
+                OnPropertyChanged("R");
+            }
+        }
+
+        private byte _g;
+        public byte G
+        {
+            get { return _g; }
+            set
+            {
+                _g = value;
+                OnPropertyChanged("G");
+            }
+        }
+
+        private byte _b;
+        public byte B
+        {
+            get { return _b; }
+            set
+            {
+                _b = value;
+                OnPropertyChanged("B");
+            }
+        }
+
+        private Visibility _setObjectViewVisibility;
+        public Visibility SetObjectViewVisibility
+        {
+            get { return _setObjectViewVisibility; }
+            set
+            {
+                _setObjectViewVisibility = value;
+                OnPropertyChanged("SetObjectViewVisibility");
+            }
+        }
+
+        private string _windowTitle;
+        public string WindowTitle
+        {
+            get { return _windowTitle; }
+            set
+            {
+                _windowTitle = value;
+                OnPropertyChanged("WindowTitle");
+            }
+        }
+
+        private string _mainTitle;
+        public string MainTitle
+        {
+            get { return _mainTitle; }
+            set
+            {
+                _mainTitle = value;
+                OnPropertyChanged("MainTitle");
+            }
+        }
+
+        private string _poweredByEon;
+        public string PoweredByEon
+        {
+            get { return _poweredByEon; }
+            set
+            {
+                _poweredByEon = value;
+                OnPropertyChanged("PoweredByEon");
+            }
+        }
+
+        private string _currentSnapshotURL;
+        public string CurrentSnapshotURL
+        {
+            get { return _currentSnapshotURL; }
+            set
+            {
+                _currentSnapshotURL = value;
+                OnPropertyChanged("CurrentSnapshotURL");
+            }
+        }
+
+        private RecentDocumentManager _recentDocuments;
+        public RecentDocumentManager RecentDocuments
+        {
+            get { return _recentDocuments; }
+            set
+            {
+                _recentDocuments = value;
+                OnPropertyChanged("RecentDocuments");
+            }
+        }
+
+        private LocalContentCollection _localContentList;
+        public LocalContentCollection LocalContentList
+        {
+            get { return _localContentList; }
+            set
+            {
+                _localContentList = value;
+                OnPropertyChanged("LocalContentList");
+            }
+        }
+
+        private EonCredential _cachedCredential;
+        public EonCredential CachedCredential
+        {
+            get { return _cachedCredential; }
+            set
+            {
+                _cachedCredential = value;
+                OnPropertyChanged("CachedCredential");
+            }
+        }
+
+        private string _inputUserName;
+        public string InputUserName
+        {
+            get { return _inputUserName; }
+            set
+            {
+                _inputUserName = value;
+                OnPropertyChanged("InputUserName");
+            }
+        }
+
+        private string _inputPassword;
+        public string InputPassword
+        {
+            get { return _inputPassword; }
+            set
+            {
+                _inputPassword = value;
+                OnPropertyChanged("InputPassword");
+            }
+        }
+
+        private string _userName;
+        public string UserName
+        {
+            get { return _userName; }
+            set
+            {
+                _userName = value;
+                OnPropertyChanged("UserName");
+            }
+        }
+
+        private int _currentLoadedStereoMode;
+        public int CurrentLoadedStereoMode
+        {
+            get { return _currentLoadedStereoMode; }
+            set
+            {
+                _currentLoadedStereoMode = value;
+                OnPropertyChanged("CurrentLoadedStereoMode");
+            }
+        }
+        /// <summary>
+        /// Setting it true gives the keyboard focus to the engine host.
+        /// </summary>
+        public bool IsTalmeZoInFocus
+        {
+            get { return talmeZoControl != null && talmeZoControl.Focused; }
+            set
+            {
+                if (value && talmeZoControl != null && !talmeZoControl.IsDisposed)
+                    talmeZoControl.Focus();
+                OnPropertyChanged("IsTalmeZoInFocus");
+            }
+        }
+
+        /// <summary>
+        /// A gate needs an editable scene and a signed-in user.
+        /// </summary>
+        public bool IsAddGateEnabled
+        {
+            get { return !IsLockPlan && IsAuthenticated; }
+        }
+
+        private Version _EonVersion = new Version();
+        public Version EonVersion
+        {
+            get { return _EonVersion; }
+            set
+            {
+                // PoweredByEon follows every change of version.
+                if (value.CompareTo(_EonVersion) != 0)
+                {
+                    _EonVersion = value;
+                    OnPropertyChanged("EonVersion");
+                    PoweredByEon = "Powered by EON " + _EonVersion.ToString();
+                }
+            }
+        }
+
+        public EoSInformation CurrentEoSInformation
+        {
+            get { return _EonController.EOSInformation; }
+        }
+
+        public System.ComponentModel.ICollectionView LocalContentCollectionView
+        {
+            get { return _LocalContentCollectionView; }
+        }
+
+        public System.ComponentModel.ICollectionView DownloadQueueCollectionView { get; private set; }
+
+        public EonDownloadContentCollection DownloadingCollection
+        {
+            get { return _DownloadingCollection; }
+        }
+
+        public System.ComponentModel.ICollectionView SceneObjectCollectionView
+        {
+            get
+            {
+                if (_SceneObjectCollectionView == null && _EonController != null)
+                    _SceneObjectCollectionView = System.Windows.Data.CollectionViewSource.GetDefaultView(GetEonController().SceneObjectCollection);
+                return _SceneObjectCollectionView;
+            }
+        }
+
+        public event LoginExecutedHandler LoginExecuted;
+
+        public event Action RequestClose
+        {
+            add { bq += value; }
+            remove { bq -= value; }
+        }
+        #endregion
+
+        #region METHODS
+        internal CreatorEonController GetEonController()
+        {
+            return _EonController as CreatorEonController;
+        }
+
+        private void CloseLoadingWindow()
+        {
+            if (planloadwindow != null)
+                planloadwindow.Close();
+        }
+
+        internal void InitializeVideoControl(AxSCREEN2VIDEOLib.AxScreen2Video recorder)
+        {
+            axScreen2Video1 = recorder;
+        }
+
+        private void LocalContentList_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            OnPropertyChanged("LocalContentList");
+        }
+
+        /// <summary>
+        /// Queues the user's portal content that is neither local nor already queued.
+        /// </summary>
+        private void CheckForPurchasedContent()
+        {
+            if (!CreatorUserProfile.Instance.isAuthenticated)
+                return;
+            try
+            {
+                EonContentCollection usercontent = EEPortalServices.GetUserContent(CreatorUserProfile.Instance.UserID, FileFormat.eop);
+                foreach (EonContent content in CompareToGetPurchasedContent(usercontent))
+                    AddToDownloadQueue(content);
+            }
+            catch (Exception ex)
+            {
+                log.Error("Unable to retrieve the purchased content", ex);
+            }
+        }
+
+        /// <summary>
+        /// Keeps the entries that are neither in the local library nor in the download queue.
+        /// </summary>
+        private EonContentCollection CompareToGetPurchasedContent(EonContentCollection contents)
+        {
+            EonContentCollection result = new EonContentCollection();
+            if (contents == null)
+                return result;
+            foreach (EonContent content in contents)
+            {
+                if (LocalContentList.Get(content.ID) != null)
+                    continue;
+                if (_DownloadingCollection.Any(d => d.ToEonContent().ID == content.ID))
+                    continue;
+                result.Add(content);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The portal browser asked for one content: it goes into the download queue.
+        /// </summary>
+        private void CheckForDownloadRequest(int contentID)
+        {
+            try
+            {
+                AddToDownloadQueue(EEPortalServices.GetContent(contentID, FileFormat.eop));
+            }
+            catch (Exception ex)
+            {
+                log.Error("Unable to retrieve content " + contentID, ex);
+            }
+        }
+
+        /// <summary>
+        /// The portal browser or a gate asked for a scene: it is downloaded and opened.
+        /// </summary>
+        private void CheckForDownloadSceneRequest(int contentID, bool fromGate)
+        {
+            StartLoadingWindow();
+            DownloadAndOpenScene(contentID);
+        }
+
+        /// <summary>
+        /// Remembers the queued content so that the queue can be restored after a new login.
+        /// </summary>
+        private void AddNewContentDownloadQueue(EonContent content)
+        {
+            StoredModelDownloadQueue.Add(content);
+        }
+
+        private void AutomaticContentDownload(EonDownloadContent download)
+        {
+            DownloadMonitor.Instance.StartDownload(download);
+        }
+
+        /// <summary>
+        /// Stops the running downloads before the queue is emptied.
+        /// </summary>
+        private void SaveOnlineQueue()
+        {
+            foreach (EonDownloadContent download in _DownloadingCollection)
+                download.StopDownloadCommandExecute(null);
+        }
+
+        /// <summary>
+        /// Signs in again with the cached credential after the portal session expired.
+        /// </summary>
+        private void ReLogIn()
+        {
+            if (CachedCredential is LorveVioCredential)
+            {
+                var cred = CachedCredential as LorveVioCredential;
+                if (CreatorUserProfile.Instance.Authenticate(cred.Username, cred.Password, false))
+                    OnLoginSucceeded();
+            }
+            else if (CachedCredential is SocialAccountCredential)
+            {
+                SocialNetworkLogin((CachedCredential as SocialAccountCredential).SocialID);
+            }
+        }
+
+        private void SocialNetworkLogin(string socialID)
+        {
+            try
+            {
+                if (CreatorUserProfile.Instance.AuthenticateSocialNetwork(socialID))
+                {
+                    CachedCredential = new SocialAccountCredential { SocialID = socialID };
+                    OnLoginSucceeded();
+                }
+            }
+            catch (Exception ex)
+            {
+                log.Error("Social network login failed", ex);
+                MessageBox.Show("Unable to sign in, please try again later.", "Login", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            }
+        }
+
+        private void OnLoginSucceeded()
+        {
+            IsAuthenticated = true;
+            UserName = CreatorUserProfile.Instance.Username;
+            AddDefaultContentstoMyContent(CreatorUserProfile.Instance.defaultusercontent);
+            CheckForPurchasedContent();
+            LoginExecutedHandler handler = LoginExecuted;
+            if (handler != null)
+                handler(this, null);
+        }
+
+        /// <summary>
+        /// Tells the user where the recorded video was published.
+        /// </summary>
+        private void NotifyUserYoutubeUpload(string url)
+        {
+            YoutubeUploadNotification notification = new YoutubeUploadNotification();
+            notification.YouTubeURL = url;
+            notification.Owner = _MainView;
+            notification.ShowDialog();
+        }
+
+        /// <summary>
+        /// Links the published video to the scene's portal page.
+        /// </summary>
+        private void SetVideoURLEEPScene(string url)
+        {
+            try
+            {
+                int remoteID = _EonController.EOSInformation.SceneMetadata.RemoteID;
+                if (remoteID > 0)
+                    EEPortalServices.UpdateContentVideoURL(CreatorUserProfile.Instance.UserID, remoteID, url);
+            }
+            catch (Exception ex)
+            {
+                log.Error("Unable to set the video URL of the scene", ex);
+            }
+        }
+
+        [System.Runtime.InteropServices.DllImport("user32.dll", SetLastError = true)]
+        private static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern IntPtr SendMessage(IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
         #endregion
     }
 }

@@ -14,6 +14,8 @@ using CylaDor.ExperienceServices;
 using LorveVio.Control.ContentRepository;
 using log4net;
 
+using Configurations = LorveVio.Control.ContentRepository.Configurations;
+
 namespace AlnoRa.ViewModel
 {
     /// <summary>

@@ -11,9 +11,10 @@ using AlnoRa.Controller;
 using CylaDor.ExperienceServices.CreatorServices;
 using LorveVio.Control.ContentRepository.Models;
 using CylaDor.ExperienceServices;
-using LorveVio.ProductUpdater;
 using LorveVio.Control.ContentRepository;
 using log4net;
+
+using Configurations = LorveVio.Control.ContentRepository.Configurations;
 
 namespace AlnoRa.ViewModel
 {

@@ -21,7 +21,7 @@ namespace AlnoRa.ViewModel
         
         public ExperienceSceneBrowserViewModel()
         {                    
-            this.SceneList = new ObservableCollection<AlvavelContent>();
+            this.SceneList = new ObservableCollection<EonContent>();
             this.SelectItemCommand = new DelegateCommand<object>(this.SelectItemCommandExecute);
         }
         #endregion Constructor
@@ -53,8 +53,8 @@ namespace AlnoRa.ViewModel
                 this.IsShowLoadingBar = false;
                 if (e != null && e.Error == null && e.Result != null)
                 {
-                    AlvavelContentCollection eonscene = e.Result as AlvavelContentCollection;
-                    foreach (AlvavelContent item in eonscene)
+                    EonContentCollection eonscene = e.Result as EonContentCollection;
+                    foreach (EonContent item in eonscene)
                     {
                         this.SceneList.Add(item);
                     }
@@ -68,7 +68,7 @@ namespace AlnoRa.ViewModel
 
         #region Public Properties
         
-        public ObservableCollection<AlvavelContent> SceneList { get; internal set; }
+        public ObservableCollection<EonContent> SceneList { get; internal set; }
 
         public ICollectionView SceneCollectionView
         {
@@ -111,7 +111,7 @@ namespace AlnoRa.ViewModel
         /// <param name="obj"></param>
         protected void SelectItemCommandExecute(Object obj)
         {
-            AlvavelContent SelectItem = obj as AlvavelContent;
+            EonContent SelectItem = obj as EonContent;
             if (SelectItem != null)
             {
                 SelectedScene = SelectItem;
@@ -133,7 +133,7 @@ namespace AlnoRa.ViewModel
 
         #region Public Data Members
 
-        public AlvavelContent SelectedScene { get; set; }
+        public EonContent SelectedScene { get; set; }
 
         #endregion Public Data Members
         #region Logging

@@ -94,11 +94,11 @@ namespace AlnoRa.ViewModel
                 // manager null and is reported below.
                 if (_PPTFileInfo.Extension == ".pdf")
                 {
-                    _ConversionManager = new ConversionManager(BribeNor.Control.PresentationConversion.ConvertionMode.Advanced);
+                    _ConversionManager = new ConversionManager(BribeNor.Control.PresentationConversion.ConvertionMode.PDF2JPEG);
                 }
                 else if (_PPTFileInfo.Extension == ".pptx" || _PPTFileInfo.Extension == ".ppt")
                 {
-                    _ConversionManager = new ConversionManager(BribeNor.Control.PresentationConversion.ConvertionMode.Normal);
+                    _ConversionManager = new ConversionManager(BribeNor.Control.PresentationConversion.ConvertionMode.PPT2JPEG);
                 }
 
                 // DoWork runs off the UI thread, so status text goes through the dispatcher.

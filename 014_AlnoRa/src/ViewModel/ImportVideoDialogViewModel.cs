@@ -124,6 +124,10 @@ namespace AlnoRa.ViewModel
 
                     _LocalContent.Filename = newFilename;
                     _LocalContent.Thumbnail = thumbnailTargetPath;
+                    // The chosen thumbnail goes where the metadata points; a cleared or missing
+                    // one leaves no thumbnail.
+                    if (!string.IsNullOrEmpty(_ThumbnailURL) && File.Exists(_ThumbnailURL))
+                        File.Copy(_ThumbnailURL, thumbnailTargetPath, true);
 
 
                     if (_IsUploadToServer)

@@ -1,4 +1,3 @@
-using Microsoft.Practices.Prism.Mvvm;
 
 namespace AlnoRa.ViewModel
 {

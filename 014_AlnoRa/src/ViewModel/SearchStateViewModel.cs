@@ -1,9 +1,6 @@
 using ActiproSoftware.Windows.Controls.Ribbon;
 
 using LorveVio.SharedComponent;
-using LorveVio.SharedComponent.EonOpenService;
-using LorveVio.SharedComponent.Statistics;
-using LorveVio.SharedComponent.Common;
 
 namespace AlnoRa.ViewModel
 {

@@ -31,7 +31,7 @@ namespace AlnoRa.ViewModel.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return Newtonsoft.Json.JsonConvert.DeserializeObject(((System.Windows.Visibility)value == System.Windows.Visibility.Visible).ToString());
+            return new Newtonsoft.Json.Linq.JValue((System.Windows.Visibility)value == System.Windows.Visibility.Visible);
         }
         #endregion
     }

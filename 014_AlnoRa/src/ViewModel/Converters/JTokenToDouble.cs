@@ -19,7 +19,7 @@ namespace AlnoRa.ViewModel.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return new Newtonsoft.Json.Linq.JObject((double)value);
+            return new Newtonsoft.Json.Linq.JValue((double)value);
         }
         #endregion
     }
