@@ -5,8 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Web;
 using Google.GData.Client;
-using Google.GData.YouTube;
-using Google.GData.Extensions;
 
 namespace AlnoRa.ScreenRecording
 {

@@ -8,7 +8,6 @@ using System;
 
 using Google.GData.Client;
 using Google.GData.Tools;
-using Google.YouTube;
 
 using log4net;
 using System.Reflection;

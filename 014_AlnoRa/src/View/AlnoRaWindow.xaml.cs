@@ -13,7 +13,6 @@ using AlnoRa.Utilities;
 using System.Windows.Input;
 using System.Windows.Data;
 using System.Xml;
-using AlnoRa.UACManagement;
 using System.IO;
 using System.Windows.Documents;
 using System.Windows.Navigation;

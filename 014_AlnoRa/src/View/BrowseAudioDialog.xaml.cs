@@ -13,7 +13,6 @@ using Microsoft.Practices.Prism.Commands;
 using Button = ActiproSoftware.Windows.Controls.Ribbon.Controls.Button;
 using GongSolutions.Wpf.DragDrop;
 using AlnoRa.Model.Media;
-using AlnoRa.Model.Scene.NodeSystem;
 using CylaDor.ExperienceServices.CreatorServices;
 using CylaDor.ExperienceServices;
 using LorveVio.Control.ContentRepository.Models;

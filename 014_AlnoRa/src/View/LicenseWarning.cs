@@ -1,6 +1,5 @@
 using AlnoRa.Controller;
 using CylaDor.ExperienceServices;
-using CylaDor.ExperienceServices.EPServiceModel;
 using System;
 using System.Windows;
 using System.Windows.Documents;
