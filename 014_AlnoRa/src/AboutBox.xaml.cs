@@ -54,7 +54,7 @@ namespace AlnoRa
             {
                 switch (_autoUpdater.UpdateStatus)
                 {
-                    case SolneTro.View.CheckForUpdates.CheckUpdateStatus.UpdateAvailable:
+                    case SolneTro.View.CheckForUpdates.CheckUpdateStatus.CHECK_NEW_UPDATE_FOUND:
                         {
                             // An available update may already be downloading; then progress is
                             // offered instead of a second download.
@@ -71,14 +71,14 @@ namespace AlnoRa
                             break;
                         }
 
-                    case SolneTro.View.CheckForUpdates.CheckUpdateStatus.UpdateDownloaded:
+                    case SolneTro.View.CheckForUpdates.CheckUpdateStatus.CHECK_UPDATE_DOWNLOADED_ALREADY:
                         {
                             this.tb_updatestatus.Text = "An update has been downloaded and is ready to install.";
                             this.button_applyupdate.Visibility = System.Windows.Visibility.Visible;
                             break;
                         }
 
-                    case SolneTro.View.CheckForUpdates.CheckUpdateStatus.NoUpdateAvailable:
+                    case SolneTro.View.CheckForUpdates.CheckUpdateStatus.CHECK_NO_NEW_UPDATE:
                         {                           
                             this.tb_updatestatus.Text = Controller.CreatorUserProfile.Instance.GetLicenseName() + " is up to date.";
                             break;

@@ -43,6 +43,7 @@ namespace AlnoRa
         }
         public bool PublishSuccessed { get; private set; }
         private EonCategoryCollection categories = new EonCategoryCollection();
+        private CreatorEonController controller;
 
         internal EOSFileSaveDialog(ref CreatorEonController c, string path)
         {            
@@ -97,16 +98,19 @@ namespace AlnoRa
 
             lessonobjectivetextbox.Text = controller.EOSInformation.SceneMetadata.LessonObjective;
 
-            // IsScenePrivate is still false here, so PublicRb is always checked on load. That runs
-            // PublicRb_Checked, which replaces SaveFilePath, and unchecks LocalRb because both
-            // share the SaveOption group.
-            if (IsScenePrivate)
+            // A publish option is preset only when the dialog was not opened with a save path
+            // (LocalRb checked) and the user is signed in; checking one runs PublicRb_Checked,
+            // which replaces SaveFilePath, and unchecks LocalRb (same SaveOption group).
+            if (!LocalRb.IsChecked.Value && CreatorUserProfile.Instance.isAuthenticated)
             {
-                PrivateRb.IsChecked = true;
-            }
-            else
-            {
-                PublicRb.IsChecked = true;
+                if (IsScenePrivate)
+                {
+                    PrivateRb.IsChecked = true;
+                }
+                else
+                {
+                    PublicRb.IsChecked = true;
+                }
             }
 
             if (CreatorUserProfile.Instance.isAuthenticated)
@@ -174,9 +178,8 @@ namespace AlnoRa
             if (IsToSaveLocally && string.IsNullOrEmpty(SaveFilePath))
             {                
                 // LocalRb_Checked shows the file picker. On OK it sets SaveFilePath and calls
-                // SaveButton_Click again; on cancel it closes this window.
+                // SaveButton_Click again, which saves; on cancel it closes this window.
                 LocalRb_Checked(null, null);
-                DoSavePublishScene();
             }
             else if (IsToSaveLocally && !string.IsNullOrEmpty(SaveFilePath))
             {
@@ -446,7 +449,7 @@ namespace AlnoRa
             metadata.Keyword = controller.EOSInformation.SceneMetadata.Keywords;
             metadata.Categories = new UploadService.EonCategoryCollection();
 
-            metadata.ContentType = ColiseumType.EON_SCENE;
+            metadata.ContentType = UploadService.ColiseumType.EON_SCENE;
                         
             metadata.LessonObjective = controller.EOSInformation.SceneMetadata.LessonObjective;
             metadata.LessonTarget = string.Empty;
@@ -498,7 +501,7 @@ namespace AlnoRa
                     // Overwrite keeps the existing remote ID, so NewRemoteID equals RemoteID and
                     // no resave follows.
                     metadata.ID = controller.EOSInformation.SceneMetadata.RemoteID;
-                    result = EEPortalUploadServices.OverwriteCreatorContent(metadata, fs, ref _ShareLink);                    
+                    result = EEPortalUploadServices.OverwriteCreatorContent(metadata, fs, out _ShareLink);                    
                     NewRemoteID = metadata.ID; 
                 }
             }

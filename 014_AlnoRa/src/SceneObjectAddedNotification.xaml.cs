@@ -20,6 +20,7 @@ namespace AlnoRa
         private float[] _BBoxSize = { -1, -1, -1 };
         private bool _MaximumLength = false;
         private bool _IsEnvironment = false;
+        private CreatorEonController _controller;
 
         public SceneObjectAddedNotification(CreatorEonController c)
         {
@@ -107,7 +108,7 @@ namespace AlnoRa
             SceneObject obj = this.DataContext as SceneObject;
             if (obj != null)
             {
-                this.IsEnvironment = ((obj.Type==ContentType.SCENE) || (obj.Type==ContentType.SCENE_BACKGROUND));
+                this.IsEnvironment = ((obj.Type==ContentType.Environment) || (obj.Type==ContentType.Space));
                 this.Title = "Scene " + (IsEnvironment ? "Environment" : "Object") + " Added";
 
                 // BBoxSize must be set before ScaleFactor, because the ScaleFactor setter builds
@@ -186,9 +187,13 @@ namespace AlnoRa
         {
             this.ScaleDoubleEditBox.IsEnabled = false;
             // Example: a box of 2 x 0.5 x 4 has a largest side of 4, giving a factor of 0.25, so
-            // the longest side becomes 1 m. A largest side of 0 gives an infinite factor.
+            // the longest side becomes 1 m. A largest side of 0 gives an infinite factor. An
+            // unknown size (-1) keeps the current scale.
             double m = BBoxSize.Select(p => p).Max();
-            this.ScaleFactor = (1 / m);
+            if (m != -1)
+            {
+                this.ScaleFactor = (1 / m);
+            }
             this.radioButton_setscalefactor.IsChecked = false;
         }
 

@@ -19,6 +19,8 @@ using AlnoRa.Model;
 using CylaDor.ExperienceServices.UploadService;
 using AlnoRa.Utilities;
 using CylaDor.ExperienceServices.CreatorServices;
+using EonCategory = CylaDor.ExperienceServices.CreatorServices.EonCategory;
+using EonCategoryCollection = CylaDor.ExperienceServices.CreatorServices.EonCategoryCollection;
 
 namespace AlnoRa.Utils
 {

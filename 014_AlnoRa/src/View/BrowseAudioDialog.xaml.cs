@@ -17,6 +17,7 @@ using CylaDor.ExperienceServices.CreatorServices;
 using CylaDor.ExperienceServices;
 using LorveVio.Control.ContentRepository.Models;
 using LorveVio.Control.ContentRepository;
+using Configurations = LorveVio.Control.ContentRepository.Configurations;
 
 namespace AlnoRa.View
 {
