@@ -217,7 +217,7 @@ namespace AlnoRa
         {
             Hyperlink hyperlink = sender as Hyperlink;
             if (hyperlink != null)
-                System.Diagnostics.Process.Start(hyperlink.NavigateUri.ToString());
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(hyperlink.NavigateUri.ToString()) { UseShellExecute = true });
         }
     }
 }

@@ -39,11 +39,15 @@ namespace AlnoRa
         protected override void OnStartupNextInstance(Microsoft.VisualBasic.ApplicationServices.StartupNextInstanceEventArgs eventArgs)
         {
             base.OnStartupNextInstance(eventArgs);
+            // Raised off the UI thread, so the window is reached through the app's Dispatcher.
             // MainWindow is still null until OnStartup has assigned it.
-            if (app.MainWindow != null)
+            app.Dispatcher.Invoke(() =>
             {
-                app.MainWindow.Activate();
-            }
+                if (app.MainWindow != null)
+                {
+                    app.MainWindow.Activate();
+                }
+            });
         }
 
     }

@@ -35,7 +35,7 @@ namespace AlnoRa.ScreenRecording
         private void btnreviewvideo_Click(object sender, RoutedEventArgs e)
         {
 
-            Process.Start(this.FileVideoPath);
+            Process.Start(new ProcessStartInfo(this.FileVideoPath) { UseShellExecute = true });
 
         }
 
@@ -233,6 +233,7 @@ namespace AlnoRa.ScreenRecording
                         String path = System.IO.Path.GetDirectoryName(filename);
                         System.Diagnostics.Process proc = new System.Diagnostics.Process();
                         proc.StartInfo.FileName = path;
+                        proc.StartInfo.UseShellExecute = true;
                         proc.Start();
                     }
                 }

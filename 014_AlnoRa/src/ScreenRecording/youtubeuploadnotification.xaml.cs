@@ -43,7 +43,7 @@ namespace AlnoRa.ScreenRecording
         void hyperyoutubeurl_click(object sender, RoutedEventArgs e)
         {
             //link to the url
-            Process.Start(YouTubeURL);
+            Process.Start(new ProcessStartInfo(YouTubeURL) { UseShellExecute = true });
         }
 
         /// <summary>

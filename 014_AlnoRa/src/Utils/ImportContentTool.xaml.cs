@@ -245,7 +245,7 @@ namespace AlnoRa.Utils
 
             // enable eon website link
             categoriesComboBox.SelectionChanged += categoriesComboBox_SelectionChanged;
-            ContentLink.RequestNavigate += (object sender, System.Windows.Navigation.RequestNavigateEventArgs e) => { Process.Start(e.Uri.AbsoluteUri); };
+            ContentLink.RequestNavigate += (object sender, System.Windows.Navigation.RequestNavigateEventArgs e) => { Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true }); };
 
             // setting up upload check box
             if (CreatorUserProfile.Instance.OnlineStorageEnabled() && CreatorUserProfile.Instance.isAuthenticated)

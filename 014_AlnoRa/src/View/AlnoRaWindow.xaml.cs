@@ -411,7 +411,7 @@ namespace AlnoRa.View
         {
             // Opens the link through the shell in the default browser. Marking it handled stops
             // in-window navigation.
-            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri));
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
             e.Handled = true;
         }
 

@@ -62,7 +62,7 @@ namespace AlnoRa.View
 
         private void hyperLinkstore_Click(object sender, RoutedEventArgs e)
         {
-            System.Diagnostics.Process.Start(Properties.Settings.Default.EONStoreURL);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Properties.Settings.Default.EONStoreURL) { UseShellExecute = true });
         }
 
         /// <summary>

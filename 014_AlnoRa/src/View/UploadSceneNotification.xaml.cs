@@ -27,7 +27,7 @@ namespace AlnoRa.View
 
             this.SharedLink.RequestNavigate += (sender, e) =>
             {
-                Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+                Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
                 e.Handled = true;
             };           
         }
