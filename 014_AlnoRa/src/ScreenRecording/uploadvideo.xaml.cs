@@ -8,7 +8,6 @@ using System;
 
 using Google.GData.Client;
 using Google.GData.Tools;
-using Google.YouTube;
 
 using log4net;
 using System.Reflection;
@@ -36,7 +35,7 @@ namespace AlnoRa.ScreenRecording
         private void btnreviewvideo_Click(object sender, RoutedEventArgs e)
         {
 
-            Process.Start(this.FileVideoPath);
+            Process.Start(new ProcessStartInfo(this.FileVideoPath) { UseShellExecute = true });
 
         }
 
@@ -234,6 +233,7 @@ namespace AlnoRa.ScreenRecording
                         String path = System.IO.Path.GetDirectoryName(filename);
                         System.Diagnostics.Process proc = new System.Diagnostics.Process();
                         proc.StartInfo.FileName = path;
+                        proc.StartInfo.UseShellExecute = true;
                         proc.Start();
                     }
                 }

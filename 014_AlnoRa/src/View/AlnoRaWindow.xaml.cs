@@ -13,7 +13,6 @@ using AlnoRa.Utilities;
 using System.Windows.Input;
 using System.Windows.Data;
 using System.Xml;
-using AlnoRa.UACManagement;
 using System.IO;
 using System.Windows.Documents;
 using System.Windows.Navigation;
@@ -412,7 +411,7 @@ namespace AlnoRa.View
         {
             // Opens the link through the shell in the default browser. Marking it handled stops
             // in-window navigation.
-            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri));
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
             e.Handled = true;
         }
 

@@ -1,4 +1,3 @@
-using ActiproSoftware.Windows.Controls.Docking;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -28,7 +27,7 @@ namespace AlnoRa.View
 
             this.SharedLink.RequestNavigate += (sender, e) =>
             {
-                Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+                Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
                 e.Handled = true;
             };           
         }
