@@ -21,7 +21,6 @@ using ApplicationRepository;
 using LorveVio.Control.ContentRepository;
 using LorveVio.SharedComponent;
 using LorveVio.SharedComponent.Controller;
-using LorveVio.SharedComponent.CustomControl;
 using LorveVio.SharedComponent.Model;
 using LorveVio.SharedComponent.Profile;
 using LorveVio.SharedComponent.Utilities;
@@ -1247,7 +1246,7 @@ namespace BelreRel.ViewModel
         /// </summary>
         void _EonController_ViewModeSet(int viewmode)
         {
-            if (viewmode == (int)LorveVioController.ViewMode.MODE_2D)
+            if (viewmode == (int)LorveVioController.ViewMode.ViewMode2D)
             {
                 MessageBoxResult result = System.Windows.MessageBox.Show("Camera Views Supported only in 3D Mode \n Do you want to Switch to 3D Walk mode?"
                       , "No Support in 2D Mode", MessageBoxButton.YesNo, MessageBoxImage.Warning);
@@ -1259,7 +1258,7 @@ namespace BelreRel.ViewModel
                         return;
                     }
                     log.Debug("Set Navigation Mode to Walk");
-                    _EonController.SetViewMode(LorveVioController.ViewMode.WALK);
+                    _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode3DWalk);
                     this.CurrentNavMode = NavMode.ThreeDWalk;
                 }
             }
@@ -1628,7 +1627,7 @@ namespace BelreRel.ViewModel
             {
                 return;
             }
-            _EonController.SetViewMode(LorveVioController.ViewMode.WALK);
+            _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode3DWalk);
             this.CurrentNavMode = NavMode.ThreeDWalk;
         }
 
@@ -1639,7 +1638,7 @@ namespace BelreRel.ViewModel
                 return;
             }
             log.Debug("Set view mode to 3D Orbit View Mode");
-            _EonController.SetViewMode(LorveVioController.ViewMode.MODE_3D);
+            _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode3D);
             this.CurrentNavMode = NavMode.ThreeDOrbit;
         }
 
@@ -1650,7 +1649,7 @@ namespace BelreRel.ViewModel
                 return;
             }
             log.Debug("Set view mode to 2D View Mode");
-            _EonController.SetViewMode(LorveVioController.ViewMode.MODE_2D);
+            _EonController.SetViewMode(LorveVioController.ViewMode.ViewMode2D);
             this.CurrentNavMode = NavMode.TwoDView;
         }
 
@@ -2516,8 +2515,7 @@ namespace BelreRel.ViewModel
             }
             else if (CurrentRunningMode == RunningMode.APPLICATION)
             {
-                // Requires _CurrentApplication. STEREO_SIDEBYSIDE has no file of its own and falls
-                // to the normal simulation with stereo off.
+                // Requires _CurrentApplication.
                 switch (mode)
                 {
                     case StereoMode.STEREO:
@@ -2532,6 +2530,11 @@ namespace BelreRel.ViewModel
 
                     case StereoMode.STEREO_ABOVEBELOW:
                         StartSimulation(_CurrentApplication.AboveBelowStereoSimulationFilePath);
+                        IsStereoSimulation = true;
+                        break;
+
+                    case StereoMode.STEREO_SIDEBYSIDE:
+                        StartSimulation(_CurrentApplication.LeftRightStereoSimulationFilePath);
                         IsStereoSimulation = true;
                         break;
 
