@@ -979,7 +979,7 @@ namespace BelreRel.ViewModel
 
         private void SubmitBugCommandExecute(object obj)
         {
-            BugReportWindow bugreportwindow = new BugReportWindow(
+            BelreRel.View.BugReportWindow bugreportwindow = new BelreRel.View.BugReportWindow(
                 System.IO.Path.Combine(App.GetCurrentApplicationData(),@"Log"),
                 BelreRel.Properties.Settings.Default.CacheUserName);
             bugreportwindow.ShowDialog();
