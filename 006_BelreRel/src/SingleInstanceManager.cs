@@ -62,6 +62,12 @@ namespace BelreRel
         /// <param name="eventArgs">eventArgs</param>
         protected override void OnStartupNextInstance(StartupNextInstanceEventArgs eventArgs)
         {
+            // Raised off the UI thread, so the forwarded arguments are handled on the app's Dispatcher.
+            app.Dispatcher.Invoke(() => StartupNextInstance(eventArgs));
+        }
+
+        private void StartupNextInstance(StartupNextInstanceEventArgs eventArgs)
+        {
             // Raises the StartupNextInstance event before this override acts on the forwarded
             // arguments.
             base.OnStartupNextInstance(eventArgs);
