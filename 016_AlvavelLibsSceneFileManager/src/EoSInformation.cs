@@ -86,7 +86,7 @@ namespace Alvavel.Libs.SceneFileManager
                 // Stored paths are moved into the working folder, keeping only the file name.
                 _Metadata.Source = Path.Combine(WorkingDirectory, Path.GetFileName(_Metadata.Source));
                 CurrentSnapshotURL = string.IsNullOrWhiteSpace(_Metadata.Thumbnail) ? defaultsnapshot :
-                    Path.Combine(WorkingDirectory, "Snapshot\\" + Path.GetFileName(_Metadata.Thumbnail));
+                    Path.Combine(WorkingDirectory, "Snapshot", Path.GetFileName(_Metadata.Thumbnail));
             }
                 
             return _Metadata != null;

@@ -36,10 +36,15 @@ namespace ExperienceServices
             c.Keyword = m.Keyword;
             c.LessonObjective = m.LessonObjective;
             c.LessonTarget = m.LessonTarget;
-            c.ColiseumType = (CylaDor.ExperienceServices.CreatorServices.ColiseumType)(int)m.ContentType;
+            // The two enums share Unknown, Space, Scene and Object by name and number; a component is an object.
+            c.ColiseumType = m.ContentType == CylaDor.ExperienceServices.UploadService.ColiseumType.Prototype_Component ? CylaDor.ExperienceServices.CreatorServices.ColiseumType.Object
+                : (CylaDor.ExperienceServices.CreatorServices.ColiseumType)(int)m.ContentType;
             c.Privacy = m.PrivacySetting.ToString();
             c.Categories = (m.Categories ?? new EonCategoryCollection()).Select(x => x.ID).ToList();
             c.Files[FormatOf(m.FileName)] = file;
+            // The portal processes an uploaded .eop into its asset bundle; here the upload itself stands for it.
+            if (FormatOf(m.FileName) == "EOP")
+                c.Files["UnityAssetBundle"] = file;
         }
 
         public CreatorContentUploadReplyMessage UploadCreatorContent(CreatorContentUploadMessage request)

@@ -1,7 +1,8 @@
 // Stand-in for the _7ZipUtil zip library (class _7ZipUtil.Util): the members the scene files (016)
-// and the creator (014) call, handing the zip work on to SharpZipLib. Files are stored under their
-// own names (flat); a password, where given, encrypts the entries. Entries stored without a
-// password are read whatever password is given, as a zip tool reads them.
+// and the creator (014) call, handing the zip work on to SharpZipLib. A .eos stores each file under
+// its path relative to the folder the files share (a scene's Snapshot/ folder comes back); the
+// flat zip stores each under its own name. A password, where given, encrypts the entries. Entries
+// stored without a password are read whatever password is given, as a zip tool reads them.
 using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Core;
@@ -12,11 +13,12 @@ namespace _7ZipUtil
     public static class Util
     {
         /// <summary>
-        /// Packs the files, each under its own file name, into the .eos archive at dest.
+        /// Packs the files, each under its path relative to the folder they share, into the .eos
+        /// archive at dest.
         /// </summary>
         public static void ZipEoSFile(string[] files, string dest, string password)
         {
-            Zip(files, dest, password);
+            Zip(files, dest, password, SharedFolder(files));
         }
 
         /// <summary>
@@ -41,10 +43,26 @@ namespace _7ZipUtil
         /// </summary>
         public static void ZipFileWithFlatStructure(string[] files, string output)
         {
-            Zip(files, output, null);
+            Zip(files, output, null, null);
         }
 
-        private static void Zip(string[] files, string dest, string password)
+        /// <summary>
+        /// The deepest folder that holds all the files.
+        /// </summary>
+        private static string SharedFolder(string[] files)
+        {
+            string folder = Path.GetDirectoryName(Path.GetFullPath(files[0]));
+            while (Array.Exists(files, file => Path.GetRelativePath(folder, file).StartsWith("..")))
+            {
+                folder = Path.GetDirectoryName(folder);
+            }
+            return folder;
+        }
+
+        /// <summary>
+        /// Each file goes under its path relative to root, or under its own name when root is null.
+        /// </summary>
+        private static void Zip(string[] files, string dest, string password, string root)
         {
             using (ZipOutputStream zip = new ZipOutputStream(File.Create(dest)))
             {
@@ -55,7 +73,7 @@ namespace _7ZipUtil
                 byte[] buffer = new byte[4096];
                 foreach (string file in files)
                 {
-                    ZipEntry entry = new ZipEntry(Path.GetFileName(file));
+                    ZipEntry entry = new ZipEntry(root == null ? Path.GetFileName(file) : ZipEntry.CleanName(Path.GetRelativePath(root, file)));
                     entry.DateTime = File.GetLastWriteTime(file);
                     zip.PutNextEntry(entry);
                     using (FileStream input = File.OpenRead(file))

@@ -370,7 +370,7 @@ namespace AlnoRa.Controller
                 }
             }
 
-            var png_snapshot = Path.Combine(this.EOSInformation.WorkingDirectory, "Snapshot\\plansnapshot.png");
+            var png_snapshot = Path.Combine(this.EOSInformation.WorkingDirectory, "Snapshot", "plansnapshot.png");
 
             // The watcher must be running before the engine writes the file, otherwise the change
             // notification could be missed.

@@ -1,4 +1,5 @@
 using System.IO;
+using Alvavel.Libs.SceneFileManager;
 using BribeNor.UI.SharedComponent.Utilities;
 using CylaDor.ExperienceServices;
 using CylaDor.ExperienceServices.CreatorServices;
@@ -32,6 +33,29 @@ namespace Apps.Tests.P006
             content = EEPortalServices.GetContent(2, FileFormat.Edz);
             Assert.False(SceneUtils.DownloadContent(content, SceneUtils.ContentFormat.Simulation, out path));
             Assert.Equal(string.Empty, path);
+        }
+
+        [Fact]
+        public void SceneByIdIsDownloadedAndOpensAsTheControllerOpensIt()
+        {
+            // creator://environment_<id>: the scene's ENV file, kept under its own name, opened by EoSFile.Load.
+            Utility.CreateRepository();
+            EonContent content = EEPortalServices.GetContent(4, FileFormat.Scene);
+            string path;
+            Assert.True(SceneUtils.DownloadContent(content, SceneUtils.ContentFormat.Scene, out path));
+            Assert.Equal(Path.Combine(Configurations.EnvironmentsPath, "scene.eos"), path);
+
+            EoSInformation scene = new EoSInformation(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            try
+            {
+                Assert.True(new EoSFile().Load(scene, path));
+                Assert.Equal("Demo scene", scene.SceneMetadata.Name);
+                Assert.True(File.Exists(scene.SceneMetadata.Source));
+            }
+            finally
+            {
+                Directory.Delete(scene.WorkingDirectory, true);
+            }
         }
     }
 }

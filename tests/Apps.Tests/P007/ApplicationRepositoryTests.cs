@@ -71,7 +71,9 @@ namespace Apps.Tests.P007
 
             Assert.Equal("Sample application", installed.ApplicationName);
             Assert.True(File.Exists(installed.LocalThumbnailPath));
-            Assert.Equal("Sample application\n", File.ReadAllText(Path.Combine(AppFolder, "app101", "readme.txt")).Replace("\r", ""));
+            // The player runs the installed app from these files.
+            Assert.All(new[] { installed.NormalSimulationFilePath, installed.StereoSimulationFilePath, installed.InterleavedSimulationFilePath,
+                installed.AboveBelowSimulationFilePath, installed.LeftRightSimulationFilePath }, path => Assert.True(File.Exists(path), path));
             Assert.True(File.Exists(Path.Combine(ArchiveFolder, Shared.eonmetadatafilename)));
 
             LocalApplicationInfor listed = Apps.LoadApplications().Single(a => a.ApplicationId == AppId);
@@ -99,7 +101,7 @@ namespace Apps.Tests.P007
                 Assert.DoesNotContain(AppId, Apps.CheckForUpdate());
                 Assert.False(File.Exists(Path.Combine(AppFolder, "stale.txt")));
                 Assert.False(Directory.Exists(Path.Combine(AppFolder, "old")));
-                Assert.True(File.Exists(Path.Combine(AppFolder, "app101", "readme.txt")));
+                Assert.True(File.Exists(Path.Combine(AppFolder, "normal.edz")));
             }
             finally
             {

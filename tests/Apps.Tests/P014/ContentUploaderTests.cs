@@ -31,7 +31,7 @@ namespace Apps.Tests.P014
         }
 
         [Fact]
-        public void LocalContentIsPackedAndUploadedButCountsOnlyOnceThePortalHasProcessedIt()
+        public void LocalContentIsPackedUploadedAndPublishedOnceThePortalHasProcessedIt()
         {
             UserData user = EEPortalServices.ValidateUser("demo@example.com", "demo", new DravaLio());
             typeof(CreatorUserProfile).GetField("objUser", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(CreatorUserProfile.Instance, user);
@@ -44,6 +44,7 @@ namespace Apps.Tests.P014
                 Keywords = "desk",
                 Filename = name + ".eop",
                 Thumbnail = name + ".png",
+                Type = ContentType.SmartObject,
                 RemoteID = -1
             };
             string content = Path.Combine(Configurations.PrototypesPath, desk.Filename);
@@ -60,14 +61,14 @@ namespace Apps.Tests.P014
                 Assert.Equal(1, stored.UserID);
                 Assert.Equal("A desk", stored.Description);
                 Assert.Equal("Public", stored.Privacy);
+                Assert.Equal(CylaDor.ExperienceServices.CreatorServices.ColiseumType.Object, stored.ColiseumType);
                 using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(services.Server.Store.FilesFolder, stored.Files["EOP"])))
                 {
                     Assert.Equal(new[] { desk.Filename, desk.Thumbnail }, zip.Entries.Select(e => e.Name).OrderBy(n => n));
                 }
-                // The stand-in never turns the upload into the portal's processed form, so the
-                // upload does not count and the local content stays unpublished.
-                Assert.False(published);
-                Assert.Equal(-1, desk.RemoteID);
+                // The portal answers for the processed form, so the upload counts as published.
+                Assert.True(published);
+                Assert.Equal(stored.ID, desk.RemoteID);
             }
             finally
             {

@@ -14,10 +14,10 @@ namespace Apps.Tests.P015
         [InlineData("MD5", 128)]
         public void SymmetricEncryptionRoundTrips(string hash, int keySize)
         {
-            string cipher = SymmetricEncryption.Encrypt("secret password", "phrase", "salt value", hash, 2, "0123456789abcdef", keySize);
+            string cipher = SymmetricEncryption.Encrypt("a remembered secret password", "phrase", "salt value", hash, 2, "0123456789abcdef", keySize);
 
-            Assert.NotEqual("secret password", cipher);
-            Assert.Equal("secret password", SymmetricEncryption.Decrypt(cipher, "phrase", "salt value", hash, 2, "0123456789abcdef", keySize));
+            Assert.NotEqual("a remembered secret password", cipher);
+            Assert.Equal("a remembered secret password", SymmetricEncryption.Decrypt(cipher, "phrase", "salt value", hash, 2, "0123456789abcdef", keySize));
         }
 
         [Fact]

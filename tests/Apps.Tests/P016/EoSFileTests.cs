@@ -22,7 +22,8 @@ namespace Apps.Tests.P016
                 saved.SceneMetadata.Name = "Lobby";
                 saved.SceneMetadata.Description = "Entrance hall";
                 saved.SceneMetadata.Keywords = "hall";
-                string snapshot = Path.Combine(saved.WorkingDirectory, "snapshot.jpg");
+                // The editor keeps the snapshot in the working folder's Snapshot/ folder.
+                string snapshot = Path.Combine(Directory.CreateDirectory(Path.Combine(saved.WorkingDirectory, "Snapshot")).FullName, "snapshot.jpg");
                 File.WriteAllBytes(snapshot, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
                 // EoSFile.Save draws the snapshot with System.Drawing, which doesn't run here: its
                 // packing steps are taken as it takes them (file names in the metadata, empty password).
@@ -41,7 +42,8 @@ namespace Apps.Tests.P016
                 Assert.Equal(ContentType.Scene, opened.SceneMetadata.Type);
                 Assert.Equal(Path.Combine(opened.WorkingDirectory, "plan.xml"), opened.SceneMetadata.Source);
                 Assert.Equal(File.ReadAllText(plan), File.ReadAllText(opened.SceneMetadata.Source));
-                Assert.Equal(File.ReadAllBytes(snapshot), File.ReadAllBytes(Path.Combine(opened.WorkingDirectory, "snapshot.jpg")));
+                Assert.Equal(Path.Combine(opened.WorkingDirectory, "Snapshot", "snapshot.jpg"), opened.CurrentSnapshotURL);
+                Assert.Equal(File.ReadAllBytes(snapshot), File.ReadAllBytes(opened.CurrentSnapshotURL));
             }
             finally
             {

@@ -220,10 +220,11 @@ namespace Alvavel.Libs.Utilities
             // plaintext is never longer than ciphertext.
             byte[] plainTextBytes = new byte[cipherTextBytes.Length];
 
-            // Start decrypting.
-            int decryptedByteCount = cryptoStream.Read(plainTextBytes,
-                                                       0,
-                                                       plainTextBytes.Length);
+            // Start decrypting. A single Read may return fewer bytes than are
+            // available, so read until the end of the stream.
+            int decryptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes,
+                                                       plainTextBytes.Length,
+                                                       false);
 
             // Close both streams.
             memoryStream.Close();
