@@ -360,6 +360,7 @@ namespace BelreRel.ViewModel
         public ICommand ShowAboutUsCommand { get; internal set; }
         public ICommand ShowHelpCommand { get; private set; }
         public ICommand ShowLicenseToolCommand { get; internal set; }
+        public ICommand LogoutCommand { get; private set; }
 
         private string _StatusMessage = @"Ready";
         public string StatusMessage
@@ -527,6 +528,7 @@ namespace BelreRel.ViewModel
             UpdateAppCommand = new DelegateCommand<object>(UpdateAppCommandExecute);
             ShowAppHelpCommand = new DelegateCommand<object>(ShowAppHelpCommandExecute);
             SubmitBugReportCommand = new DelegateCommand<object>(SubmitBugCommandExecute);
+            LogoutCommand = new DelegateCommand<object>(LogoutCommandExecute);
 
             LocalApplicationList = new EonApplicationCollection();
             // Applications load off the UI thread. The completion runs back on the constructing
@@ -2622,6 +2624,12 @@ namespace BelreRel.ViewModel
             }
 
             autoupdate.ShowCheckForUpdates(false);
+        }
+
+        void LogoutCommandExecute(object obj)
+        {
+            BelreRel.Model.ExperiencePlayerUserProfile.Instance.Logout();
+            _webcontrol.LogOutHomePage(BelreRel.Model.ExperiencePlayerUserProfile.Instance.Username);
         }
 
         private BelreRel.Controller.EEPlayerWebController _webcontrol = null;
