@@ -310,6 +310,24 @@ namespace AlnoRa.ViewModel
                 ((AlnoRaWindow)_MainView).ExpanseNonTalmeZoArea();
             }
         }
+        /// <summary>
+        /// Records into a new .wmv file; like every recording file it is temporary and removed when
+        /// the editor closes (CheckForUnsaveCommandExecute).
+        /// </summary>
+        private void StartVideoRecordCommandExecute(object obj)
+        {
+            filevideopath = Path.Combine(Path.GetTempPath(), "AlnoRa_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".wmv");
+            IsScreenRecordMode = true;
+            axScreen2Video1.Start(filevideopath);
+            GetEonController().StartVideoRecord();
+        }
+        private void StopVideoRecordCommandExecute(object obj)
+        {
+            // The same handler runs when the engine itself stops the recording; once the recording
+            // has stopped it does nothing.
+            GetEonController().StopVideoRecord();
+            _EonController_StopVideoRecord();
+        }
         private void StereoTabCommandExecute(object obj)
         {
             // The license prompt shows only while ShowMessage is set. The user's checkbox result

@@ -202,6 +202,45 @@ namespace AlnoRa.ViewModel
             return !IsAuthenticated && !string.IsNullOrEmpty(InputUserName) && !string.IsNullOrWhiteSpace(InputPassword);
         }
 
+        /// <summary>
+        /// Takes the credentials from the login window (Cancel leaves everything as it was) and
+        /// signs in on a worker; its RunWorkerCompletedEventArgs go on to LoginExecuted.
+        /// </summary>
+        private void LoginCommandExecute(object obj)
+        {
+            Login login = new Login();
+            login.Owner = _MainView;
+            System.Web.ClientServices.Providers.ClientFormsAuthenticationCredentials credentials;
+            try
+            {
+                credentials = login.GetCredentials();
+            }
+            catch (Exception)
+            {
+                // GetCredentials throws when Cancel is clicked.
+                return;
+            }
+            InputUserName = credentials.UserName;
+            InputPassword = credentials.Password;
+            if (!LoginCommandCanExecute(obj))
+                return;
+
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += delegate(object sender, DoWorkEventArgs e)
+            {
+                e.Result = CreatorUserProfile.Instance.Authenticate(credentials.UserName, credentials.Password, credentials.RememberMe);
+            };
+            worker.RunWorkerCompleted += delegate(object sender, RunWorkerCompletedEventArgs e)
+            {
+                if (e.Error == null && Convert.ToBoolean(e.Result))
+                {
+                    CachedCredential = new LorveVioCredential { Username = credentials.UserName, Password = credentials.Password };
+                    OnLoginSucceeded(e);
+                }
+            };
+            worker.RunWorkerAsync();
+        }
+
         private void LogoutCommandExecute(object obj)
         {
             CreatorUserProfile.Instance.Logout();

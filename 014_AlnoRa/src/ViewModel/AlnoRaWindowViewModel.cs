@@ -929,6 +929,10 @@ namespace AlnoRa.ViewModel
             autoupdate.ProductUpdatesDirPath = ProductUpdatesDirPath;
             autoupdate.ProductName = "AlnoRa";
             autoupdate.CurrentVersionString = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
+
+            autoupdate.ProductUpdateLink = Properties.Settings.Default.ProductUpdateLink;
+            autoupdate.ProductUpdateChecksumURL = Properties.Settings.Default.UpdateChecksumURL;
+
             autoupdate.SaveAutomaticCheck += SetCheckForUpdateAtStartup;
             autoupdate.StartUpdateInstaller += StartInstaller;
             autoupdate.CheckUpdateFinished += EnableCheckUpdate;
@@ -975,6 +979,7 @@ namespace AlnoRa.ViewModel
             LoadViewpointCommand = new DelegateCommand<object>(LoadViewpointCommandExecute);
             LockAllObjectsCommand = new DelegateCommand<object>(LockAllObjectsCommandExecute);
             LockPlanCommand = new DelegateCommand<object>(LockPlanCommandExecute);
+            LoginCommand = new DelegateCommand<object>(LoginCommandExecute);
             LogoutCommand = new DelegateCommand<object>(LogoutCommandExecute);
             MeetNowCommand = new DelegateCommand<object>(MeetNowCommandExecute);
             MultiUserTabCommand = new DelegateCommand<object>(MultiUserTabCommandExecute);
@@ -984,6 +989,7 @@ namespace AlnoRa.ViewModel
             OpenAnnotationSettingCommand = new DelegateCommand<object>(OpenAnnotationSettingCommandExecute);
             OpenColorChooserCommand = new DelegateCommand<object>(OpenColorChooserCommandExecute);
             OpenEnvironmentCommand = new DelegateCommand<object>(OpenEnvironmentCommandExecute);
+            OpenEonConfigurationCommand = new DelegateCommand<object>(OpenEonConfigurationCommandExecute);
             OpenFarClipConfigurationCommand = new DelegateCommand<object>(OpenFarClipConfigurationCommandExecute);
             OpenStereoOptimizerCommand = new DelegateCommand<object>(OpenStereoOptimizerCommandExecute);
             PauseDownloadCommand = new DelegateCommand<object>(PauseDownloadCommandExecute);
@@ -1015,8 +1021,10 @@ namespace AlnoRa.ViewModel
             ShowLicenseToolCommand = new DelegateCommand<object>(ShowLicenseToolCommandExecute);
             ShowObdaTecWebSiteCommand = new DelegateCommand<object>(ShowObdaTecWebSiteCommandExecute);
             StartDownloadCommand = new DelegateCommand<object>(StartDownloadCommandExecute);
+            StartVideoRecordCommand = new DelegateCommand<object>(StartVideoRecordCommandExecute);
             StereoOnOffCommand = new DelegateCommand<object>(StereoOnOffCommandExecute);
             StereoTabCommand = new DelegateCommand<object>(StereoTabCommandExecute);
+            StopVideoRecordCommand = new DelegateCommand<object>(StopVideoRecordCommandExecute);
             SubmitBugReportCommand = new DelegateCommand<object>(SubmitBugCommandExecute);
             SwapEyeCommand = new DelegateCommand<object>(SwapEyeCommandExecute);
             ThreeDApplicationCommand = new DelegateCommand<object>(ThreeDApplicationCommandExecute);
@@ -1635,7 +1643,11 @@ namespace AlnoRa.ViewModel
             }
         }
 
-        private void OnLoginSucceeded()
+        /// <summary>
+        /// args is what LoginExecuted hands on: the login worker's RunWorkerCompletedEventArgs, or
+        /// null for a sign-in again or a social network sign-in.
+        /// </summary>
+        private void OnLoginSucceeded(object args = null)
         {
             IsAuthenticated = true;
             UserName = CreatorUserProfile.Instance.Username;
@@ -1643,7 +1655,7 @@ namespace AlnoRa.ViewModel
             CheckForPurchasedContent();
             LoginExecutedHandler handler = LoginExecuted;
             if (handler != null)
-                handler(this, null);
+                handler(this, args);
         }
 
         /// <summary>
