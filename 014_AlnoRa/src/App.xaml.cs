@@ -77,6 +77,8 @@ namespace AlnoRa
             window.DataContext = viewModel;
 
             viewModel.RequestClose += new Action(window.Close);
+            // Asks to save a changed scene first; Cancel there keeps the window open.
+            window.Closing += (sender, eventArgs) => viewModel.CheckForUnsaveCommand.Execute(eventArgs);
             window.Closed += (sender, eventArgs) =>
             {
                 if (_IsShutDownWhenMainWindowClosed)

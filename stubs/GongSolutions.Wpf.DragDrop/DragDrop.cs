@@ -20,7 +20,7 @@ namespace GongSolutions.Wpf.DragDrop
             DependencyProperty.RegisterAttached("IsDropTarget", typeof(bool), typeof(DragDrop), new UIPropertyMetadata(false, IsDropTargetChanged));
 
         /// <summary>
-        /// The IDragSource to ask; without it the element's DataContext is asked if it is one.
+        /// The IDragSource to ask; without it the item under the mouse is dragged as it is.
         /// </summary>
         public static readonly DependencyProperty DragHandlerProperty =
             DependencyProperty.RegisterAttached("DragHandler", typeof(IDragSource), typeof(DragDrop));
@@ -108,7 +108,7 @@ namespace GongSolutions.Wpf.DragDrop
 
             dragPending = false;
             var dragInfo = new DragInfo(dragSourceItem);
-            IDragSource handler = GetDragHandler(element) ?? DataContextOf(element) as IDragSource;
+            IDragSource handler = GetDragHandler(element);
             if (handler != null)
             {
                 handler.StartDrag(dragInfo);

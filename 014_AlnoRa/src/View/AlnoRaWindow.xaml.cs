@@ -501,6 +501,10 @@ namespace AlnoRa.View
                 // The XAML binding uses UpdateSourceTrigger=Explicit, so the typed name reaches
                 // the source only here, when focus leaves the box.
                 binding.UpdateSource();
+                // The typed name reaches the engine for the viewpoint whose box it is.
+                _CreatorViewModel.SelectedViewpoint = viewPointTextBox.DataContext as LorveVio.SharedComponent.Model.Viewpoint;
+                if (_CreatorViewModel.RenameViewpointCommandCanExecute)
+                    _CreatorViewModel.RenameViewpointCommand.Execute(null);
             }
         }
 
