@@ -311,12 +311,12 @@ namespace AlnoRa.ViewModel
             }
         }
         /// <summary>
-        /// Records into a new .wmv file; like every recording file it is temporary and removed when
-        /// the editor closes (CheckForUnsaveCommandExecute).
+        /// Records into a new .wmv file in the user's videos folder; the editor removes the last
+        /// recording file when it closes (CheckForUnsaveCommandExecute).
         /// </summary>
         private void StartVideoRecordCommandExecute(object obj)
         {
-            filevideopath = Path.Combine(Path.GetTempPath(), "AlnoRa_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".wmv");
+            filevideopath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyVideos), "AlnoRa_" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + ".wmv");
             IsScreenRecordMode = true;
             axScreen2Video1.Start(filevideopath);
             GetEonController().StartVideoRecord();
