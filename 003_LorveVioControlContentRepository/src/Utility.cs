@@ -373,9 +373,10 @@ namespace LorveVio.Control.ContentRepository
             }
             else
             {
-                // Every unmatched extension, audio included, is looked up only in the videos
-                // folder, whereas GetContentDestinationPath sends audio elsewhere.
-                if (File.Exists(Path.Combine(Configurations.VideosPath, filename)))
+                // Audio extensions are looked up in the audio folder, as GetContentDestinationPath
+                // sends them there; every other unmatched extension uses the videos folder.
+                string folder = GetContentDestinationPath(filename) == Configurations.AudiosPath ? Configurations.AudiosPath : Configurations.VideosPath;
+                if (File.Exists(Path.Combine(folder, filename)))
                 {
                     return true;
                 }
@@ -439,9 +440,10 @@ namespace LorveVio.Control.ContentRepository
             }
             else
             {
-                if (File.Exists(Path.Combine(Configurations.VideosPath, filename)))
+                string folder = GetContentDestinationPath(filename) == Configurations.AudiosPath ? Configurations.AudiosPath : Configurations.VideosPath;
+                if (File.Exists(Path.Combine(folder, filename)))
                 {
-                    FullPath = Path.Combine(Configurations.VideosPath, filename);
+                    FullPath = Path.Combine(folder, filename);
 
                     return true;
                 }
@@ -490,9 +492,10 @@ namespace LorveVio.Control.ContentRepository
             }
             catch (Exception ex)
             {
-                // Errors are only logged, so a failed save is invisible to the caller and may
-                // leave no file or a partial one.
+                // Errors are logged and passed on to the caller; a failed save may leave no file
+                // or a partial one.
                 log.Error("Fail to SaveContentMetadataToLocalStorage", ex);
+                throw;
             }
             finally
             {

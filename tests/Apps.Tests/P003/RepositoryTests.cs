@@ -31,6 +31,25 @@ namespace Apps.Tests.P003
             Assert.Null(RepositoryManager.Instance.LoadContentMetadataFromLocalStorage("missing.eop"));
         }
 
+        [Fact]
+        public void AudioIsFoundInTheFolderItIsStoredIn()
+        {
+            string name = Guid.NewGuid().ToString("N") + ".mp3";
+            string path = Path.Combine(Utility.GetContentDestinationPath(name), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, new byte[] { 1 });
+            try
+            {
+                Assert.True(Utility.IsFileExistedInRepository(name));
+                Assert.True(Utility.IsFileExistedInRepository(name, out string fullPath));
+                Assert.Equal(path, fullPath);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Theory]
         [InlineData("1.2.3.4", true, "1.2.3.4")]
         [InlineData(" 8.0.1.12 ", true, "8.0.1.12")]
