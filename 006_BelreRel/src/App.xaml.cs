@@ -180,7 +180,7 @@ namespace BelreRel
                             string arg = e.Args[0];
                             if (Globals.CheckArgument(arg) == Globals.LoadProtocol.local_file)
                             {
-                                localFilePath = arg.Replace("\\\\", "\\");
+                                localFilePath = arg.StartsWith("\\\\") ? "\\\\" + arg.TrimStart('\\').Replace("\\\\", "\\") : arg.Replace("\\\\", "\\");
                                 if (System.IO.File.Exists(localFilePath))
                                 {
                                     isLocalContentLoad = true;
