@@ -119,7 +119,7 @@ namespace BelreRel.Controller
             int appid = -1; // unknown
             // The "appid" key is matched case-sensitively, and the last match wins. A URL with no
             // appid pair raises no event.
-            string query = url.Split('?')[1];
+            string query = url.IndexOf('?') >= 0 ? url.Split('?')[1] : string.Empty;
             var v = query.Split('&');
             foreach (var item in v)
             {
