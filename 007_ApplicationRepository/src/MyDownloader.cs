@@ -54,7 +54,7 @@ namespace ApplicationRepository
         void Instance_DownloadEnded(object sender, DownloaderEventArgs e)
         {
             int id = -1;
-            lock (downloadend_lock)
+            lock (download_lock)
             {
                 IDictionary downloads = download_list;
 
@@ -97,11 +97,10 @@ namespace ApplicationRepository
                     File.Delete(localfilepath);
 
                 Downloader d = new global::MyDownloader.Core.Downloader(ResourceLocation.FromURL(url), null, localfilepath, 3);
-                DownloadManager.Instance.Add(d, true);
-
                 this.download_list.Add(this.index, d);
                 if(finishedhandler!=null)
                     this.downloadendhandler_list.Add(this.index, finishedhandler);
+                DownloadManager.Instance.Add(d, true);
                 return this.index;
             }
         }
