@@ -138,9 +138,12 @@ namespace BribeNor.Control.PresentationConversion.Converter
                     // This throws FieldAccessException, not an IO exception, so callers have to
                     // catch that type for restricted files.
                     throw new FieldAccessException("Access denied to " + inputfile.FullName);
-                // An error code not matched above still takes this branch and is stored as the
-                // handle.
+                // An error code not matched above is rejected here before any property is set.
                 default:
+                    if (nHandle < 0)
+                    {
+                        throw new PDF2IMAGEIntenalException("Unable to open " + inputfile.FullName + ", error code " + nHandle);
+                    }
                     // These properties must be set before any page is converted, because the
                     // library writes each page straight to this folder with this prefix.
                     apSetProperty(nHandle, AP_PROP_OUTDIR, outputdirectory.FullName, 0, 0);//Output full path
