@@ -109,7 +109,7 @@ namespace LorveVio.SharedComponent
                     if (isGatePrototype) break;
                     ContentDownloadRequest request = filestodownload.Dequeue();
                     log.Debug("downloading Source url is " + request.SourceURLPath + " destination " + request.DestinationPath);
-                    AutoResetEvent objectlocker = null;
+                    ManualResetEvent objectlocker = null;
                     bool issourcedownloaded = false;
                     lock (lockaccessdownload)
                     {
@@ -117,10 +117,10 @@ namespace LorveVio.SharedComponent
                         // The first thread to claim a source URL downloads it, and later threads
                         // wait on its event. Several objects can share one media file, and this
                         // keeps it from being fetched twice at once.
-                        objectlocker = (AutoResetEvent)currentdownloadingobjects[request.SourceURLPath];
+                        objectlocker = (ManualResetEvent)currentdownloadingobjects[request.SourceURLPath];
                         if (objectlocker == null)
                         { 
-                            objectlocker = new AutoResetEvent(false);
+                            objectlocker = new ManualResetEvent(false);
                             // Entries are never removed, so a URL stays claimed for the lifetime
                             // of this loader.
                             currentdownloadingobjects.Add(request.SourceURLPath, objectlocker);
@@ -328,8 +328,21 @@ namespace LorveVio.SharedComponent
                         }
                     }
 
-                    if (isWaitingForObjects)
+                    while (isWaitingForObjects)
+                    {
                         finisheddownload.WaitOne();
+                        lock (locker)
+                        {
+                            isComplete = objectposition >= totalnumobjects;
+                            isWaitingForObjects = !isComplete && objectposition == objectstoloadimmediately.Count;
+                        }
+                    }
+                    if (isComplete)
+                    {
+                        RemoveTemporaryFiles();
+                        loadedallobjects = true;
+                        return;
+                    }
 
 
                     // Only one temporary file is kept at a time, so the previous object's file is
