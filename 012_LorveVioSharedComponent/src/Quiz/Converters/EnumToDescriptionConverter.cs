@@ -34,7 +34,7 @@ namespace LorveVio.SharedComponent.Quiz.Converters
             {
                 // Matches on description text: the first value with that description wins, and no
                 // match gives null.
-                if (enumValue.Value == value.ToString())
+                if (value != null && enumValue.Value == value.ToString())
                     return enumValue.Key;
             }
 
