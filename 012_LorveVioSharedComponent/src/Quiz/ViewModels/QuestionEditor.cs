@@ -562,7 +562,7 @@ namespace LorveVio.SharedComponent.Quiz.ViewModels
                 count = 0;
                 foreach (Answer ansItem in QuestionDatum.Answers)
                 {
-                    if (ansItem.Credit > 0.0)
+                    if (ansItem.Credit > 0.0 && !string.IsNullOrWhiteSpace(ansItem.Premise))
                         count++;
                 }
                 if (count == 0)
