@@ -36,9 +36,9 @@ namespace LorveVio.SharedComponent.Utilities
                 int result = 0;
                 try
                 {
-                    // The default of 1 applies only when the Render key exists and the value does
-                    // not. A missing key returns null, which Convert.ToInt32 turns into 0.
-                    result = Convert.ToInt32(Registry.GetValue(renderSettingsPath, "EnableGL", 1));
+                    // The default of 1 applies when the value does not exist. A missing key returns
+                    // null, which also falls back to 1.
+                    result = Convert.ToInt32(Registry.GetValue(renderSettingsPath, "EnableGL", 1) ?? 1);
                 }
                 catch (Exception ex)
                 {
@@ -72,9 +72,9 @@ namespace LorveVio.SharedComponent.Utilities
                 int result = 0;
                 try
                 {
-                    // As with EnableGL, the default 1 (GLSL) applies only when the key exists. A
-                    // missing key reads as 0 (HLSL).
-                    result = Convert.ToInt32(Registry.GetValue(renderSettingsPath, "ShaderLanguage", 1));
+                    // As with EnableGL, the default 1 (GLSL) applies when the value does not
+                    // exist, and a missing key also falls back to 1.
+                    result = Convert.ToInt32(Registry.GetValue(renderSettingsPath, "ShaderLanguage", 1) ?? 1);
                 }
                 catch (Exception ex)
                 {
