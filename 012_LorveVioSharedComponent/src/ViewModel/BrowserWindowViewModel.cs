@@ -47,8 +47,7 @@ namespace LorveVio.SharedComponent.ViewModel
             CompletedCommand = new DelegateCommand<object>(this.CompletedCommandExecute);
 
             // Runs on every navigation. It copies the history flags before the toolbar state is
-            // refreshed, and setting URLString here can start another navigation once Initilize
-            // has run.
+            // refreshed, and updates URLString here without starting another navigation.
             _browsercontrol.Navigated += (sender, e) =>
                                          {
                                              var browser = sender as System.Windows.Controls.WebBrowser;
@@ -57,10 +56,12 @@ namespace LorveVio.SharedComponent.ViewModel
                                              // Applied on each navigation because the ActiveX
                                              // object may not exist when the constructor runs.
                                              SuppressScriptErrors(_browsercontrol, true);
-                                             // Setting URLString after Initilize calls
-                                             // GoCommandExecute, which navigates to the address
-                                             // the browser just reached.
+                                             // Navigation from URLString is switched off while
+                                             // the address the browser just reached is stored.
+                                             bool wasInit = _IsInit;
+                                             _IsInit = false;
                                              URLString = e.Uri.AbsoluteUri;
+                                             _IsInit = wasInit;
                                              CommandManager.InvalidateRequerySuggested();
                                              StatusMessage = "Downloading ...";
                                              // For this site, defines a script that stores the
