@@ -77,12 +77,15 @@ namespace AlnoRa.Model
 
         public string MainCategory
         {
-            // With no categories the getter falls back to "Miscellaneous", but the setter writes
-            // index 0 and throws when the list is empty.
+            // With no categories the getter falls back to "Miscellaneous", and the setter adds the
+            // value as the first entry.
             get { return _content.Categories.Count > 0 ? _content.Categories[0] : "Miscellaneous"; }
             set
             {
-                _content.Categories[0]=value;
+                if (_content.Categories.Count > 0)
+                    _content.Categories[0]=value;
+                else
+                    _content.Categories.Add(value);
                 OnPropertyChanged("MainCategory");
             }
         }
