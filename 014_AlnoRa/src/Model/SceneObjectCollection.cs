@@ -83,7 +83,7 @@ namespace AlnoRa.Model
                 {
                     foundReallocator = true;
                 }
-                if (so.PrototypeURL.StartsWith("EOC.") && !foundReallocator)
+                if (so.PrototypeURL != null && so.PrototypeURL.StartsWith("EOC.") && !foundReallocator)
                 {
                     res[so.PrototypeURL] = GetContentMetadata(so.ID.Value);
                 }
@@ -142,7 +142,7 @@ namespace AlnoRa.Model
                 {
                     // The catalog is keyed by file name only, so contents in different folders
                     // with the same file name share one entry.
-                    res = _iSearchObjectDictionary[Path.GetFileName(so.PrototypeURL)];
+                    res = _iSearchObjectDictionary[Path.GetFileName(so.PrototypeURL ?? "")];
                 }
                 catch (KeyNotFoundException)
                 {

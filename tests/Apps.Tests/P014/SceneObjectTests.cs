@@ -76,6 +76,16 @@ namespace Apps.Tests.P014
         }
 
         [Fact]
+        public void SceneContentsLeaveOutAnObjectWithoutPrototype()
+        {
+            // The scene save dialog lists the scene's own contents; an engine object may have no prototype.
+            SceneObjectCollection collection = NewCollection();
+            collection.AddSceneObjectJSON(@"{ ""id"": ""6f9619ff-8b86-d011-b42d-00c04fc964ff"", ""displayName"": ""Lamp"", ""type"": ""object"" }");
+            Assert.Single(collection);
+            Assert.Empty(collection.SceneLocalContents());
+        }
+
+        [Fact]
         public void EngineEventsAddUpdateSelectAndRemoveObjects()
         {
             SceneObjectCollection collection = NewCollection();
