@@ -70,8 +70,12 @@ namespace AlnoRa.ScreenRecording
                 }
                 // A failed attempt can still leave the URL on the clipboard. If it is already
                 // there, stop retrying.
-                if (YouTubeURL.Equals(Clipboard.GetText()))
-                    break;
+                try
+                {
+                    if (YouTubeURL.Equals(Clipboard.GetText()))
+                        break;
+                }
+                catch (Exception) { }
 
                 System.Threading.Thread.Sleep(200);
             }
