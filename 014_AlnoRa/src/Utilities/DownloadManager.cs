@@ -134,6 +134,7 @@ namespace AlnoRa.Utilities
             log.Debug("Starting download file from  " + this.sUrlToReadFileFrom + " to " + this.sFilePathToWriteFileTo);
             // FileMode.Open requires the file to exist, so a resume needs the earlier partial
             // file.
+            using (file)
             using (FileStream file2 = new FileStream(this.sFilePathToWriteFileTo, FileMode.Open, FileAccess.Write))
             {
                 do
