@@ -157,6 +157,7 @@ namespace AlnoRa.Utils
                 {
                     //top category
                     searchtoplistonly = true;
+                    int prevParentid = curParentid;
                     foreach (EonCategory newcategory in CreatorUserProfile.Instance.TopCategoryList)
                     {
                         if (newcategory.ID == curParentid)
@@ -174,6 +175,12 @@ namespace AlnoRa.Utils
                                 break;
                             }
                         }
+                    }
+
+                    // parent is in neither list, so there is no main category to show
+                    if (!topcategoryfound && curParentid == prevParentid)
+                    {
+                        break;
                     }
                 }
             }
@@ -803,6 +810,7 @@ namespace AlnoRa.Utils
 
         private void DeleteThumbnailBt_Click(object sender, RoutedEventArgs e)
         {
+            File.Delete(_TmpThumbnailPath);
             ThumbnailImg.Source = _DefaultThumbnail;
             TakeSnapshotBt.IsEnabled = true;
             DeleteThumbnailBt.IsEnabled = false;
