@@ -188,11 +188,18 @@ namespace AlnoRa.View
             string path=System.IO.Path.Combine(appPath, "recent.xml");
             if (File.Exists(path))
             {
-                XmlDocument xmlDoc = new XmlDocument();
-                // Errors reading or parsing recent.xml are not caught here and propagate to the
-                // caller.
-                xmlDoc.Load(path);
-                this.recentDocManager.Deserialize(xmlDoc.OuterXml);
+                try
+                {
+                    XmlDocument xmlDoc = new XmlDocument();
+                    // Errors reading or parsing recent.xml are only logged, and the recent list
+                    // is left as it is.
+                    xmlDoc.Load(path);
+                    this.recentDocManager.Deserialize(xmlDoc.OuterXml);
+                }
+                catch (Exception ex)
+                {
+                    log.Debug("Exception when loading recent documents", ex);
+                }
             }
         }
 
