@@ -30,6 +30,14 @@ namespace AlnoRa.View
             get { return _IsLocal; }
             set { _IsLocal = value; }
         }
+
+        private string _LocalFilename;
+
+        public string LocalFilename
+        {
+            get { return _LocalFilename; }
+            set { _LocalFilename = value; }
+        }
     }
 
 
@@ -73,7 +81,7 @@ namespace AlnoRa.View
                 SoundMedia onlineaudio= obj as SoundMedia;
                 if (onlineaudio != null)
                 {
-                    string Filename = Path.Combine(Configurations.AudiosPath, "EEP." + onlineaudio.ID + "." + Path.GetFileNameWithoutExtension(onlineaudio.MediaName) + Path.GetExtension(onlineaudio.MediaURL));
+                    string Filename = Path.Combine(Configurations.AudiosPath, onlineaudio.IsLocal && onlineaudio.LocalFilename != null ? onlineaudio.LocalFilename : "EEP." + onlineaudio.ID + "." + Path.GetFileNameWithoutExtension(onlineaudio.MediaName) + Path.GetExtension(onlineaudio.MediaURL));
                     _AudioObject.Path = Filename;
                     _AudioObject.Source = onlineaudio.MediaURL;
                     _AudioObject.Name = onlineaudio.MediaName;
@@ -110,6 +118,12 @@ namespace AlnoRa.View
                 _AudioObject.Source = newimage.Source;
                 _AudioObject.Name = newimage.Name;
                 this.Close();
+            }
+            else
+            {
+                log.Error("Unable to download audio", e.Error);
+                OnlineLoadingBox.Visibility = System.Windows.Visibility.Collapsed;
+                MessageBox.Show("Unable to download audio.");
             }
         }
 
@@ -207,10 +221,9 @@ namespace AlnoRa.View
                     if (e1.Error != null)
                     {
                         log.Error("Unable to retrieve local audio list", e1.Error);
-                        return;
                     }
 
-                    List<EonLocalContent> locallist = e1.Result as List<EonLocalContent>;
+                    List<EonLocalContent> locallist = e1.Error == null ? e1.Result as List<EonLocalContent> : new List<EonLocalContent>();
                     var temp = new List<SoundMedia>();
                     foreach (EonLocalContent c in locallist)
                     {
@@ -225,6 +238,7 @@ namespace AlnoRa.View
                         int.TryParse(c.Author, out usr_id);
                         tmp.UserID = usr_id;
                         tmp.IsLocal = true;
+                        tmp.LocalFilename = c.Filename;
                         temp.Add(tmp);
 
                     }
