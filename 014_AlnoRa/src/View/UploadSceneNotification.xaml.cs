@@ -61,7 +61,7 @@ namespace AlnoRa.View
                         MessageBox.Show("Error copying to clipboard, it maybe full or some other application is using it.  Please try again.", "Unable to copy link",MessageBoxButton.OK,MessageBoxImage.Asterisk);
                         break;
                     }
-                    else if(this.SharedLink.NavigateUri.AbsoluteUri.Equals(Clipboard.GetText()))
+                    else if(ClipboardHoldsText(this.SharedLink.NavigateUri.AbsoluteUri))
                     {
                         break;
                     }
@@ -73,6 +73,18 @@ namespace AlnoRa.View
                     }
                 }
                 break;
+            }
+        }
+
+        private static bool ClipboardHoldsText(string text)
+        {
+            try
+            {
+                return text.Equals(Clipboard.GetText());
+            }
+            catch(Exception )
+            {
+                return false;
             }
         }
 
