@@ -692,6 +692,11 @@ namespace AlnoRa.ViewModel
                 c.Filename = System.IO.Path.ChangeExtension(fullobjpath, ".eop");
 
                 string converterpath = @"C:\apps\EON 9.10.163.12165\Bin\EONContentTool.exe";
+                if (!File.Exists(converterpath))
+                {
+                    // Let the standard executable search order (application folder, system folders, PATH) locate the converter.
+                    converterpath = "EONContentTool.exe";
+                }
                 string msgCaption = "Processing...";
                 // The wait message runs on its own thread because the conversion below blocks the
                 // UI thread until it completes.
