@@ -51,9 +51,13 @@ namespace AlnoRa.ViewModel
             {
                 return;
             }
-            // The return value is ignored: declining to save, or a failed save, still goes on to
-            // the open dialog and discards the unsaved changes.
+            // Declining to save still goes on to the open dialog and discards the unsaved
+            // changes; a failed or cancelled save stops here.
             SaveCurrentPlanBeforeAction(obj);
+            if (_IsSaveBeforeActionFailed)
+            {
+                return;
+            }
 
             // Create OpenFileDialog
 
@@ -86,7 +90,7 @@ namespace AlnoRa.ViewModel
                 string filename = dlg.FileName;
 
                 //correct path
-                string path = filename.Replace("\\\\", "\\");
+                string path = filename.StartsWith("\\\\") ? "\\" + filename.Replace("\\\\", "\\") : filename.Replace("\\\\", "\\");
 
 
                 StartLoadingWindow();
@@ -139,9 +143,9 @@ namespace AlnoRa.ViewModel
             var parent = parentid;
             var foundname = "";
             // Parents are looked up in the secondary list first. Once an id is not found there,
-            // the search moves to the top-level list and never goes back. The loop ends only when
-            // an item with ParentID 0 is reached, so an id found in neither list keeps it
-            // spinning.
+            // the search moves to the top-level list and never goes back. The loop ends when an
+            // item with ParentID 0 is reached, or when an id is found in neither list, in which
+            // case the name passed in is returned.
             while (!found)
             {
                 var foundParent = false;
@@ -179,6 +183,7 @@ namespace AlnoRa.ViewModel
                     {
                         if (item.ID.Equals(parent))
                         {
+                            foundParent = true;
                             if (item.ParentID == 0)
                             {
                                 found = true;
@@ -190,6 +195,11 @@ namespace AlnoRa.ViewModel
                             break;
                             
                         }
+                    }
+                    if (!foundParent)
+                    {
+                        foundname = categoryname;
+                        break;
                     }
                 }
             }
@@ -362,9 +372,15 @@ namespace AlnoRa.ViewModel
             previousopenfile = null;
             //check if a plan/scene has been loaded in EON and for unsaved changes.
             SaveCurrentPlanBeforeAction(obj);
+            if (_IsSaveBeforeActionFailed)
+            {
+                return;
+            }
 
             SimulationCleanUp();
         }
+
+        private bool _IsSaveBeforeActionFailed;
 
         /// <summary>
         /// Prompts only when there are unsaved changes. Returns true only when the user chose Yes
@@ -373,6 +389,7 @@ namespace AlnoRa.ViewModel
         /// </summary>
         private bool SaveCurrentPlanBeforeAction(object obj)
         {
+            _IsSaveBeforeActionFailed = false;
             if (_IsDataDirty)
             {
                 if (CreatorUserProfile.Instance.SaveEnabled())
@@ -382,7 +399,8 @@ namespace AlnoRa.ViewModel
                     if (MessageBox.Show(msg, "AlnoRa", MessageBoxButton.YesNo, MessageBoxImage.Exclamation) ==
                         MessageBoxResult.Yes)
                     {
-                        return SaveCurrentEnvironment(false);
+                        _IsSaveBeforeActionFailed = !SaveCurrentEnvironment(false);
+                        return !_IsSaveBeforeActionFailed;
                     }
                 }
                 else
