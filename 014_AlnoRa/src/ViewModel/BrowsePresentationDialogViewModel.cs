@@ -66,6 +66,14 @@ namespace AlnoRa.ViewModel
             // the view.
             RepositoryManager.Instance.ContentAdded += new RepositoryManager.ContentAddedHandler(Instance_ContentAdded);
             RepositoryManager.Instance.ContentRemoved += new RepositoryManager.ContentRemovedHandler(Instance_ContentRemoved);
+            if (_MainView != null)
+            {
+                _MainView.Closed += delegate(object sender, EventArgs e)
+                {
+                    RepositoryManager.Instance.ContentAdded -= new RepositoryManager.ContentAddedHandler(Instance_ContentAdded);
+                    RepositoryManager.Instance.ContentRemoved -= new RepositoryManager.ContentRemovedHandler(Instance_ContentRemoved);
+                };
+            }
         }
 
         /// <summary>
@@ -352,9 +360,18 @@ namespace AlnoRa.ViewModel
                 // fails as in use, the folder is already gone and a later select unpacks it again.
                 if (Directory.Exists(unpackedPath))
                 {
-                    // This is a recursive delete. Any exception it throws is not caught here and
-                    // leaves the archive in place.
-                    Directory.Delete(unpackedPath, true);
+                    // This is a recursive delete. If files in the folder are in use, the archive
+                    // is left in place and the user is told.
+                    try
+                    {
+                        Directory.Delete(unpackedPath, true);
+                    }
+                    catch (IOException ex)
+                    {
+                        log.Error("Fail to remove!", ex);
+                        MessageBox.Show("Unable to delete the content because it is in use. You need to restart the application to be able to delete the content.", "Content is In Use", MessageBoxButton.OK, MessageBoxImage.Hand);
+                        return;
+                    }
                 }
                 // A false result is reported as the archive being in use.
                 bool result = RepositoryManager.Instance.RemoveContentFromLocalStorage(vm.ContentURL);
