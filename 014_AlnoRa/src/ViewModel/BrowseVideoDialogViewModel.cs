@@ -67,6 +67,14 @@ namespace AlnoRa.ViewModel
             // dispatcher because LocalContentList is bound to the view and is only changed there.
             RepositoryManager.Instance.ContentAdded += new RepositoryManager.ContentAddedHandler(Instance_ContentAdded);
             RepositoryManager.Instance.ContentRemoved += new RepositoryManager.ContentRemovedHandler(Instance_ContentRemoved);
+            if (_MainView != null)
+            {
+                _MainView.Closed += delegate(object sender, EventArgs e)
+                {
+                    RepositoryManager.Instance.ContentAdded -= new RepositoryManager.ContentAddedHandler(Instance_ContentAdded);
+                    RepositoryManager.Instance.ContentRemoved -= new RepositoryManager.ContentRemovedHandler(Instance_ContentRemoved);
+                };
+            }
         }
 
         /// <summary>
