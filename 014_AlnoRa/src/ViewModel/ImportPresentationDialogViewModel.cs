@@ -124,6 +124,19 @@ namespace AlnoRa.ViewModel
             };
             worker.RunWorkerCompleted += (sender, e) =>
             {
+                if (e.Error != null)
+                {
+                    log.Error("Conversion of presentation failed, file=" + _PPTFilePath, e.Error);
+                    MessageBox.Show("Unable to convert " + _PPTFilePath,
+                        "Conversion Error",
+                        MessageBoxButton.OK);
+                    StatusMsg = "Conversion failed.";
+                    IsShowStatus = false;
+                    if (RequestClose != null)
+                        RequestClose();
+                    return;
+                }
+
                 // This runs on the UI thread after conversion. The first file listed in the temp
                 // directory becomes the thumbnail, and an empty directory leaves the thumbnail as
                 // it was.
