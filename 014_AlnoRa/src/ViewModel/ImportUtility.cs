@@ -105,7 +105,7 @@ namespace AlnoRa.ViewModel
 
         public static bool UnpackagePresentation(string @file, string dir)
         {
-            // Returns false only when the archive file is missing. The target directory is created
+            // Returns false when the archive file is missing or cannot be extracted. The target directory is created
             // if needed.
             if (!File.Exists(@file))
             {
@@ -124,6 +124,7 @@ namespace AlnoRa.ViewModel
             catch (System.Exception e)
             {
                 log.Error("Unable to unzip presentation", e);
+                return false;
             }
 
             return true;
