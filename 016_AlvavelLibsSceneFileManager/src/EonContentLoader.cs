@@ -389,9 +389,16 @@ namespace Alvavel.Libs.SceneFileManager
 
             // The timer is one-shot (period Infinite), so it is re-armed here after each pass.
             // This means passes never overlap.
-            if (_PendingListTimer != null)
+            Timer timer = _PendingListTimer;
+            if (timer != null)
             {
-                _PendingListTimer.Change(TIME_INTERVAL_IN_MILLISECONDS, Timeout.Infinite);
+                try
+                {
+                    timer.Change(TIME_INTERVAL_IN_MILLISECONDS, Timeout.Infinite);
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
 
             // This may dispose the timer that was just re-armed. Once the pending list is empty,
@@ -745,9 +752,8 @@ namespace Alvavel.Libs.SceneFileManager
 
         /// <summary>
         /// Removes duplicate requests by source URL. The first request for a URL is registered
-        /// everywhere, and a later one only adds this node as a requester of the cached request. A
-        /// later node with the same URL is not added to its own request list. That node can still
-        /// become pending if it has a list from elsewhere, or otherwise goes straight to ready.
+        /// everywhere, and a later one adds this node as a requester of the cached request and
+        /// adds the cached request to this node's own request list, so that node becomes pending.
         /// </summary>
         public bool PushDownloadRequestFor(ContentDownloadRequest request, XmlNode objectNode)
         {
@@ -769,8 +775,11 @@ namespace Alvavel.Libs.SceneFileManager
                         {
                             DownloadRequests.Add(cached);
                         }
-                        IList<ContentDownloadRequest> collection = GetDowloadRequestListFor(objectNode);
-                        lock (((ICollection)collection).SyncRoot)
+                    }
+                    IList<ContentDownloadRequest> collection = GetDowloadRequestListFor(objectNode);
+                    lock (((ICollection)collection).SyncRoot)
+                    {
+                        if (!collection.Contains(cached))
                         {
                             collection.Add(cached);
                         }
