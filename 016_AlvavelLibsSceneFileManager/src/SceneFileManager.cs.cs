@@ -71,8 +71,7 @@ namespace Alvavel.Libs.SceneFileManager
             if (!information.IsDefaultSnapshot())
             {
                 string snapShot = information.SceneMetadata.Thumbnail;
-                // The Image is never disposed, so the snapshot file may stay locked after this
-                // method.
+                // The Image is disposed once the snapshot is prepared, so the file is released.
                 Image image = Image.FromFile(snapShot);
                 // A PNG snapshot is saved as a JPEG beside it and the JPEG is packaged. The
                 // original thumbnail path in the metadata is not changed.
@@ -81,6 +80,7 @@ namespace Alvavel.Libs.SceneFileManager
                     snapShot = snapShot.Replace(".png", ".jpg");
                     image.Save(snapShot, ImageFormat.Jpeg);
                 }
+                image.Dispose();
                 InputFiles.Add(snapShot);
             }
 
@@ -123,7 +123,7 @@ namespace Alvavel.Libs.SceneFileManager
                 {
                     File.Delete(information.CurrentSnapshotURL);
                 }
-                catch (System.FieldAccessException ex)
+                catch (System.Exception ex)
                 {
                     log.Error("Unable to delete file " + information.CurrentSnapshotURL, ex);
                 }
@@ -134,7 +134,7 @@ namespace Alvavel.Libs.SceneFileManager
                 {
                     File.Delete(information.SceneMetadata.Source);
                 }
-                catch (System.FieldAccessException ex)
+                catch (System.Exception ex)
                 {
                     log.Error("Unable to delete file " + information.SceneMetadata.Source, ex);
                 }
@@ -144,14 +144,14 @@ namespace Alvavel.Libs.SceneFileManager
             {
                 if (Directory.Exists(Path.Combine(information.WorkingDirectory, "Snapshot")))
                 {
-                    // Directory.Delete without recursion throws if the folder is not empty. The
+                    // The folders are deleted with their contents. The
                     // snapshot subfolder is removed first so the working directory can be deleted
                     // next.
-                    Directory.Delete(Path.Combine(information.WorkingDirectory, "Snapshot"));
+                    Directory.Delete(Path.Combine(information.WorkingDirectory, "Snapshot"), true);
                 }
                 if (Directory.Exists(information.WorkingDirectory))
                 {
-                    Directory.Delete(information.WorkingDirectory);
+                    Directory.Delete(information.WorkingDirectory, true);
                 }
             }
         }
@@ -219,8 +219,8 @@ namespace Alvavel.Libs.SceneFileManager
         }
 
         /// <summary>
-        /// Returns false only when the archive does not exist. Unzip errors are logged and still
-        /// return true.
+        /// Returns false when the archive does not exist or cannot be extracted. Unzip errors are
+        /// logged.
         /// </summary>
         public static bool UnpackagePresentation(string file, string dir)
         {
@@ -239,6 +239,7 @@ namespace Alvavel.Libs.SceneFileManager
             catch (System.Exception ex)
             {
                 log.Error("Unable to unzip presentation", ex);
+                return false;
             }
             return true;
         }
@@ -1346,10 +1347,9 @@ namespace Alvavel.Libs.SceneFileManager
         {
             RetrieveUpdatedThumbnailInformation(objectNode);
 
-            // IsChanged is always reset to false here, so a thumbnail change made by the call
+            // IsChanged is left as it is here, so a thumbnail change made by the call
             // above never by itself marks the plan as updated or triggers the media warning in
             // ValidateScene.
-            IsChanged = false;
         }
         #endregion
 

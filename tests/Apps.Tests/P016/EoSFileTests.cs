@@ -44,6 +44,10 @@ namespace Apps.Tests.P016
                 Assert.Equal(File.ReadAllText(plan), File.ReadAllText(opened.SceneMetadata.Source));
                 Assert.Equal(Path.Combine(opened.WorkingDirectory, "Snapshot", "snapshot.jpg"), opened.CurrentSnapshotURL);
                 Assert.Equal(File.ReadAllBytes(snapshot), File.ReadAllBytes(opened.CurrentSnapshotURL));
+
+                // Closing the scene removes its working folder with the metadata still in it.
+                new EoSFile().CleanUp(opened, true);
+                Assert.False(Directory.Exists(opened.WorkingDirectory));
             }
             finally
             {
