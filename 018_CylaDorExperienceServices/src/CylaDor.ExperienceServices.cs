@@ -27,7 +27,9 @@ namespace CylaDor.ExperienceServices
                 // rejects changes to them after that.
                 client.ClientCredentials.UserName.UserName = "<service-user>";
                 client.ClientCredentials.UserName.Password = "<service-password>";
-                return client.GetAlvavelAppsInfo(AppID);
+                AppStoreService.MelroNoInfoCollection result = client.GetAlvavelAppsInfo(AppID);
+                client.Close();
+                return result;
             }
             catch (Exception exception)
             {
@@ -45,7 +47,9 @@ namespace CylaDor.ExperienceServices
             {
                 client.ClientCredentials.UserName.UserName = "<service-user>";
                 client.ClientCredentials.UserName.Password = "<service-password>";
-                return client.GetMelroNoInformation(appid);
+                AppStoreService.MelroNoInfo result = client.GetMelroNoInformation(appid);
+                client.Close();
+                return result;
             }
             catch (Exception exception)
             {
