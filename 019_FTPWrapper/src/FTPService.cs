@@ -28,9 +28,8 @@ namespace FTPWrapper
             // can differ from ContentLength.
             ftpReq.UseBinary = false;
 
-            // Characters outside 7-bit ASCII are encoded as '?', so non-English text does not
-            // round-trip.
-            System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
+            // Text is encoded as UTF-8 without a byte order mark, so non-English text round-trips.
+            System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding(false);
             byte[] bytes = encoding.GetBytes(stringobj);
 
             ftpReq.ContentLength = bytes.Length;
@@ -81,9 +80,13 @@ namespace FTPWrapper
                 }
 
                 uploadStream.Close();
+
+                FtpWebResponse response = (FtpWebResponse)ftpReq.GetResponse();
+                response.Close();
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {

@@ -25,7 +25,7 @@ namespace Apps.Tests.P019
             ftp.AddStringObject(name + ".xml", "<space>café</space>");
             ftp.AddFileObject(name + ".bin", upload);
 
-            Assert.Equal("<space>caf?</space>", ftp.GetStringObject(name + ".xml"));
+            Assert.Equal("<space>café</space>", ftp.GetStringObject(name + ".xml"));
             Assert.True(ftp.GetFileObject(name + ".bin", download));
             Assert.Equal(File.ReadAllBytes(upload), File.ReadAllBytes(download));
         }
