@@ -157,8 +157,8 @@ namespace BelreRel
                         if (lp == Globals.LoadProtocol.local_file)
                         {
                             // Doubled backslashes are collapsed, so C:\\dir\\file becomes
-                            // C:\dir\file.
-                            localsceneid = commandline.Replace("\\\\", @"\");
+                            // C:\dir\file; the leading \\ of a network path stays.
+                            localsceneid = commandline.StartsWith("\\\\") ? "\\\\" + commandline.TrimStart('\\').Replace("\\\\", @"\") : commandline.Replace("\\\\", @"\");
                             if (System.IO.File.Exists(localsceneid))
                             {
                                 isloading = true;
