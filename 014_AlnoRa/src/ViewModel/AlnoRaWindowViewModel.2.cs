@@ -620,7 +620,7 @@ namespace AlnoRa.ViewModel
                     case Globals.LoadProtocol.local_file:
                         // Doubled backslashes in the argument are collapsed to single ones; any
                         // argument that is not a local file is logged and ignored.
-                        filepath = sArg.Replace("\\\\", "\\");
+                        filepath = sArg.StartsWith("\\\\") ? "\\" + sArg.Replace("\\\\", "\\") : sArg.Replace("\\\\", "\\");
                         break;
                     default:
                         log.Debug("Unknown parameter passed to creator, ignore command line " + sArg);

@@ -735,7 +735,7 @@ namespace AlnoRa.ViewModel
             {
                 string filename = sfd.FileName;
                 // Collapses doubled backslashes before the path is used and logged.
-                string fullpath = filename.Replace("\\\\", "\\");
+                string fullpath = filename.StartsWith("\\\\") ? "\\" + filename.Replace("\\\\", "\\") : filename.Replace("\\\\", "\\");
                 log.Debug("Save screen grab to " + fullpath);
                 // Only paths ending in ".png" (case-sensitive) are saved. Any other name is
                 // ignored without a message.
