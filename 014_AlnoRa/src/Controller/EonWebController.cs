@@ -126,7 +126,7 @@ namespace AlnoRa.Controller
             int contentid=-1;
             string filetype = string.Empty;
 
-            string requestpart = url.Split('?')[1];
+            string requestpart = url.IndexOf('?') >= 0 ? url.Split('?')[1] : string.Empty;
             var p= requestpart.Split('&');
             foreach(string s in p)
             {
