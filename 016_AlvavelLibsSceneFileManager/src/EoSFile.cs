@@ -144,9 +144,8 @@ namespace Alvavel.Libs.SceneFileManager
             {
                 if (Directory.Exists(Path.Combine(information.WorkingDirectory, "Snapshot")))
                 {
-                    // The folders are deleted with their contents. The
-                    // snapshot subfolder is removed first so the working directory can be deleted
-                    // next.
+                    // The folders are deleted with their contents, the snapshot subfolder first
+                    // and then the working directory.
                     Directory.Delete(Path.Combine(information.WorkingDirectory, "Snapshot"), true);
                 }
                 if (Directory.Exists(information.WorkingDirectory))
