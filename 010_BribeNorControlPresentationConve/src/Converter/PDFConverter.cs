@@ -108,7 +108,7 @@ namespace BribeNor.Control.PresentationConversion.Converter
         [DllImport("pdf2image", CallingConvention = CallingConvention.StdCall, EntryPoint = "apGetProperty")]
         public static extern int apGetProperty(int nHandle, int nIndex, ref int pValue, ref int nValue);
         #endregion
-        // Handle of the cive, assigned by apOpen
+        // Handle of the opened document, assigned by apOpen
         private int nHandle;
 
         public bool Open(FileInfo inputfile, DirectoryInfo outputdirectory)
@@ -172,10 +172,10 @@ namespace BribeNor.Control.PresentationConversion.Converter
 
         public int GetTotalPages()
         {
-            int hmm = 0;
+            int unusedValue = 0;
             int total = 0;
             // The first out value is not used; only the count written to total is returned.
-            apGetProperty(nHandle, AP_PROP_PAGECOUNT, ref hmm, ref total);
+            apGetProperty(nHandle, AP_PROP_PAGECOUNT, ref unusedValue, ref total);
             return total;
         }
     }
