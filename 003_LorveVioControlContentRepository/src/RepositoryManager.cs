@@ -271,7 +271,7 @@ namespace LorveVio.Control.ContentRepository
                 {
                     string filename = Utility.ValidateFilename(ref metadata);
 
-                    string source = metadata.Source != null ? metadata.Source.ToString() : null;
+                    string source = metadata.Source;
 
                     if (!string.IsNullOrWhiteSpace(source))
                     {
@@ -304,7 +304,7 @@ namespace LorveVio.Control.ContentRepository
                     if (metadata.Type == ContentType.Audio)
                         return true;
 
-                    string thumbnailsource = metadata.ThumbnailSource != null ? metadata.ThumbnailSource.ToString() : null;
+                    string thumbnailsource = metadata.ThumbnailSource;
 
                     if (!string.IsNullOrWhiteSpace(thumbnailsource))
                     {
@@ -407,7 +407,7 @@ namespace LorveVio.Control.ContentRepository
                 {
                     string filename = Utility.ValidateFilename(ref metadata);
 
-                    string source = metadata.Source != null ? metadata.Source.ToString() : null;
+                    string source = metadata.Source;
 
                     if (!string.IsNullOrWhiteSpace(source))
                     {
@@ -437,7 +437,7 @@ namespace LorveVio.Control.ContentRepository
                     if (metadata.Type == ContentType.Audio)
                         return true;
 
-                    string thumbnailsource = metadata.ThumbnailSource != null ? metadata.ThumbnailSource.ToString() : null;
+                    string thumbnailsource = metadata.ThumbnailSource;
 
                     if (!string.IsNullOrWhiteSpace(thumbnailsource))
                     {
@@ -571,7 +571,7 @@ namespace LorveVio.Control.ContentRepository
 
             try
             {
-                string filename = metadata.Filename != null ? metadata.Filename.ToString() : null;
+                string filename = metadata.Filename;
 
                 if (string.IsNullOrWhiteSpace(filename))
                 {
@@ -587,7 +587,7 @@ namespace LorveVio.Control.ContentRepository
                     return false;
                 }
 
-                string source = metadata.Source != null ? metadata.Source.ToString() : null;
+                string source = metadata.Source;
 
                 // Without a source there is nothing to compare against, so the local copy counts
                 // as current.
@@ -764,12 +764,12 @@ namespace LorveVio.Control.ContentRepository
             
             // Metadata is stored as a sidecar named "<content file>.metadata". Null means no
             // sidecar exists.
-            string fileurl = Path.Combine(metadestpath, filename + ".metadata");
-            if (!File.Exists(fileurl))
+            string metadataPath = Path.Combine(metadestpath, filename + ".metadata");
+            if (!File.Exists(metadataPath))
             {
                 return null;
             }
-            return Utility.LoadMetadataFromFile(fileurl);
+            return Utility.LoadMetadataFromFile(metadataPath);
         }
 
         #region extra method for 3D content
@@ -777,18 +777,18 @@ namespace LorveVio.Control.ContentRepository
         /// Returns metadata only for content whose file still sits beside its sidecar. Sidecars
         /// that fail to load are deleted.
         /// </summary>
-        private List<EonLocalContent> LoadMetadataList(string Path, string pattern)
+        private List<EonLocalContent> LoadMetadataList(string directoryPath, string pattern)
         {
             List<EonLocalContent> contents = new List<EonLocalContent>();
-            DirectoryInfo folder = new DirectoryInfo(Path);
+            DirectoryInfo folder = new DirectoryInfo(directoryPath);
             foreach(FileInfo item in folder.GetFiles(pattern))
             {
                 // Removes every ".metadata" occurrence in the full path: "a.eop.metadata" becomes
                 // "a.eop".
                 string contentname = item.FullName.Replace(".metadata",String.Empty); 
-                EonLocalContent env = Utility.LoadMetadataFromFile(item.FullName);
+                EonLocalContent metadata = Utility.LoadMetadataFromFile(item.FullName);
 
-                if (env == null)
+                if (metadata == null)
                 {
                     try
                     {
@@ -800,8 +800,8 @@ namespace LorveVio.Control.ContentRepository
                     }
                 }
 
-                if (env != null && File.Exists(contentname))
-                    contents.Add(env);
+                if (metadata != null && File.Exists(contentname))
+                    contents.Add(metadata);
             }
             return contents;
         }
@@ -811,11 +811,7 @@ namespace LorveVio.Control.ContentRepository
         /// </summary>
         public List<EonLocalContent> LoadAllEopMetadataFromLocalStorage()
         {
-            string path = Configurations.PrototypesPath;
-
-            string pattern = "*.eop.metadata";
-
-            return LoadMetadataList(path,pattern);
+            return LoadMetadataList(Configurations.PrototypesPath, "*.eop.metadata");
         }
               
         /// <summary>
@@ -823,11 +819,7 @@ namespace LorveVio.Control.ContentRepository
         /// </summary>
         public List<EonLocalContent> LoadAllAudioMetadataFromLocalStorage()
         {
-            string path = Configurations.AudiosPath;
-
-            string pattern = "*.metadata";
-
-            return LoadMetadataList(path,pattern);
+            return LoadMetadataList(Configurations.AudiosPath, "*.metadata");
         }
 
         /// <summary>
@@ -835,11 +827,7 @@ namespace LorveVio.Control.ContentRepository
         /// </summary>
         public List<EonLocalContent> LoadAllVideoMetadataFromLocalStorage()
         {
-            string path = Configurations.VideosPath;
-
-            string pattern = "*.metadata";
-
-            return LoadMetadataList(path,pattern);
+            return LoadMetadataList(Configurations.VideosPath, "*.metadata");
         }
 
         /// <summary>
@@ -847,11 +835,7 @@ namespace LorveVio.Control.ContentRepository
         /// </summary>
         public List<EonLocalContent> LoadAllPresentationMetadataFromLocalStorage()
         {
-            string path = Configurations.PresentationsPath;
-
-            string pattern = "*.metadata";
-
-            return LoadMetadataList(path,pattern);
+            return LoadMetadataList(Configurations.PresentationsPath, "*.metadata");
         }
         
         /// <summary>
@@ -890,22 +874,22 @@ namespace LorveVio.Control.ContentRepository
             {
                 string metadestpath = Utility.GetContentDestinationPath(metadata);
 
-                string fileurl = Path.Combine(metadestpath, metadata.Filename);
+                string contentPath = Path.Combine(metadestpath, metadata.Filename);
                 // Both the content file and its sidecar must resolve inside the content folder
                 // before anything is deleted.
-                if (!IsPathInsideDirectory(metadestpath, fileurl) ||
-                    !IsPathInsideDirectory(metadestpath, fileurl + ".metadata"))
+                if (!IsPathInsideDirectory(metadestpath, contentPath) ||
+                    !IsPathInsideDirectory(metadestpath, contentPath + ".metadata"))
                 {
                     throw new ArgumentException("File name resolves outside of the content directory", "metadata");
                 }
 
-                if (File.Exists(fileurl))
+                if (File.Exists(contentPath))
                 {
-                    File.Delete(fileurl);
+                    File.Delete(contentPath);
                 }
                 else
                 {
-                    throw new FileNotFoundException(fileurl);
+                    throw new FileNotFoundException(contentPath);
                 }
 
                 // GetFileName drops any directory part of Thumbnail, so only a file directly in

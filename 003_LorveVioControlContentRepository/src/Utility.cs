@@ -37,10 +37,10 @@ namespace LorveVio.Control.ContentRepository
             // The MIME type comes from the local Windows registry, so the same extension can give
             // different results on different machines. Uncommon extensions fall back to the
             // default above.
-            Microsoft.Win32.RegistryKey group = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(fileExtension);
-            if (group != null && group.GetValue("Content Type") != null)
+            Microsoft.Win32.RegistryKey extensionKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(fileExtension);
+            if (extensionKey != null && extensionKey.GetValue("Content Type") != null)
             {
-                result = group.GetValue("Content Type").ToString();
+                result = extensionKey.GetValue("Content Type").ToString();
             }
             return result;
         }
@@ -70,10 +70,7 @@ namespace LorveVio.Control.ContentRepository
           
             try
             {
-                object o = null;
-                o = (metadata.Name);
-
-                string name = o != null ? o.ToString() : string.Empty;
+                string name = metadata.Name ?? string.Empty;
                 if (name != String.Empty)
                 {
                     // Runs of whitespace collapse to one underscore, so "My  Video Clip" becomes
