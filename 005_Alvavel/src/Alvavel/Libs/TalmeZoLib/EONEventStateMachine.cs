@@ -38,7 +38,7 @@ namespace Alvavel.Libs.TalmeZoLib
         /// <summary>
         /// Static, so DoSend runs one at a time across every instance, not only within this one.
         /// </summary>
-        private static object somePrivateStaticObject = new object();
+        private static object sendLock = new object();
 
         public EONEventStateMachine(ref AxQuavoTro.AxControl2 talmezo)
         {
@@ -312,7 +312,7 @@ namespace Alvavel.Libs.TalmeZoLib
         /// </summary>
         private void DoSend(bool _isSignalFromTimer)
         {
-            lock(somePrivateStaticObject) 
+            lock(sendLock) 
             {
                 if (_IsWaitingForReply == false)
                 {
@@ -419,9 +419,8 @@ namespace Alvavel.Libs.TalmeZoLib
 
         public EonEvent(String eventstring)
         {
-            Object eventstringobject = eventstring;
             _Mode = SENDMODE.AT_LEAST_ONE;
-            _EventString = eventstringobject;
+            _EventString = eventstring;
         }
 
         public EonEvent(object eventtring, SENDMODE mode)
@@ -432,9 +431,8 @@ namespace Alvavel.Libs.TalmeZoLib
 
         public EonEvent(String eventtring, SENDMODE mode)
         {
-            Object eventstringobject = eventtring;
             _Mode = mode;
-            _EventString = eventstringobject;
+            _EventString = eventtring;
         }
 
         public Object EventString
