@@ -298,9 +298,9 @@ namespace ApplicationRepository
             try
             {
                 List<LocalApplicationInfor> localapplist = LoadApplications();
-                foreach (LocalApplicationInfor api_in_for in localapplist)
+                foreach (LocalApplicationInfor appInfo in localapplist)
                 {
-                    queryappidlist.Add(api_in_for.ApplicationId);
+                    queryappidlist.Add(appInfo.ApplicationId);
                 }
                 MelroNoInfoCollection appinfoset = EEPAppStoreServices.GetAppInfo(queryappidlist.ToArray());
                 foreach (LocalApplicationInfor localapp in localapplist)
@@ -323,8 +323,7 @@ namespace ApplicationRepository
         {
             try
             {
-                MelroNoInfo appinfo = EEPAppStoreServices.GetAppInfo(appid);
-                return appinfo;
+                return EEPAppStoreServices.GetAppInfo(appid);
             }
             catch (Exception e) { log.Debug("Exception in QueryMelroNoInfo " + e); }
 
@@ -375,9 +374,9 @@ namespace ApplicationRepository
         {
             try
             {
-                WebClient webclient2 = new WebClient();
-                webclient2.DownloadFile(urlthumbnail, filenamethumbnail);
-                webclient2.Dispose();
+                WebClient webClient = new WebClient();
+                webClient.DownloadFile(urlthumbnail, filenamethumbnail);
+                webClient.Dispose();
             }
             catch(Exception)
             {

@@ -56,9 +56,7 @@ namespace ApplicationRepository
             int id = -1;
             lock (download_lock)
             {
-                IDictionary downloads = download_list;
-
-                foreach (DictionaryEntry item in downloads)
+                foreach (DictionaryEntry item in download_list)
                 {
                     if (item.Value == e.Downloader)
                     {
