@@ -75,21 +75,21 @@ namespace CylaDor.ExperienceServices
             try
             {            
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from " + key);
-                foreach (ManagementObject share in searcher.Get())
+                foreach (ManagementObject wmiObject in searcher.Get())
                 {                   
-                    machineinfoobject inforobj = new machineinfoobject();
+                    machineinfoobject infoObject = new machineinfoobject();
                     try
                     {
-                        inforobj.Name = share["Name"].ToString();
+                        infoObject.Name = wmiObject["Name"].ToString();
                     }
                     catch
                     {
                         // Instances without a usable Name property fall back to their ToString
                         // text.
-                        inforobj.Name = share.ToString();
+                        infoObject.Name = wmiObject.ToString();
                     }
-                    inforobj.properties = new Dictionary<string, string>();
-                    foreach (PropertyData PC in share.Properties)
+                    infoObject.properties = new Dictionary<string, string>();
+                    foreach (PropertyData PC in wmiObject.Properties)
                     {
                         if (PC.Value != null && PC.Value.ToString() != "")
                         {
@@ -105,7 +105,7 @@ namespace CylaDor.ExperienceServices
                                     {
                                         str += s + " ";
                                     }
-                                    inforobj.properties.Add(PC.Name, str);
+                                    infoObject.properties.Add(PC.Name, str);
                                     break;
 
                                 case "System.UInt16[]":
@@ -115,11 +115,11 @@ namespace CylaDor.ExperienceServices
                                     {
                                         tstr += s.ToString() + " ";
                                     }
-                                    inforobj.properties.Add(PC.Name, tstr);
+                                    infoObject.properties.Add(PC.Name, tstr);
                                     break;
 
                                 default:
-                                    inforobj.properties.Add(PC.Name, PC.Value.ToString());
+                                    infoObject.properties.Add(PC.Name, PC.Value.ToString());
                                     break;
                             }
                         }
@@ -127,10 +127,10 @@ namespace CylaDor.ExperienceServices
                         {
                             // Null and empty values are still listed, so every property name
                             // appears in the map.
-                            inforobj.properties.Add(PC.Name, "No information available");
+                            infoObject.properties.Add(PC.Name, "No information available");
                         }
                     }
-                    infoobjects.Add(inforobj);
+                    infoobjects.Add(infoObject);
                 }
                 return infoobjects;
             }
