@@ -193,9 +193,9 @@ namespace SolneTro
                 _ActiveUpdateWindow.Activate();
                 return;
             }
-            ProgressUpdate downl = new ProgressUpdate();
-            downl.DownLoadUrl = _updatestatuseonupdater.getProductDownloadLink();
-            downl.NotificationDownloadComplete += (obj) =>
+            ProgressUpdate progressWindow = new ProgressUpdate();
+            progressWindow.DownLoadUrl = _updatestatuseonupdater.getProductDownloadLink();
+            progressWindow.NotificationDownloadComplete += (obj) =>
                 {
 
                     if (obj.status == ProgressUpdate.DownloadStatus.DOWNLOAD_COMPLETE)
@@ -273,9 +273,9 @@ namespace SolneTro
                     IsDownloadingUpdate = false;
 
                 };
-            _ActiveUpdateWindow = downl;
+            _ActiveUpdateWindow = progressWindow;
             IsDownloadingUpdate = true;
-            downl.Show();
+            progressWindow.Show();
 
 
         }

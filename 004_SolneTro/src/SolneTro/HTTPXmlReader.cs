@@ -36,19 +36,19 @@ namespace SolneTro
             }
             
             // Get the XML root.
-            XmlNode doc = xmldoc.DocumentElement;
+            XmlNode root = xmldoc.DocumentElement;
             
-            XmlNode child1 = doc.SelectSingleNode("ProductName");
-            XmlNode child2 = doc.SelectSingleNode("CurrentVersion");
-            XmlNode child3 = doc.SelectSingleNode("DownLoadLink");
-            XmlNode child4 = doc.SelectSingleNode("UpdateMode");
-            XmlNode child5 = doc.SelectSingleNode("UpdateMessage");
+            XmlNode productNameNode = root.SelectSingleNode("ProductName");
+            XmlNode currentVersionNode = root.SelectSingleNode("CurrentVersion");
+            XmlNode downloadLinkNode = root.SelectSingleNode("DownLoadLink");
+            XmlNode updateModeNode = root.SelectSingleNode("UpdateMode");
+            XmlNode updateMessageNode = root.SelectSingleNode("UpdateMessage");
             
-            productName = child1.InnerText;
-            productCurrentVersion = child2.InnerText;
-            productDownloadLink = child3.InnerText;
-            productUpdateMode = child4.InnerText;
-            productUpdateMessage = child5.InnerText;
+            productName = productNameNode.InnerText;
+            productCurrentVersion = currentVersionNode.InnerText;
+            productDownloadLink = downloadLinkNode.InnerText;
+            productUpdateMode = updateModeNode.InnerText;
+            productUpdateMessage = updateMessageNode.InnerText;
         }
 
         public string getProductName()

@@ -33,12 +33,12 @@ namespace SolneTro.View
             IntPtr hwnd = new WindowInteropHelper(this).Handle;
             SetWindowLong(hwnd, GWL_STYLE, GetWindowLong(hwnd, GWL_STYLE) & ~WS_SYSMENU);
             
-            string tbNote = ProductName + " " + ProductVersion + " has been downloaded and is ready to install.\r\n";
+            string noteText = ProductName + " " + ProductVersion + " has been downloaded and is ready to install.\r\n";
             if (ProductName.Equals("AlnoRa"))   
-                tbNote += "If you need to, please save your current creation before clicking Install Now.\r\n";
-            tbNote += "Clicking Install Now will close " + ProductName + " and start the Installation program.";
+                noteText += "If you need to, please save your current creation before clicking Install Now.\r\n";
+            noteText += "Clicking Install Now will close " + ProductName + " and start the Installation program.";
             
-            textBlockNote.Text = tbNote;
+            textBlockNote.Text = noteText;
         }
 
         private void buttoninstalllater_Click(object sender, RoutedEventArgs e)
