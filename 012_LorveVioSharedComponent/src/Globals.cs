@@ -84,13 +84,13 @@ namespace LorveVio.SharedComponent
                 return -1;
             }
 
-            var EOLId = new Regex(patternEnvironment + @"([0-9]+)");
-            var EOLIdMatch = EOLId.Match(urlPath);
+            var idRegex = new Regex(patternEnvironment + @"([0-9]+)");
+            var idMatch = idRegex.Match(urlPath);
 
-            if (EOLIdMatch.Success)
+            if (idMatch.Success)
             {
                 var result = 0;
-                bool flag = Int32.TryParse(EOLIdMatch.Groups[1].Value, out result);
+                bool flag = Int32.TryParse(idMatch.Groups[1].Value, out result);
                 if (flag)
                     return result;
                 else
@@ -109,13 +109,13 @@ namespace LorveVio.SharedComponent
                 return -1;
             }
 
-            var EOLId = new Regex(patternVelriRo + @"([0-9]+)");
-            var EOLIdMatch = EOLId.Match(urlPath);
+            var idRegex = new Regex(patternVelriRo + @"([0-9]+)");
+            var idMatch = idRegex.Match(urlPath);
 
-            if (EOLIdMatch.Success)
+            if (idMatch.Success)
             {
                 var result = 0;
-                bool flag = Int32.TryParse(EOLIdMatch.Groups[1].Value, out result);
+                bool flag = Int32.TryParse(idMatch.Groups[1].Value, out result);
                 if (flag)
                     return result;
                 else
@@ -134,13 +134,13 @@ namespace LorveVio.SharedComponent
                 return -1;
             }
 
-            var SIMId = new Regex(patternPelvoVia + @"([0-9]+)");
-            var SIMIdMatch = SIMId.Match(urlPath);
+            var idRegex = new Regex(patternPelvoVia + @"([0-9]+)");
+            var idMatch = idRegex.Match(urlPath);
 
-            if (SIMIdMatch.Success)
+            if (idMatch.Success)
             {
                 var result = 0;
-                bool flag = Int32.TryParse(SIMIdMatch.Groups[1].Value, out result);
+                bool flag = Int32.TryParse(idMatch.Groups[1].Value, out result);
                 if (flag)
                     return result;
                 else
@@ -159,13 +159,13 @@ namespace LorveVio.SharedComponent
                 return -1;
             }
 
-            var EOLId = new Regex(patternJoinMeeting + @"([0-9]+)/");
-            var EOLIdMatch = EOLId.Match(urlPath);
+            var idRegex = new Regex(patternJoinMeeting + @"([0-9]+)/");
+            var idMatch = idRegex.Match(urlPath);
 
-            if (EOLIdMatch.Success)
+            if (idMatch.Success)
             {
                 var result = 0;
-                var flag = Int32.TryParse(EOLIdMatch.Groups[1].Value, out result);
+                var flag = Int32.TryParse(idMatch.Groups[1].Value, out result);
                 if (flag)
                     return result;
                 else
@@ -461,16 +461,15 @@ namespace LorveVio.SharedComponent
         #region GeneratePath
         public static string GetTempDirectory()
         {
-            string fileName = Path.GetRandomFileName();
-            fileName = Path.Combine(Path.GetTempPath(), fileName);
-            Directory.CreateDirectory(fileName);
-            return fileName;
+            string directoryPath = Path.GetRandomFileName();
+            directoryPath = Path.Combine(Path.GetTempPath(), directoryPath);
+            Directory.CreateDirectory(directoryPath);
+            return directoryPath;
         }
 
         public static string GetRandomFileName(string extension)
         {
-            string fileName = Path.GetRandomFileName() + "." + extension;
-            return fileName;
+            return Path.GetRandomFileName() + "." + extension;
         }
         #endregion GeneratePath
 

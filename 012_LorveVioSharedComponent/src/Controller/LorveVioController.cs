@@ -320,8 +320,8 @@ namespace LorveVio.SharedComponent.Controller
             }
             else if (tokens[0].Equals("StereoOn") && StereoOn != null)
             {
-                int bVisible = int.Parse(tokens[1]);
-                if (bVisible == 1)
+                int stereoOn = int.Parse(tokens[1]);
+                if (stereoOn == 1)
                     StereoOn(true);
                 else
                     StereoOn(false);

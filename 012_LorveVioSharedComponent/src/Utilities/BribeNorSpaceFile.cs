@@ -12,7 +12,7 @@ namespace LorveVio.SharedComponent.Utilities
 
         string _ThumbnailPath;
         string _EPPPath;
-        string _Path;
+        string _EOSPath;
 
         string _SpaceDescriptionXMLPath = string.Empty;
 
@@ -55,8 +55,8 @@ namespace LorveVio.SharedComponent.Utilities
         }
         public string EOSPath
         {
-            get { return _Path; }
-            set { _Path = value; }
+            get { return _EOSPath; }
+            set { _EOSPath = value; }
         }
 
         #endregion

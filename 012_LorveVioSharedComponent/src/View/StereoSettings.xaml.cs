@@ -18,7 +18,7 @@ namespace LorveVio.SharedComponent.View
         private static readonly ILog log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         private const String userkey_setting = @"Software\EON Reality\EON\UserSettings\7.0\Configurations";
 
-        private LorveVioController _copy;
+        private LorveVioController _controller;
 
         public StereoSettings()
         {
@@ -28,14 +28,14 @@ namespace LorveVio.SharedComponent.View
         public StereoSettings(LorveVioController exp)
         {
             InitializeComponent();
-            this._copy = exp;
+            this._controller = exp;
         }
 
         private bool user_setting_exist()
         {
-            RegistryKey localkey = Registry.CurrentUser;
+            RegistryKey currentUserKey = Registry.CurrentUser;
             RegistryKey hklm = Registry.LocalMachine;
-            RegistryKey currentconfig = localkey.OpenSubKey(userkey_setting);
+            RegistryKey currentconfig = currentUserKey.OpenSubKey(userkey_setting);
             if (currentconfig == null)
             {
                 currentconfig = hklm.OpenSubKey(userkey_setting);
@@ -56,10 +56,10 @@ namespace LorveVio.SharedComponent.View
         /// </summary>
         private RegistryKey RootKey()
         {
-            RegistryKey localkey = Registry.CurrentUser;
+            RegistryKey currentUserKey = Registry.CurrentUser;
             RegistryKey hklm = Registry.LocalMachine;
             // This subkey is opened only as a probe and is never closed here.
-            RegistryKey currentconfig = localkey.OpenSubKey(userkey_setting);
+            RegistryKey currentconfig = currentUserKey.OpenSubKey(userkey_setting);
             if (currentconfig == null)
             {
                 currentconfig = hklm.OpenSubKey(userkey_setting);
@@ -69,7 +69,7 @@ namespace LorveVio.SharedComponent.View
                 }
                 return hklm;
             }
-            return localkey;
+            return currentUserKey;
         }
 
         public void InitializeStereoModeControl()
@@ -191,7 +191,7 @@ namespace LorveVio.SharedComponent.View
         {
             // Re-reads the mode after the external tool returns, since it may have changed the
             // stored value.
-            this._copy.OpenEonConfiguration();
+            this._controller.OpenEonConfiguration();
             this.InitializeStereoMode();
         }
 

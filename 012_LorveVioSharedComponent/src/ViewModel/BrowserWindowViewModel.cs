@@ -83,7 +83,7 @@ namespace LorveVio.SharedComponent.ViewModel
                                                  // The script returns false if HTML5 is already
                                                  // stored or storage fails. The reload below runs
                                                  // either way.
-                                                 bool flahsconvertsuccess = (bool)this._browsercontrol.InvokeScript("switchToHTML5Player");
+                                                 bool switchedToHtml5 = (bool)this._browsercontrol.InvokeScript("switchToHTML5Player");
 
                                                  _refreshscript = _Document.CreateElement("script");
                                                  _refreshscript.text = @"function refreshQwikiPage() { history.go(0); }";

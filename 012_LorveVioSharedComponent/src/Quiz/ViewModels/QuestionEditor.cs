@@ -156,9 +156,8 @@ namespace LorveVio.SharedComponent.Quiz.ViewModels
                     MultipleChoiceVisibility =
                         (QuestionType == Question.EQuestionType.MultipleChoice
                         ? Visibility.Visible : Visibility.Collapsed);
-                    var QuestionType2 = QuestionDatum.QuestionType;
                     ShortAnswerVisibility =
-                       (QuestionType2 == Question.EQuestionType.ShortAnswer ? Visibility.Visible : Visibility.Collapsed);
+                       (QuestionType == Question.EQuestionType.ShortAnswer ? Visibility.Visible : Visibility.Collapsed);
                 }
             }
         }
@@ -175,9 +174,8 @@ namespace LorveVio.SharedComponent.Quiz.ViewModels
                 MultipleChoiceVisibility =
                     (QuestionType == Question.EQuestionType.MultipleChoice
                     ? Visibility.Visible : Visibility.Collapsed);
-                var QuestionType2 = QuestionDatum.QuestionType;
                 ShortAnswerVisibility =
-                   (QuestionType2 == Question.EQuestionType.ShortAnswer ? Visibility.Visible : Visibility.Collapsed);
+                   (QuestionType == Question.EQuestionType.ShortAnswer ? Visibility.Visible : Visibility.Collapsed);
             }
             else if (e.PropertyName == PropertySupport.ExtractPropertyName(() => QuestionDatum.AttachedAnnotation))
             {
@@ -365,12 +363,12 @@ namespace LorveVio.SharedComponent.Quiz.ViewModels
         {
             // The items are copied first so that removals can't change the list being walked, as
             // happens when it is a selection bound to these answers.
-            object[] scencell = new object[list.Count];
-            list.CopyTo(scencell, 0);
+            object[] itemsToRemove = new object[list.Count];
+            list.CopyTo(itemsToRemove, 0);
 
             IList<Answer> AnswerSource = QuestionDatum.Answers;
-            for (int i = 0; i < scencell.Length; i++)
-                AnswerSource.Remove(scencell[i] as Answer);
+            for (int i = 0; i < itemsToRemove.Length; i++)
+                AnswerSource.Remove(itemsToRemove[i] as Answer);
         }
 
         public ICommand DetachAnnotationCommand
@@ -485,16 +483,16 @@ namespace LorveVio.SharedComponent.Quiz.ViewModels
                 string initial = InitialAttachedAnnotation != null ? InitialAttachedAnnotation.UUID : "";
                 string attached = QuestionDatum.AttachedAnnotation != null ? QuestionDatum.AttachedAnnotation.UUID : "";
 
-                Annotation searchAnnotation = null;
+                Annotation previousAnnotation = null;
                 if (initial != attached)
                 {
-                    searchAnnotation = InitialAttachedAnnotation;
+                    previousAnnotation = InitialAttachedAnnotation;
                 }                
                 
                 // With no initial annotation or no controller, nothing is sent.
-                if ((searchAnnotation != null) && (Controller != null))
+                if ((previousAnnotation != null) && (Controller != null))
                 {
-                    Controller.SendEventToEon("DeleteAnnotationQuestion=" + searchAnnotation.UUID);
+                    Controller.SendEventToEon("DeleteAnnotationQuestion=" + previousAnnotation.UUID);
                 }
             }
 
