@@ -48,9 +48,9 @@ namespace LorveVio.SharedComponent
             }
             // Blocks up to 30 seconds (30 * 1000 ms). The result is false only if no reconnection
             // was signalled in that time.
-            var isvalidint = eventinternetconnectionfound.WaitOne(30 * 1000);
+            var reconnected = eventinternetconnectionfound.WaitOne(30 * 1000);
             // Handlers run on this background thread, not on the UI thread.
-            if ((isvalidint == false) && (disconnectionevent != null))
+            if ((reconnected == false) && (disconnectionevent != null))
                 disconnectionevent();
             lock (_locker)
             {
