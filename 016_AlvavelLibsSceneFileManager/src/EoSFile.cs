@@ -56,13 +56,13 @@ namespace Alvavel.Libs.SceneFileManager
         {
             log.Debug("save space information into xml file environment.metadata");
             //1. Save the metadata to file: environment.metadata
-            String XMLSM = Path.Combine(information.WorkingDirectory, "environment.metadata");
+            String metadataPath = Path.Combine(information.WorkingDirectory, "environment.metadata");
             // The old metadata is deleted first so the file is always written fresh.
-            if (File.Exists(XMLSM))
+            if (File.Exists(metadataPath))
             {
-                File.Delete(XMLSM);
+                File.Delete(metadataPath);
             }
-            SaveSceneDescription(XMLSM, information);
+            SaveSceneDescription(metadataPath, information);
 
             log.Debug("package the .EPP, spacedescription.xml and snapshot files");
             List<string> InputFiles = new List<string>();
@@ -88,7 +88,7 @@ namespace Alvavel.Libs.SceneFileManager
             InputFiles.Add(information.SceneMetadata.Source);
 
             //.metadata file
-            InputFiles.Add(XMLSM);
+            InputFiles.Add(metadataPath);
 
             //Package everything into .eos file
             try
@@ -161,8 +161,8 @@ namespace Alvavel.Libs.SceneFileManager
         /// </summary>
         private void SaveSceneDescription(string xmlpath, EoSInformation info)
         {
-            string _eep = info.SceneMetadata.Source;
-            string _sp = info.SceneMetadata.Thumbnail;
+            string originalSource = info.SceneMetadata.Source;
+            string originalThumbnail = info.SceneMetadata.Thumbnail;
 
             info.SceneMetadata.Source = Path.GetFileName(info.SceneMetadata.Source);
             // A default snapshot is not packaged, so its thumbnail entry is written as empty.
@@ -170,8 +170,8 @@ namespace Alvavel.Libs.SceneFileManager
 
             LorveVio.Control.ContentRepository.Utility.SaveMetadata(info.SceneMetadata, xmlpath);
 
-            info.SceneMetadata.Source = _eep;
-            info.SceneMetadata.Thumbnail = _sp;
+            info.SceneMetadata.Source = originalSource;
+            info.SceneMetadata.Thumbnail = originalThumbnail;
         }
 
         #endregion
@@ -494,11 +494,11 @@ namespace Alvavel.Libs.SceneFileManager
             return 0;
         }
 
-        private static int GetDirectorySize(string p)
+        private static int GetDirectorySize(string directoryPath)
         {
             // Only top-level files count. Files in subfolders of the presentation directory are
             // not included.
-            string[] files = Directory.GetFiles(p, "*.*");
+            string[] files = Directory.GetFiles(directoryPath, "*.*");
 
             int directorySize = 0;
 
@@ -1456,15 +1456,15 @@ namespace Alvavel.Libs.SceneFileManager
         {
             try
             {
-                XmlAttribute attribIe = GetXmlAttribute(objectNode, "id", "value");
-                if (attribIe != null)
+                XmlAttribute attribId = GetXmlAttribute(objectNode, "id", "value");
+                if (attribId != null)
                 {
-                    string objectId = attribIe.Value;
+                    string objectId = attribId.Value;
                     // Braces around an id are removed. "{abc}" becomes "abc", and "{" alone is
                     // left as it is because it does not also end with "}".
                     if (objectId.StartsWith("{") && objectId.EndsWith("}"))
                     {
-                        attribIe.Value = objectId.Substring(1, objectId.Length - 2);
+                        attribId.Value = objectId.Substring(1, objectId.Length - 2);
                     }
                 }
             }
@@ -1528,9 +1528,9 @@ namespace Alvavel.Libs.SceneFileManager
 
             try
             {
-                XmlAttribute attribProduct = GetXmlAttribute(objectNode, "isSmartObject", "value");
+                XmlAttribute attribSmartObject = GetXmlAttribute(objectNode, "isSmartObject", "value");
                 // A value that Convert.ToBoolean cannot parse is logged and treated as false.
-                if (attribProduct != null) result = Convert.ToBoolean(attribProduct.Value);
+                if (attribSmartObject != null) result = Convert.ToBoolean(attribSmartObject.Value);
             }
             catch (Exception ex)
             {

@@ -428,31 +428,31 @@ namespace Alvavel.Libs.SceneFileManager
                     // SelectNodes returns a snapshot list, so removing nodes from their parents
                     // inside the loop does not disturb the iteration.
                     XmlNodeList nodeList = _PlanXmlDocument.SelectNodes("//object");
-                    foreach (XmlNode p in nodeList)
+                    foreach (XmlNode objectNode in nodeList)
                     {
                         // ValidateId strips surrounding braces before any lookup, so ids are
                         // stored in the document without them.
-                        ValidateId(p);
-                        if (!ValidateEop(p))
+                        ValidateId(objectNode);
+                        if (!ValidateEop(objectNode))
                         {
-                            Logger.Warn(string.Format("Unable to validate eop: {0}", p == null ? null : p.OuterXml));
-                            RemoveFromParentNode(p); // This object will not be included in both pending and ready lists.
+                            Logger.Warn(string.Format("Unable to validate eop: {0}", objectNode == null ? null : objectNode.OuterXml));
+                            RemoveFromParentNode(objectNode); // This object will not be included in both pending and ready lists.
                         }
                         else
                         {
                             #region Validation
                             // A failed media check blanks both the local name and the URL. Any
                             // download request that the validator already pushed stays queued.
-                            if (!ValidateThumbnail(p))
+                            if (!ValidateThumbnail(objectNode))
                             {
                                 string failedReason = string.Empty;
-                                XmlAttribute attribute = GetXmlAttribute(p, "thumbnail", "value");
+                                XmlAttribute attribute = GetXmlAttribute(objectNode, "thumbnail", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
                                     attribute.Value = string.Empty;
                                 }
-                                attribute = GetXmlAttribute(p, "thumbnailUrl", "value");
+                                attribute = GetXmlAttribute(objectNode, "thumbnailUrl", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
@@ -461,22 +461,22 @@ namespace Alvavel.Libs.SceneFileManager
                                 Logger.Warn(string.Format("Unable to validate thumbnail: {0}", failedReason));
                             }
 
-                            if (!ValidateAudio(p))
+                            if (!ValidateAudio(objectNode))
                             {
                                 string failedReason = string.Empty;
-                                XmlAttribute attribute = GetXmlAttribute(p, "interactionAudioPath", "value");
+                                XmlAttribute attribute = GetXmlAttribute(objectNode, "interactionAudioPath", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
                                     attribute.Value = string.Empty;
                                 }
-                                attribute = GetXmlAttribute(p, "interactionAudioUrl", "value");
+                                attribute = GetXmlAttribute(objectNode, "interactionAudioUrl", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
                                     attribute.Value = string.Empty;
                                 }
-                                attribute = GetXmlAttribute(p, "interactionAudioName", "value");
+                                attribute = GetXmlAttribute(objectNode, "interactionAudioName", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
@@ -485,22 +485,22 @@ namespace Alvavel.Libs.SceneFileManager
                                 Logger.Warn(string.Format("Unable to validate audio: {0}", failedReason));
                             }
 
-                            if (!ValidateVideo(p))
+                            if (!ValidateVideo(objectNode))
                             {
                                 string failedReason = string.Empty;
-                                XmlAttribute attribute = GetXmlAttribute(p, "interactionVideoPath", "value");
+                                XmlAttribute attribute = GetXmlAttribute(objectNode, "interactionVideoPath", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
                                     attribute.Value = string.Empty;
                                 }
-                                attribute = GetXmlAttribute(p, "interactionVideoUrl", "value");
+                                attribute = GetXmlAttribute(objectNode, "interactionVideoUrl", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
                                     attribute.Value = string.Empty;
                                 }
-                                attribute = GetXmlAttribute(p, "interactionVideoName", "value");
+                                attribute = GetXmlAttribute(objectNode, "interactionVideoName", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
@@ -509,22 +509,22 @@ namespace Alvavel.Libs.SceneFileManager
                                 Logger.Warn(string.Format("Unable to validate video: {0}", failedReason));
                             }
 
-                            if (!ValidatePresentation(p))
+                            if (!ValidatePresentation(objectNode))
                             {
                                 string failedReason = string.Empty;
-                                XmlAttribute attribute = GetXmlAttribute(p, "interactionPresentationPath", "value");
+                                XmlAttribute attribute = GetXmlAttribute(objectNode, "interactionPresentationPath", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
                                     attribute.Value = string.Empty;
                                 }
-                                attribute = GetXmlAttribute(p, "interactionPresentationUrl", "value");
+                                attribute = GetXmlAttribute(objectNode, "interactionPresentationUrl", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
                                     attribute.Value = string.Empty;
                                 }
-                                attribute = GetXmlAttribute(p, "interactionPresentationName", "value");
+                                attribute = GetXmlAttribute(objectNode, "interactionPresentationName", "value");
                                 if (attribute != null)
                                 {
                                     failedReason += string.Format("\n{0}\n", attribute.OuterXml);
@@ -537,19 +537,19 @@ namespace Alvavel.Libs.SceneFileManager
                             // An object waits in PendingList if any of its validators pushed a
                             // download request. Otherwise nothing is outstanding, so it is ready
                             // immediately.
-                            IList<ContentDownloadRequest> requests = GetDowloadRequestListFor(p);
+                            IList<ContentDownloadRequest> requests = GetDowloadRequestListFor(objectNode);
                             if (requests.Count > 0) // If there is pending download request(s) associated with this object, place it in the pending list.
                             {
                                 lock (((ICollection)PendingList).SyncRoot)
                                 {
-                                    PendingList.Add(p);
+                                    PendingList.Add(objectNode);
                                 }
                             }
                             else // Place this object in ready list as it has nothing to load.
                             {
                                 lock (((ICollection)ReadyList).SyncRoot)
                                 {
-                                    ReadyList.Add(p);
+                                    ReadyList.Add(objectNode);
                                 }
                             }
                         }
@@ -915,7 +915,7 @@ namespace Alvavel.Libs.SceneFileManager
                                 request.SourceURLPath = attribute.Value;
                                 request.Type = ContentType.Eop;
                                 request.ContentID = remoteID;
-                                request.FileSize = (long)0;
+                                request.FileSize = 0;
                                 XmlAttribute size = GetXmlAttribute(objectNode, "fileSize", "value");
                                 if (size != null)
                                 {
@@ -1011,7 +1011,7 @@ namespace Alvavel.Libs.SceneFileManager
                                 request.SourceURLPath = remote.Value;
                                 request.Type = ContentType.Thumbnail;
                                 request.ContentID = -1;
-                                request.FileSize = (long)0;
+                                request.FileSize = 0;
                                 request.IsDownloaded = false;
                                 request.Requesters.Add(objectNode);
                                 result = PushDownloadRequestFor(request, objectNode);
@@ -1239,15 +1239,15 @@ namespace Alvavel.Libs.SceneFileManager
                 {
                     if (EventStateMachine != null && nodeObjects.Count > 0)
                     {
-                        XmlDocument plan = new XmlDocument();
-                        plan.AppendChild(plan.CreateXmlDeclaration("1.0", null, null));
-                        XmlElement objectsElement = plan.CreateElement("objects");
-                        plan.AppendChild(objectsElement);
+                        XmlDocument batchDocument = new XmlDocument();
+                        batchDocument.AppendChild(batchDocument.CreateXmlDeclaration("1.0", null, null));
+                        XmlElement objectsElement = batchDocument.CreateElement("objects");
+                        batchDocument.AppendChild(objectsElement);
                         foreach (XmlNode node in nodeObjects)
                         {
-                            objectsElement.AppendChild(plan.ImportNode(node, true));
+                            objectsElement.AppendChild(batchDocument.ImportNode(node, true));
                         }
-                        EventStateMachine.SendEventToEon("BatchLoadObjects=" + plan.OuterXml);
+                        EventStateMachine.SendEventToEon("BatchLoadObjects=" + batchDocument.OuterXml);
                         result = true;
                     }
                 }
@@ -1302,10 +1302,10 @@ namespace Alvavel.Libs.SceneFileManager
                     XmlNode node = _PlanXmlDocument.SelectSingleNode("//objects");
                     if (node != null)
                     {
-                        XmlAttribute volumeAttribute = node.Attributes["length"];
-                        if (volumeAttribute != null)
+                        XmlAttribute lengthAttribute = node.Attributes["length"];
+                        if (lengthAttribute != null)
                         {
-                            volumeAttribute.Value = count.ToString();
+                            lengthAttribute.Value = count.ToString();
                         }
                     }
                 }

@@ -36,7 +36,7 @@ namespace Alvavel.Libs.SceneFileManager.Utilities
             _contentToInsert.Author = _content.UserName;
             _contentToInsert.Content_Length = Convert.ToInt64(_content.FileSize);
             // Every converted entry starts at version 1, whatever the catalogue holds.
-            _contentToInsert.Version = (Int16)1;
+            _contentToInsert.Version = 1;
 
             // Only Room maps to a project; SpecialSourceData and any other type fall back to
             // Component.
@@ -64,21 +64,21 @@ namespace Alvavel.Libs.SceneFileManager.Utilities
         /// True when the catalogue type may hold the given local type; types not listed here never
         /// match.
         /// </summary>
-        public static bool CompareType(ColiseumType coltype, ContentType ctye)
+        public static bool CompareType(ColiseumType coliseumType, ContentType contentType)
         {
-            switch (coltype)
+            switch (coliseumType)
             {
                 case ColiseumType.SpecialSourceData:
-                    if (ctye == ContentType.LandScapeMesh || ctye == ContentType.Component)
+                    if (contentType == ContentType.LandScapeMesh || contentType == ContentType.Component)
                         return true;
                     return false;
                 case ColiseumType.Room:
                 case ColiseumType.SceneFile:
-                    if (ctye == ContentType.Scene || ctye == ContentType.LorveVioProject)
+                    if (contentType == ContentType.Scene || contentType == ContentType.LorveVioProject)
                         return true;
                     return false;
                 case ColiseumType.Boutique:
-                    if (ctye == ContentType.Fools)
+                    if (contentType == ContentType.Fools)
                         return true;
                     return false;
                 default: return false;
