@@ -21,7 +21,7 @@ namespace Apps.Tests.P008
 
         static MainViewModel Start(string content, string readOnly, params string[] more)
         {
-            // Options in the order 014 AlnoRaWindowViewModel.3 passes them.
+            // Options in the order 014's AlnoRaWindowViewModel passes them.
             MainViewModel vm = new MainViewModel();
             vm.ProcessCommandLineArguments(new[] { "-s", @"C:\Apps\Resources\EonPrototypeViewer.edz", "-pri", Primary, "-sec", Secondary, "-c", content, "-r", readOnly }
                 .Concat(more).ToArray());
