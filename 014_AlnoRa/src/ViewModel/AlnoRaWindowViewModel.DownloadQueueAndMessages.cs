@@ -59,7 +59,7 @@ namespace AlnoRa.ViewModel
         };
 
         private static readonly ILog log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
-        private static AutoResetEvent event_1 = new AutoResetEvent(false);
+        private static AutoResetEvent _TempSceneSaved = new AutoResetEvent(false);
 
         #region Override Logically
 
@@ -386,13 +386,13 @@ namespace AlnoRa.ViewModel
                     // upload run.
                     long flags = (long)cds.dwData - 1024;
                     // determines if we download the content
-                    if ((flags & 1) == 1)
+                    if ((flags & (long)EWindowMessages.EWM_IMPORTCONTENT) == (long)EWindowMessages.EWM_IMPORTCONTENT)
                     {
                         RepositoryManager.Instance.ImportContentToLocalStorage(content);
                         RepositoryManager.Instance.SaveContentMetadataToLocalStorage_CurrentUserOnly(content);
                     }
                     // determines if we upload the content
-                    if ((flags & 2) == 2)
+                    if ((flags & (long)EWindowMessages.EWM_PUBLISHCONTENT) == (long)EWindowMessages.EWM_PUBLISHCONTENT)
                     {
                         BackgroundWorker worker = new BackgroundWorker();
                         worker.DoWork += delegate (object sender, DoWorkEventArgs args)
@@ -631,7 +631,7 @@ namespace AlnoRa.ViewModel
         public bool ChangeStereoMode(LorveVio.SharedComponent.ViewModel.StereoMode stereoMode)
         {
             // UNDEFINED falls back to the engine's configured stereo mode.
-            if ((int)LorveVio.SharedComponent.ViewModel.StereoMode.UNDEFINED == (int)stereoMode)
+            if (LorveVio.SharedComponent.ViewModel.StereoMode.UNDEFINED == stereoMode)
             {
                 stereoMode = (LorveVio.SharedComponent.ViewModel.StereoMode)EonEngineUtils.StereoMode;
             }
@@ -710,18 +710,18 @@ namespace AlnoRa.ViewModel
                 OnPropertyChanged("IsLockPlan");
                 // The new control replaces the host child before starting, and the completion
                 // handler is chosen by the target mode.
-                AxQuavoTro.AxControl2 eon = new AxQuavoTro.AxControl2();
-                AlnoRa.View.AlnoRaWindow p = _MainView as AlnoRa.View.AlnoRaWindow;
-                p.eonhostwindow.Child = eon;
+                AxQuavoTro.AxControl2 newControl = new AxQuavoTro.AxControl2();
+                AlnoRa.View.AlnoRaWindow mainWindow = _MainView as AlnoRa.View.AlnoRaWindow;
+                mainWindow.eonhostwindow.Child = newControl;
                 if (stereoMode == LorveVio.SharedComponent.ViewModel.StereoMode.MONO)
                 {
-                    eon.OnStartComplete += p.talmeZoControl_OnStartComplete;
+                    newControl.OnStartComplete += mainWindow.talmeZoControl_OnStartComplete;
                 }
                 else
                 {
-                    eon.OnStartComplete += p.talmeZoControl_OnStartStereoComplete;
+                    newControl.OnStartComplete += mainWindow.talmeZoControl_OnStartStereoComplete;
                 }
-                InitializeTalmeZo(eon, stereoMode);
+                InitializeTalmeZo(newControl, stereoMode);
             }
             else
             {

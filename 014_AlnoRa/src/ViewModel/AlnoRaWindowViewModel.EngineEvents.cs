@@ -608,12 +608,12 @@ namespace AlnoRa.ViewModel
 
         private void LoadSpaceFromCommandLine()
         {
-            String[] queryString = System.Environment.GetCommandLineArgs();
+            String[] commandLineArgs = System.Environment.GetCommandLineArgs();
             // Index 0 is the program path, so a file argument exists only when there are at least
             // two entries.
-            if (queryString.GetLength(0) > 1)
+            if (commandLineArgs.GetLength(0) > 1)
             {
-                String sArg = queryString[1];
+                String sArg = commandLineArgs[1];
                 String filepath = null;
                 switch (Globals.CheckArgument(sArg))
                 {

@@ -511,18 +511,18 @@ namespace AlnoRa.ViewModel
 
             IsTalmeZoInFocus = true;
 
-            var eosinfo = controller.EOSInformation.SceneMetadata;
-            if (String.IsNullOrWhiteSpace(eosinfo.Name))
+            var metadata = controller.EOSInformation.SceneMetadata;
+            if (String.IsNullOrWhiteSpace(metadata.Name))
             {
-                eosinfo.Name = "Untitled";
+                metadata.Name = "Untitled";
             }
-            if (String.IsNullOrWhiteSpace(eosinfo.Description))
+            if (String.IsNullOrWhiteSpace(metadata.Description))
             {
-                eosinfo.Description = "No description available!";
+                metadata.Description = "No description available!";
             }
-            if (eosinfo.Categories.Count == 0)
+            if (metadata.Categories.Count == 0)
             {
-                eosinfo.Categories.Add("Miscellaneous");
+                metadata.Categories.Add("Miscellaneous");
             }
             controller.FileSaved += TempScenePlanSaved;
             controller.SavePlan();
@@ -691,8 +691,8 @@ namespace AlnoRa.ViewModel
 
         public event MeetNowExecutedHandler MeetNowExecuted
         {
-            add { br += value; }
-            remove { br -= value; }
+            add { _MeetNowExecuted += value; }
+            remove { _MeetNowExecuted -= value; }
         }
 
         #endregion
@@ -704,19 +704,19 @@ namespace AlnoRa.ViewModel
         /// a local before it is called, so an unsubscribe between the null check and the call
         /// cannot leave a null.
         /// </summary>
-        private void MeetNow(int remotesceneod)
+        private void MeetNow(int remoteSceneId)
         {
             int usrid = CreatorUserProfile.Instance.UserID;
             _IsDataDirty = false;
 
-            if (br == null)
+            if (_MeetNowExecuted == null)
             {
                 return;
             }
             else
             {
-                MeetNowExecutedHandler handler = br;
-                handler(remotesceneod,usrid);
+                MeetNowExecutedHandler handler = _MeetNowExecuted;
+                handler(remoteSceneId,usrid);
             }
         }
 
@@ -753,7 +753,7 @@ namespace AlnoRa.ViewModel
         /// alreadyDoneId makes sure the login runs once even though PropertyChanged fires for many
         /// properties after the account id shows up in the URL.
         /// </summary>
-        private void SocialMediaLoginExecute(string callbackGoogleUrl)
+        private void SocialMediaLoginExecute(string loginUrl)
         {
           
             bool alreadyDoneId = false;
@@ -762,19 +762,19 @@ namespace AlnoRa.ViewModel
                 browserwindow = new BrowserWindow();
                 browserwindowvm = new BrowserWindowViewModel(browserwindow);
                 //bind events
-                browserwindowvm.URLString = callbackGoogleUrl;
+                browserwindowvm.URLString = loginUrl;
                 browserwindowvm.IsEditMode = false;
                 browserwindow.Owner = _MainView;
                 
                 browserwindowvm.PropertyChanged += delegate(object sender, PropertyChangedEventArgs e)
                                                        {
                                                            //when a change is detected, verify that it'not a login
-                                                           string urlold = browserwindowvm.URLString;
+                                                           string currentUrl = browserwindowvm.URLString;
                                                            // "?finalid=" is 9 characters, so the substring
                                                            // begins right after it. The id is the text before
                                                            // the first '+'.
-                                                           int hasAccountId = urlold.IndexOf("?finalid=");
-                                                           if (hasAccountId != -1 && !alreadyDoneId)
+                                                           int finalIdIndex = currentUrl.IndexOf("?finalid=");
+                                                           if (finalIdIndex != -1 && !alreadyDoneId)
                                                            {
                                                                //use the fact that this routing data is set through querystring and not clean url
                                                                var browsercontrol = browserwindowvm.BrowserControl;
@@ -785,7 +785,7 @@ namespace AlnoRa.ViewModel
                                                                                                                  browserwindow.Close();
                                                                                                              });
 
-                                                               string[] userInfo = urlold.Substring(hasAccountId + 9).Split(new char[]{'+'});
+                                                               string[] userInfo = currentUrl.Substring(finalIdIndex + 9).Split(new char[]{'+'});
                                                                alreadyDoneId = true;
                                                                SocialNetworkLogin(userInfo[0]);
                                                            }
@@ -936,8 +936,8 @@ namespace AlnoRa.ViewModel
         }
         private void CloseWindowCommandExecute(object obj)
         {
-            if(bq!=null){
-            bq();
+            if(_RequestClose!=null){
+            _RequestClose();
             }
         }
 

@@ -436,10 +436,10 @@ namespace AlnoRa.ViewModel
                     //Modify thumbnail reference to local cache for faster navigation on content browser
                     string imagename = Path.GetFileName(localcontent.ThumbnailURL);
                     // Keeps the remote thumbnail URL when no cached file of that name exists.
-                    var fileName=Path.Combine( LorveVio.Control.ContentRepository.Configurations.ThumbnailsPath, imagename);
-                    if (File.Exists(fileName))
+                    var cachedThumbnailPath=Path.Combine( LorveVio.Control.ContentRepository.Configurations.ThumbnailsPath, imagename);
+                    if (File.Exists(cachedThumbnailPath))
                     {
-                        localcontent.ThumbnailURL = fileName;
+                        localcontent.ThumbnailURL = cachedThumbnailPath;
                     }
 
                     GetEonController().SceneObjectCollection.AddiSearchObject(localcontent);
@@ -615,17 +615,17 @@ namespace AlnoRa.ViewModel
         /// </summary>
         private void ImportContentCommandExecute(object obj)
         {
-            ContentType _SelectedType=ContentType.Object;
+            ContentType selectedType=ContentType.Object;
             string parameter = obj as string;
             if (parameter != null)
             {
                 if (parameter.Equals("Environment", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    _SelectedType = ContentType.Scene;
+                    selectedType = ContentType.Scene;
                 }
                 else if (parameter.Equals("Object", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    _SelectedType = ContentType.Object;
+                    selectedType = ContentType.Object;
                 }
             }
             // Configure open file dialog box
@@ -642,14 +642,14 @@ namespace AlnoRa.ViewModel
                 // not the file's own extension.
                 if (dlg.FilterIndex == 2)
                 {
-                    HelperImportOtherFormats(_SelectedType,dlg);
+                    HelperImportOtherFormats(selectedType,dlg);
                 }
                 else
                 {
                     string jsonstring = JsonConvert.SerializeObject(new EonLocalContent
                     {
                         Filename = dlg.FileName,
-                        Type = _SelectedType
+                        Type = selectedType
                     });
                     try
                     {
@@ -665,7 +665,7 @@ namespace AlnoRa.ViewModel
                             + " -uid " + "\"" + CreatorUserProfile.Instance.UserID.ToString() + "\"" 
                             + " -auth " + "\"" + CreatorUserProfile.Instance.isAuthenticated.ToString() + "\"" 
                             + " -cloud " + "\"" + CreatorUserProfile.Instance.OnlineStorageEnabled().ToString() + "\"" 
-                            + " -hwnd " + "\"" + Convert.ToString((long)(IntPtr)ownerHwnd.Handle) + "\"");
+                            + " -hwnd " + "\"" + Convert.ToString((long)ownerHwnd.Handle) + "\"");
                     }
                     catch (Exception error)
                     {
@@ -681,12 +681,12 @@ namespace AlnoRa.ViewModel
         /// run is waited on, so the UI thread stays blocked until all three finish. Any exception
         /// is logged and ends the import without telling the user.
         /// </summary>
-        private void HelperImportOtherFormats(ContentType _SelectedType, Microsoft.Win32.OpenFileDialog openFileDialog)
+        private void HelperImportOtherFormats(ContentType selectedType, Microsoft.Win32.OpenFileDialog openFileDialog)
         {
             try
             {
                 EonLocalContent c = new EonLocalContent();
-                c.Type = _SelectedType;
+                c.Type = selectedType;
                 string fullobjpath = openFileDialog.FileName;
                 // The .eop path is the source path with its extension replaced.
                 c.Filename = System.IO.Path.ChangeExtension(fullobjpath, ".eop");
@@ -700,8 +700,8 @@ namespace AlnoRa.ViewModel
                 string msgCaption = "Processing...";
                 // The wait message runs on its own thread because the conversion below blocks the
                 // UI thread until it completes.
-                Thread msgbox = new Thread(() => MessageBox.Show("Please wait while your files are being processed, \nthe window for Import Content Tool will pop up soon...", msgCaption));
-                msgbox.Start();
+                Thread waitMessageThread = new Thread(() => MessageBox.Show("Please wait while your files are being processed, \nthe window for Import Content Tool will pop up soon...", msgCaption));
+                waitMessageThread.Start();
                 // A stale .eop is removed first, so the SetCreationTime call after conversion
                 // touches only the file the converter just wrote. If the converter writes nothing,
                 // that call throws and the catch ends the import.
@@ -792,7 +792,7 @@ namespace AlnoRa.ViewModel
                {
                    SendMessage(HWND, 0x0010u, IntPtr.Zero, IntPtr.Zero);
                }
-               msgbox.Join();
+               waitMessageThread.Join();
                string jsonstring = JsonConvert.SerializeObject(c);
                Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ImportContentTool.exe"), "-s " + "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources\\EonPrototypeViewer.edz") + "\""
                    + " -pri " + "\"" + EscapeArgument(JsonConvert.SerializeObject(CreatorUserProfile.Instance.TopCategoryList)) + "\""
@@ -801,7 +801,7 @@ namespace AlnoRa.ViewModel
                         + " -uid " + "\"" + CreatorUserProfile.Instance.UserID.ToString() + "\""
                         + " -auth " + "\"" + CreatorUserProfile.Instance.isAuthenticated.ToString() + "\""
                         + " -cloud " + "\"" + CreatorUserProfile.Instance.OnlineStorageEnabled().ToString() + "\""
-                        + " -hwnd " + "\"" + Convert.ToString((long)(IntPtr)ownerHwnd.Handle) + "\"");
+                        + " -hwnd " + "\"" + Convert.ToString((long)ownerHwnd.Handle) + "\"");
 
             }
             catch (Exception error)

@@ -47,16 +47,16 @@ namespace AlnoRa.ViewModel
             string SceneShareLink=string.Empty;
             try
             {
-                int Remote = 0;
+                int remoteID = 0;
                 // A RemoteID of zero or less means the scene has no portal copy. The share link
                 // then stays empty.
                 if (_EonController.EOSInformation.SceneMetadata.RemoteID > 0)
                 {
-                    Remote = _EonController.EOSInformation.SceneMetadata.RemoteID;
+                    remoteID = _EonController.EOSInformation.SceneMetadata.RemoteID;
                 }
-                if (Remote > 0)
+                if (remoteID > 0)
                 {
-                    SceneShareLink = EEPortalServices.RetrieveSceneShareURL(AlnoRa.Controller.CreatorUserProfile.Instance.UserID, Remote);
+                    SceneShareLink = EEPortalServices.RetrieveSceneShareURL(AlnoRa.Controller.CreatorUserProfile.Instance.UserID, remoteID);
                 }
 
             }
@@ -158,10 +158,10 @@ namespace AlnoRa.ViewModel
         /// <param name="info">This is passed through as a reference, it is the file information for the scene</param>
         private void TempScenePlanSavedSwitch(bool value, EoSInformation info)
         {
-            // This assumes the controller is a CreatorEonController. Any other type leaves contcon
+            // This assumes the controller is a CreatorEonController. Any other type leaves controller
             // null and the next call throws.
-            AlnoRa.Controller.CreatorEonController contcon = _EonController as AlnoRa.Controller.CreatorEonController;
-            contcon.SetStartupPos();
+            AlnoRa.Controller.CreatorEonController controller = _EonController as AlnoRa.Controller.CreatorEonController;
+            controller.SetStartupPos();
 
             string NewScenePath;
             // A random file name in the working directory keeps each temp scene apart from earlier
@@ -176,7 +176,7 @@ namespace AlnoRa.ViewModel
                         EoSFile file = new EoSFile(); 
                         // Save the current scene into a temporary scene 
                         file.Save(info, NewScenePath);
-                        contcon.CurrentEnvironmentPath = NewScenePath;
+                        controller.CurrentEnvironmentPath = NewScenePath;
                         previousopenfile = NewScenePath;
                     }
                     else
@@ -188,17 +188,17 @@ namespace AlnoRa.ViewModel
                 }
                 catch (Exception e)
                 {
-                    AlnoRaWindowViewModel.log.Error("Failed to save file " + NewScenePath + " with information from " + contcon.EOSInformation, e);
+                    AlnoRaWindowViewModel.log.Error("Failed to save file " + NewScenePath + " with information from " + controller.EOSInformation, e);
                 }
             }
             finally
             {
                 //unsubscribe
-                contcon.FileSaved -=
+                controller.FileSaved -=
                     new CreatorEonController.FileSavedHandler(TempScenePlanSavedSwitch);
             }
             //continue
-            event_1.Set();
+            _TempSceneSaved.Set();
         }
 
         /// <summary>
@@ -224,7 +224,7 @@ namespace AlnoRa.ViewModel
                     {
                         // The event is reset before subscribing and saving, so a signal left over
                         // from an earlier save cannot release the wait early.
-                        event_1.Reset();
+                        _TempSceneSaved.Reset();
                         //We must make sure to re-assert that the TalmeZo file is in focus incase the user was attempting to save etc
                         IsTalmeZoInFocus = true;
                         if (bSave)
@@ -242,9 +242,9 @@ namespace AlnoRa.ViewModel
                             controller.FileSaved += new CreatorEonController.FileSavedHandler(TempScenePlanSavedSwitch);
                             controller.SavePlan();
                             // This blocks for up to 5 seconds until TempScenePlanSavedSwitch sets
-                            // event_1. If the save never reports back, shutdown goes on anyway,
+                            // _TempSceneSaved. If the save never reports back, shutdown goes on anyway,
                             // with or without a temp file.
-                            event_1.WaitOne(5000);
+                            _TempSceneSaved.WaitOne(5000);
                         }
                     }
                 }
@@ -353,9 +353,7 @@ namespace AlnoRa.ViewModel
 
             // The stereo mode stored before the override is kept as the user's choice, because the
             // next step overwrites the engine value with the mode chosen here.
-            int SwapStereoEyesTemp = EonEngineUtils.StereoMode;
-           
-            UserStereoMode = SwapStereoEyesTemp;
+            UserStereoMode = EonEngineUtils.StereoMode;
             //override starting value.
             EonEngineUtils.StereoMode = (int)mode;
 
@@ -485,11 +483,11 @@ namespace AlnoRa.ViewModel
         
         private void _EonController_CloseApplicationRequested()
         {
-            // bq is invoked only when it has been assigned; otherwise the close request is
+            // _RequestClose is invoked only when it has been assigned; otherwise the close request is
             // ignored.
-            if (bq != null)
+            if (_RequestClose != null)
             {
-                bq.Invoke();
+                _RequestClose.Invoke();
             }
         }
 
@@ -817,10 +815,10 @@ namespace AlnoRa.ViewModel
                                 return;
                             }
 
-                            string File = "Fake name! - YouTube";
+                            string pageTitle = "Fake name! - YouTube";
                             //remove from that name " - YouTube"
-                            int lengToSaveName = File.IndexOf(" - YouTube");
-                            request.setName(File.Substring(0, lengToSaveName));
+                            int suffixIndex = pageTitle.IndexOf(" - YouTube");
+                            request.setName(pageTitle.Substring(0, suffixIndex));
 
                             (_EonController as CreatorEonController).ResponseLoadYoutube(request);
                             MessageBox.Show("You have successfully assigned this YouTube video to the selected object.", "Assign Youtube video", MessageBoxButton.OK, MessageBoxImage.Information);
@@ -898,8 +896,8 @@ namespace AlnoRa.ViewModel
         private System.ComponentModel.BackgroundWorker validateworker = new System.ComponentModel.BackgroundWorker();
         private SolneTro.AutomaticUpdater autoupdate = new SolneTro.AutomaticUpdater();
         private System.Collections.Hashtable DefaultUserContent = new System.Collections.Hashtable();
-        private Action bq;
-        private MeetNowExecutedHandler br;
+        private Action _RequestClose;
+        private MeetNowExecutedHandler _MeetNowExecuted;
 
         private string ProductUpdatesDirPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "AlnoRa", "Updates");
         #endregion
@@ -1498,8 +1496,8 @@ namespace AlnoRa.ViewModel
 
         public event Action RequestClose
         {
-            add { bq += value; }
-            remove { bq -= value; }
+            add { _RequestClose += value; }
+            remove { _RequestClose -= value; }
         }
         #endregion
 

@@ -173,10 +173,10 @@ namespace AlnoRa.ViewModel
                 this.IsShowOnlineLoadingBar = false;
                 if (e != null && e.Error == null && e.Result != null)
                 {
-                    EonMediaCollection powerpointLists = e.Result as EonMediaCollection;
-                    foreach (EonMedia ppt in powerpointLists)
+                    EonMediaCollection videoList = e.Result as EonMediaCollection;
+                    foreach (EonMedia video in videoList)
                     {
-                        this.OnlineContentList.Add(ppt);
+                        this.OnlineContentList.Add(video);
                     }
                 }
             };

@@ -32,8 +32,8 @@ namespace AlnoRa.ViewModel
 
             // "EEC_" plus a GUID with its dashes removed gives a unique folder name of "EEC_" and
             // 32 hex digits. The zip later takes the same name plus ".zip".
-            string guid = "EEC_" + System.Guid.NewGuid().ToString().Replace("-", "");
-            _ContentDirectoryPath = Path.Combine(Configurations.PresentationsPath, guid);
+            string folderName = "EEC_" + System.Guid.NewGuid().ToString().Replace("-", "");
+            _ContentDirectoryPath = Path.Combine(Configurations.PresentationsPath, folderName);
 
             // The content directory is created as soon as this model is built, before any
             // conversion or save runs.

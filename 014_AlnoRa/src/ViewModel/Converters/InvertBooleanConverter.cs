@@ -16,15 +16,13 @@ namespace AlnoRa.ViewModel.Converters
         public object Convert(object value, Type targetType, object parameter, 
             CultureInfo culture)
         {
-            bool bValue = (bool)value;
-            return !bValue;
+            return !(bool)value;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter,
             CultureInfo culture)
         {
-            bool bValue = (bool)value;
-            return !bValue;
+            return !(bool)value;
         }
 
         #endregion
