@@ -80,10 +80,10 @@ namespace AlnoRa
             // name the combo stays empty.
             if (controller.EOSInformation.SceneMetadata.Categories.Count>0)
             {
-                var item = categories.Where(items => items.Name == controller.EOSInformation.SceneMetadata.Categories[0]);
-                if (item.ToList().Count > 0)
+                var matches = categories.Where(category => category.Name == controller.EOSInformation.SceneMetadata.Categories[0]);
+                if (matches.ToList().Count > 0)
                 {
-                    categoriesComboBox.SelectedItem = item.First();
+                    categoriesComboBox.SelectedItem = matches.First();
                 }
             }
 
@@ -488,7 +488,7 @@ namespace AlnoRa
 
                 AlnoRaContent metadata = CreateRemoteContentMetadata(file, thumbnail);
                 metadata.FileSize = contentsize;
-                metadata.UserID = (int)CreatorUserProfile.Instance.UserID;
+                metadata.UserID = CreatorUserProfile.Instance.UserID;
 
                 bool createnewcopyscene = CreateNewCopyScene();
 

@@ -375,7 +375,7 @@ namespace AlnoRa.Controller
             // The watcher must be running before the engine writes the file, otherwise the change
             // notification could be missed.
             var snapshotWatcher = new FileSystemWatcher(snapshotDir.FullName, "*.png");
-            snapshotWatcher.Changed += watcher_Created;
+            snapshotWatcher.Changed += watcher_Changed;
             snapshotWatcher.EnableRaisingEvents = true;
             // The engine control is driven on the UI thread, so the save is marshalled through the
             // dispatcher.
@@ -391,7 +391,7 @@ namespace AlnoRa.Controller
         /// it returns early until the file is non-empty and no longer locked, and only the first
         /// call that passes those checks unhooks and disposes the watcher.
         /// </summary>
-        void watcher_Created(object sender, FileSystemEventArgs e)
+        void watcher_Changed(object sender, FileSystemEventArgs e)
         {
             if (e.Name != "plansnapshot.png")
                 return;
@@ -407,7 +407,7 @@ namespace AlnoRa.Controller
             var snapshotWatcher = sender as FileSystemWatcher;
             if (snapshotWatcher != null)
             { 
-                snapshotWatcher.Changed -= watcher_Created;
+                snapshotWatcher.Changed -= watcher_Changed;
                 snapshotWatcher.Dispose(); 
             }
             // Gives the engine a moment to finish with the file before it is reopened for

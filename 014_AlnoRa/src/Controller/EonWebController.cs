@@ -127,14 +127,14 @@ namespace AlnoRa.Controller
             string filetype = string.Empty;
 
             string requestpart = url.IndexOf('?') >= 0 ? url.Split('?')[1] : string.Empty;
-            var p= requestpart.Split('&');
-            foreach(string s in p)
+            var queryParts= requestpart.Split('&');
+            foreach(string part in queryParts)
             {
-                var s2 = s.Split('=');
-                if (string.Compare(s2[0], "cid") == 0)
-                    int.TryParse(s2[1], out contentid);
-                if (string.Compare(s2[0], "ft") == 0)
-                    filetype = s2[1];
+                var keyValue = part.Split('=');
+                if (string.Compare(keyValue[0], "cid") == 0)
+                    int.TryParse(keyValue[1], out contentid);
+                if (string.Compare(keyValue[0], "ft") == 0)
+                    filetype = keyValue[1];
             }
 
             if (contentid != -1)
@@ -203,9 +203,9 @@ namespace AlnoRa.Controller
         }
 
 
-        internal void NavigateContentDetailPage(int p)
+        internal void NavigateContentDetailPage(int contentId)
         {
-            string url = Settings.Default.EonExpWebUrl + @"/eon-models/details.aspx?cid=" + p;
+            string url = Settings.Default.EonExpWebUrl + @"/eon-models/details.aspx?cid=" + contentId;
             Uri u = new Uri(url, UriKind.RelativeOrAbsolute);
             this.NavigateTo(u);
         }

@@ -78,9 +78,9 @@ namespace AlnoRa.Model
             ContentDestination = _downloadrecord.getDownloadFilePath();
             ThumbnailDestination = thumbnailpath;
 
-            FileInfo F = new FileInfo(ContentDestination);
+            FileInfo contentFile = new FileInfo(ContentDestination);
 
-            DestinationDirectory = F.DirectoryName;
+            DestinationDirectory = contentFile.DirectoryName;
             double DownloadedBytes = _downloadrecord.getDownloadedBytes();
             double TotalFileLength = _downloadrecord.getTotalFileSize();
 
@@ -355,13 +355,13 @@ namespace AlnoRa.Model
             {
                
 
-                LorveVio.Control.ContentRepository.Models.EonLocalContent LC = ContentConversion.ConvertFromAlvavelContent(_content);
+                LorveVio.Control.ContentRepository.Models.EonLocalContent localContent = ContentConversion.ConvertFromAlvavelContent(_content);
               
                 
                 //import the content too
-                if (_repmanager.ImportContentToLocalStorage(ContentDestination, ThumbnailDestination, LC.Type) == true)
+                if (_repmanager.ImportContentToLocalStorage(ContentDestination, ThumbnailDestination, localContent.Type) == true)
                 {
-                    _repmanager.SaveContentMetadataToLocalStorage(LC);
+                    _repmanager.SaveContentMetadataToLocalStorage(localContent);
                     return true;
                 }
                

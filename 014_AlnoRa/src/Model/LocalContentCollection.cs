@@ -99,7 +99,7 @@ namespace AlnoRa.Model
         private void UpdateItemInCollection(EonLocalContent metadata)
         {
             IEnumerable<LocalContentViewModel> items;
-            bool typeChanged;
+            bool categoryChanged;
             LocalContentViewModel item;
 
             try
@@ -116,7 +116,7 @@ namespace AlnoRa.Model
 
                 // Only a MainCategory change raises LocalContentCategoryChanged; changes to other
                 // fields do not.
-                typeChanged = false;
+                categoryChanged = false;
 
                 item = items.First();
 
@@ -145,7 +145,7 @@ namespace AlnoRa.Model
                 if (item.MainCategory != content.MainCategory)
                 {
                     item.MainCategory = content.MainCategory;
-                    typeChanged = true;
+                    categoryChanged = true;
                 }
 
                 if (item.Type != content.Type)
@@ -158,7 +158,7 @@ namespace AlnoRa.Model
                     item.ThumbnailURL = content.ThumbnailURL;
                 }
 
-                if (typeChanged && LocalContentCategoryChanged != null)
+                if (categoryChanged && LocalContentCategoryChanged != null)
                 {
                     LocalContentCategoryChanged();
                 }
@@ -189,7 +189,7 @@ namespace AlnoRa.Model
             items = this.Where(obj => obj.ContentURL == contentURL).ToList();
             if (items.Count != 0)
             {
-                item = (LocalContentViewModel)items.First();
+                item = items.First();
                 this.Remove(item);
             } 
         }
@@ -201,7 +201,7 @@ namespace AlnoRa.Model
         public void RemoveFromCollection(int ID)
         {
             LocalContentViewModel item;
-            item = (LocalContentViewModel)this.Where(obj => obj.ID == ID).First();
+            item = this.Where(obj => obj.ID == ID).First();
             this.Remove(item);
         }
 

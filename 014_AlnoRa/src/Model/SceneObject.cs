@@ -370,10 +370,10 @@ namespace AlnoRa.Model
                     return "Coliseum Presentation Screens";
                 else
                 {
-                    string categ = _Type.ToString();
-                    if (categ == "Space")
-                        categ = "Environment";
-                    return _DisplayName + " (" + categ + ")";
+                    string typeName = _Type.ToString();
+                    if (typeName == "Space")
+                        typeName = "Environment";
+                    return _DisplayName + " (" + typeName + ")";
                 }
             }
         }

@@ -56,15 +56,15 @@ namespace AlnoRa.Model
         /// </summary>
         public void UpdateEONonCollectionChangeOrder()
         {
-            List<SceneObject> nodesL = new List<SceneObject>();
+            List<SceneObject> orderEntries = new List<SceneObject>();
             SceneObject sobj;
             foreach(SceneObject so in this)
             {
                 sobj = new SceneObject(so.FrameName, so.ID);
                 sobj.OrderID = so.OrderID;
-                nodesL.Add(sobj);
+                orderEntries.Add(sobj);
             }
-            _EonController.UpdateObjectCollection(SceneObjectHelper.SceneObjectCollectionToEonObjectString(nodesL));
+            _EonController.UpdateObjectCollection(SceneObjectHelper.SceneObjectCollectionToEonObjectString(orderEntries));
         }
 
         /// <summary>
@@ -75,15 +75,15 @@ namespace AlnoRa.Model
         public Dictionary<string, LocalContentViewModel> SceneLocalContents()
         {
             Dictionary<string, LocalContentViewModel> res = new Dictionary<string, LocalContentViewModel>();
-            bool foundReallocator;
+            bool isRemoteSource;
             foreach(SceneObject so in this)
             {
-                foundReallocator = false;
+                isRemoteSource = false;
                 if(LorveVio.SharedComponent.Globals.CheckArgument(so.PrototypeSource) == LorveVio.SharedComponent.Globals.LoadProtocol.customprotocol || LorveVio.SharedComponent.Globals.CheckArgument(so.PrototypeSource) == LorveVio.SharedComponent.Globals.LoadProtocol.httpprotocol)
                 {
-                    foundReallocator = true;
+                    isRemoteSource = true;
                 }
-                if (so.PrototypeURL != null && so.PrototypeURL.StartsWith("EOC.") && !foundReallocator)
+                if (so.PrototypeURL != null && so.PrototypeURL.StartsWith("EOC.") && !isRemoteSource)
                 {
                     res[so.PrototypeURL] = GetContentMetadata(so.ID.Value);
                 }
@@ -264,7 +264,7 @@ namespace AlnoRa.Model
         public void RemoveSceneObjectJSON(string jsObject)
         {
             log.Debug("Remove node from scene tree: " + jsObject);
-            List<SceneObject> l = new List<SceneObject>();
+            List<SceneObject> removedObjects = new List<SceneObject>();
             JObject jobject = JObject.Parse(jsObject);
             // Compares case-insensitively because the id text from EON may differ in case from
             // Guid.ToString.
@@ -272,11 +272,11 @@ namespace AlnoRa.Model
             foreach (SceneObject so in query)
             {
                 so.SetIsSelectedFromEON(false);
-                l.Add(so);
+                removedObjects.Add(so);
             }
             // Removal runs in a second pass, because removing while enumerating a query over this
             // collection throws InvalidOperationException.
-            foreach (SceneObject so in l)
+            foreach (SceneObject so in removedObjects)
             {
                 Remove(so);
                 if (SceneObjectRemoved != null)
@@ -285,7 +285,7 @@ namespace AlnoRa.Model
                 }
                 log.Debug("Node " + so.FrameName + " is removed!");
             }           
-            l.Clear();
+            removedObjects.Clear();
         }
 
         public void UpdateSceneObjectJSON(string jsObject)

@@ -35,12 +35,12 @@ namespace AlnoRa.Utilities
             // Attaching on true and detaching on false keeps one handler per item as long as the
             // value alternates.
             if ((bool)e.NewValue)
-                _ListViewItem.Selected += OnTreeViewItemSelected;
+                _ListViewItem.Selected += OnListViewItemSelected;
             else
-                _ListViewItem.Selected -= OnTreeViewItemSelected;
+                _ListViewItem.Selected -= OnListViewItemSelected;
         }
 
-        static void OnTreeViewItemSelected(object sender, RoutedEventArgs e)
+        static void OnListViewItemSelected(object sender, RoutedEventArgs e)
         {
             // Selected is a routed event, so this skips events that bubbled up from a nested item
             // and scrolls only the item that was itself selected.

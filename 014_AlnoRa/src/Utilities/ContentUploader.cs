@@ -58,15 +58,15 @@ namespace AlnoRa.Utilities
             CylaDor.ExperienceServices.CreatorServices.EonCategoryCollection _maincategories = CreatorUserProfile.Instance.TopCategoryList;
             CylaDor.ExperienceServices.CreatorServices.EonCategoryCollection _secondarycategories = CreatorUserProfile.Instance.SecondaryCategoryList;
 
-            bool _categorymetchested = false;
-            foreach (string _string in localmetadata.Categories)
+            bool matchedSecondary = false;
+            foreach (string categoryName in localmetadata.Categories)
             {
-                _categorymetchested = false;
+                matchedSecondary = false;
                 foreach (CylaDor.ExperienceServices.CreatorServices.EonCategory _category in _secondarycategories)
                 {
-                    if (_category.Name.Equals(_string))
+                    if (_category.Name.Equals(categoryName))
                     {
-                        _categorymetchested = true;
+                        matchedSecondary = true;
                         CylaDor.ExperienceServices.UploadService.EonCategory _eoncategory = new CylaDor.ExperienceServices.UploadService.EonCategory();
                         _eoncategory.ID = _category.ID;
                         _eoncategory.Name = _category.Name;
@@ -76,12 +76,12 @@ namespace AlnoRa.Utilities
                     }
                 }
 
-                if (_categorymetchested)
+                if (matchedSecondary)
                     continue;
 
                 foreach (CylaDor.ExperienceServices.CreatorServices.EonCategory _category in _maincategories)
                 {
-                    if (_category.Name.Equals(_string))
+                    if (_category.Name.Equals(categoryName))
                     {
                         CylaDor.ExperienceServices.UploadService.EonCategory _eoncategory = new CylaDor.ExperienceServices.UploadService.EonCategory();
                         _eoncategory.ID = _category.ID;

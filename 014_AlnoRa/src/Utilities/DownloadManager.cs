@@ -115,27 +115,27 @@ namespace AlnoRa.Utilities
             this.download_stop = false;
 
             int bytes;
-            System.IO.Stream file;
+            System.IO.Stream sourceStream;
             const int bufferSize = 1024 * 8;
             var buffer = new byte[bufferSize];
             // Zero bytes means a fresh download: the size is fetched and the file recreated.
             // Otherwise the size comes from the record and the stream starts at the saved offset.
             if (this.iRunningByteTotal == 0)
             {
-                HttpDownloadProvider.Instance.GetFileInfo(this.sUrlToReadFileFrom, out file, out this.iSize);
+                HttpDownloadProvider.Instance.GetFileInfo(this.sUrlToReadFileFrom, out sourceStream, out this.iSize);
                 this.CreateNewFile(this.sFilePathToWriteFileTo, iSize);
             }
             else
             {
                 this.iSize = record.getTotalFileSize();
-                file = HttpDownloadProvider.Instance.CreateStream(this.sUrlToReadFileFrom, this.iRunningByteTotal, iSize);
+                sourceStream = HttpDownloadProvider.Instance.CreateStream(this.sUrlToReadFileFrom, this.iRunningByteTotal, iSize);
             }
 
             log.Debug("Starting download file from  " + this.sUrlToReadFileFrom + " to " + this.sFilePathToWriteFileTo);
             // FileMode.Open requires the file to exist, so a resume needs the earlier partial
             // file.
-            using (file)
-            using (FileStream file2 = new FileStream(this.sFilePathToWriteFileTo, FileMode.Open, FileAccess.Write))
+            using (sourceStream)
+            using (FileStream targetFile = new FileStream(this.sFilePathToWriteFileTo, FileMode.Open, FileAccess.Write))
             {
                 do
                 {
@@ -149,11 +149,11 @@ namespace AlnoRa.Utilities
                         break;
                     }
 
-                    bytes = file.Read(buffer, 0, bufferSize);
+                    bytes = sourceStream.Read(buffer, 0, bufferSize);
                     // Keeps the write offset equal to the byte count, which matters when resuming
                     // into a pre-sized file.
-                    file2.Position = iRunningByteTotal;
-                    file2.Write(buffer, 0, bytes);
+                    targetFile.Position = iRunningByteTotal;
+                    targetFile.Write(buffer, 0, bytes);
                     iRunningByteTotal += bytes;
 
                     double dIndex = (double)(iRunningByteTotal);
@@ -200,7 +200,7 @@ namespace AlnoRa.Utilities
             record.Save(iRunningByteTotal, iSize);
 
             log.Debug("Finished downloading file from  " + this.sUrlToReadFileFrom + " to " + this.sFilePathToWriteFileTo);
-            file.Close();
+            sourceStream.Close();
         }
 
         public void StopDownload()

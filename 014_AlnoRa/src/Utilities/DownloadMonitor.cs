@@ -65,13 +65,13 @@ namespace AlnoRa.Utilities
                         int num = ((numdownloadmax - numcurrentdownloading) > (downloadQueue.Count)) ? downloadQueue.Count : (numdownloadmax - numcurrentdownloading);
                         while (num > 0)
                         {
-                            EonDownloadContent Temp = (EonDownloadContent)downloadQueue.Dequeue();
+                            EonDownloadContent next = (EonDownloadContent)downloadQueue.Dequeue();
                             num--;
                             // A failed start is still dequeued and dropped, and its slot stays
                             // free until the next call.
                             numcurrentdownloading++;
                             bool started = false;
-                            try { started = Temp.StartDownloadCommandExecute(null); }
+                            try { started = next.StartDownloadCommandExecute(null); }
                             finally { if (!started) numcurrentdownloading--; }
                         }
                     }

@@ -193,14 +193,14 @@ namespace AlnoRa.Utils
         // and populates the child category combobox accordingly
         private void categoriesComboBox_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            EonCategory selectedModel = categoriesComboBox.SelectedItem as EonCategory;
+            EonCategory selectedCategory = categoriesComboBox.SelectedItem as EonCategory;
 
             foreach (ModelCategories r in rootCategories)
             {
                 // Only top-level entries are matched, so the sub-category list is replaced only
                 // when a main category is chosen. An empty child list disables the sub-category
                 // combo and label.
-                if (r.categoryinfo.ID == selectedModel.ID)
+                if (r.categoryinfo.ID == selectedCategory.ID)
                 {
                     EonCategoryCollection list = r.ReturnAllChildCategories();
 
@@ -274,15 +274,15 @@ namespace AlnoRa.Utils
                 LorveVio.Control.ContentRepository.Models.EonLocalContent localContent = manager.LoadContentMetadataFromLocalStorage(Path.GetFileName(prototypeName));
                 if (localContent != null)
                 {
-                    LocalContentViewModel localContentx = new LocalContentViewModel(localContent);
-                    contentNameTextBox.Text = localContentx.Name.ToString().Trim();
-                    descriptionTextBox.Text = localContentx.Description.ToString().Trim();
-                    InitializeCategoriesCombobox(localContentx.SubCategory);
+                    LocalContentViewModel contentViewModel = new LocalContentViewModel(localContent);
+                    contentNameTextBox.Text = contentViewModel.Name.ToString().Trim();
+                    descriptionTextBox.Text = contentViewModel.Description.ToString().Trim();
+                    InitializeCategoriesCombobox(contentViewModel.SubCategory);
 
                     // The Type combo offers only "Object" and "Environment", so PlugIn is shown as
                     // Object and Scenario as Environment. Any other type writes its enum name,
                     // which matches no item.
-                    switch (localContentx.Type)
+                    switch (contentViewModel.Type)
                     {
                         case LorveVio.Control.ContentRepository.Models.ContentType.Object:
                         case LorveVio.Control.ContentRepository.Models.ContentType.PlugIn:
@@ -295,11 +295,11 @@ namespace AlnoRa.Utils
                             break;
 
                         default:
-                            TypeComboBox.Text = localContentx.Type.ToString();
+                            TypeComboBox.Text = contentViewModel.Type.ToString();
                             break;
                     }
 
-                    keywordsTextBox.Text = localContentx.Keywords.Trim();
+                    keywordsTextBox.Text = contentViewModel.Keywords.Trim();
                 }
                 else
                 {
@@ -538,10 +538,10 @@ namespace AlnoRa.Utils
                 // Only ASCII letters, digits and whitespace are allowed. "Red Chair 2" passes and
                 // "Chair-2" fails. The first pattern also matches an empty string, which the
                 // second pattern rejects.
-                Regex containsoweirdcharachters = new Regex(@"^[a-zA-Z0-9\s]*$");
-                Regex isnothing = new Regex(@"^[\s]*$");
+                Regex allowedCharactersOnly = new Regex(@"^[a-zA-Z0-9\s]*$");
+                Regex whitespaceOnly = new Regex(@"^[\s]*$");
 
-                if (containsoweirdcharachters.IsMatch(contentNameTextBox.Text) == false || isnothing.IsMatch(contentNameTextBox.Text) == true)
+                if (allowedCharactersOnly.IsMatch(contentNameTextBox.Text) == false || whitespaceOnly.IsMatch(contentNameTextBox.Text) == true)
                 {
                     MessageBox.Show("You have provided an invalid name. Name should contain only alphanumeric characters", "Invalid name");
                     contentNameTextBox.Focus();
@@ -641,7 +641,7 @@ namespace AlnoRa.Utils
                 metadata.Thumbnail = "" + metadata.Filename.ToString() + ".jpg";
                 // get time stamp
                 if (LorveVio.Control.ContentRepository.Utility.GetLastModifiedTimestamp(metadata.Source.ToString()) != null)
-                    metadata.Last_Modified = (((DateTime)LorveVio.Control.ContentRepository.Utility.GetLastModifiedTimestamp(metadata.Source.ToString()).Value));
+                    metadata.Last_Modified = LorveVio.Control.ContentRepository.Utility.GetLastModifiedTimestamp(metadata.Source.ToString()).Value;
 
                 //get content length and content type
                 // Get Web Header Collection

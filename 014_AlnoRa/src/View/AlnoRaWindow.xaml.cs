@@ -48,63 +48,63 @@ namespace AlnoRa.View
             Image objSphere = new Image();
             objSphere.Width = 50;
             objSphere.Height = 50;
-            BitmapImage bimSphere = new BitmapImage();
-            bimSphere.BeginInit();
-            bimSphere.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Sphere.jpg", UriKind.Relative);
-            bimSphere.DecodePixelWidth = 50;
-            bimSphere.DecodePixelHeight = 50;
-            bimSphere.EndInit();
-            objSphere.Source = bimSphere;
+            BitmapImage shapeBitmap = new BitmapImage();
+            shapeBitmap.BeginInit();
+            shapeBitmap.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Sphere.jpg", UriKind.Relative);
+            shapeBitmap.DecodePixelWidth = 50;
+            shapeBitmap.DecodePixelHeight = 50;
+            shapeBitmap.EndInit();
+            objSphere.Source = shapeBitmap;
             objSphere.Name = "Sphere";
             this.InteractiveShapesGallery.Items.Add(objSphere);
             Image objCube = new Image();
             objCube.Width = 50;
             objCube.Height = 50;
-            bimSphere = new BitmapImage();
-            bimSphere.BeginInit();
-            bimSphere.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Cube.jpg", UriKind.Relative);
-            bimSphere.DecodePixelWidth = 50;
-            bimSphere.DecodePixelHeight = 50;
-            bimSphere.EndInit();
-            objCube.Source = bimSphere;
+            shapeBitmap = new BitmapImage();
+            shapeBitmap.BeginInit();
+            shapeBitmap.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Cube.jpg", UriKind.Relative);
+            shapeBitmap.DecodePixelWidth = 50;
+            shapeBitmap.DecodePixelHeight = 50;
+            shapeBitmap.EndInit();
+            objCube.Source = shapeBitmap;
             objCube.Name = "Cube";
             this.InteractiveShapesGallery.Items.Add(objCube);
             Image objCylinder = new Image();
             objCylinder.Width = 50;
             objCylinder.Height = 50;
-            bimSphere = new BitmapImage();
-            bimSphere.BeginInit();
-            bimSphere.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Cylinder.jpg", UriKind.Relative);
-            bimSphere.DecodePixelWidth = 50;
-            bimSphere.DecodePixelHeight = 50;
-            bimSphere.EndInit();
-            objCylinder.Source = bimSphere;
+            shapeBitmap = new BitmapImage();
+            shapeBitmap.BeginInit();
+            shapeBitmap.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Cylinder.jpg", UriKind.Relative);
+            shapeBitmap.DecodePixelWidth = 50;
+            shapeBitmap.DecodePixelHeight = 50;
+            shapeBitmap.EndInit();
+            objCylinder.Source = shapeBitmap;
             objCylinder.Name = "Cylinder";
             this.InteractiveShapesGallery.Items.Add(objCylinder);
 
             Image objCone = new Image();
             objCone.Width = 50;
             objCone.Height = 50;
-            bimSphere = new BitmapImage();
-            bimSphere.BeginInit();
-            bimSphere.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Cone.jpg", UriKind.Relative);
-            bimSphere.DecodePixelWidth = 50;
-            bimSphere.DecodePixelHeight = 50;
-            bimSphere.EndInit();
+            shapeBitmap = new BitmapImage();
+            shapeBitmap.BeginInit();
+            shapeBitmap.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Cone.jpg", UriKind.Relative);
+            shapeBitmap.DecodePixelWidth = 50;
+            shapeBitmap.DecodePixelHeight = 50;
+            shapeBitmap.EndInit();
             objCone.Name = "Cone";
-            objCone.Source = bimSphere;
+            objCone.Source = shapeBitmap;
             this.InteractiveShapesGallery.Items.Add(objCone);
 
             Image objHemisphere = new Image();
             objHemisphere.Width = 50;
             objHemisphere.Height = 50;
-            bimSphere = new BitmapImage();
-            bimSphere.BeginInit();
-            bimSphere.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Hemisphere.jpg", UriKind.Relative);
-            bimSphere.DecodePixelWidth = 50;
-            bimSphere.DecodePixelHeight = 50;
-            bimSphere.EndInit();
-            objHemisphere.Source = bimSphere;
+            shapeBitmap = new BitmapImage();
+            shapeBitmap.BeginInit();
+            shapeBitmap.UriSource = new Uri(@"..\Resources\Img\InteractiveShapes\Hemisphere.jpg", UriKind.Relative);
+            shapeBitmap.DecodePixelWidth = 50;
+            shapeBitmap.DecodePixelHeight = 50;
+            shapeBitmap.EndInit();
+            objHemisphere.Source = shapeBitmap;
             objHemisphere.Name = "Hemisphere";
             this.InteractiveShapesGallery.Items.Add(objHemisphere);
             #endregion
@@ -322,14 +322,14 @@ namespace AlnoRa.View
 
         private void StartDownloadedContent_Loaded(object sender, RoutedEventArgs e)
         {
-            Button add = sender as Button;
-            add.Command = _CreatorViewModel.StartDownloadCommand;
+            Button startButton = sender as Button;
+            startButton.Command = _CreatorViewModel.StartDownloadCommand;
         }
 
         private void StopDownloadedContent_Loaded(object sender, RoutedEventArgs e)
         {
-            Button add = sender as Button;
-            add.Command = _CreatorViewModel.PauseDownloadCommand;
+            Button stopButton = sender as Button;
+            stopButton.Command = _CreatorViewModel.PauseDownloadCommand;
         }
 
         private void RemoveBt_Loaded(object sender, RoutedEventArgs e)

@@ -111,12 +111,12 @@ namespace AlnoRa.View
         {
             if (e.Error == null && e.Result != null)
             {
-                EonLocalContent newimage = e.Result as EonLocalContent;
+                EonLocalContent downloadedAudio = e.Result as EonLocalContent;
 
-                LorveVio.Control.ContentRepository.RepositoryManager.Instance.SaveContentMetadataToLocalStorage(newimage);
-                _AudioObject.Path = Path.Combine(Configurations.AudiosPath, newimage.Filename);
-                _AudioObject.Source = newimage.Source;
-                _AudioObject.Name = newimage.Name;
+                LorveVio.Control.ContentRepository.RepositoryManager.Instance.SaveContentMetadataToLocalStorage(downloadedAudio);
+                _AudioObject.Path = Path.Combine(Configurations.AudiosPath, downloadedAudio.Filename);
+                _AudioObject.Source = downloadedAudio.Source;
+                _AudioObject.Name = downloadedAudio.Name;
                 this.Close();
             }
             else

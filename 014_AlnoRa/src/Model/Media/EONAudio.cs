@@ -20,11 +20,11 @@ namespace AlnoRa.Model.Media
         /// </summary>
         public EONAudio(string json)
         {
-            JObject json2 = JObject.Parse(json);
-            this._ID = new System.Guid((string)json2.SelectToken("id"));
-            this._Path = (string)json2.SelectToken("interactionAudioPath");
-            this._Source = (string)json2.SelectToken("interactionAudioUrl");
-            this._Name = (string)json2.SelectToken("interactionAudioName");
+            JObject audio = JObject.Parse(json);
+            this._ID = new System.Guid((string)audio.SelectToken("id"));
+            this._Path = (string)audio.SelectToken("interactionAudioPath");
+            this._Source = (string)audio.SelectToken("interactionAudioUrl");
+            this._Name = (string)audio.SelectToken("interactionAudioName");
         }
 
         /// <summary>
