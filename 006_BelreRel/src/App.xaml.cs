@@ -26,8 +26,7 @@ namespace BelreRel
         {
             DateTime now = DateTime.Now;
 
-            string path = "log_eeplayer_" + now.Day + "_" + now.Month + "_" + now.Year + "_" + now.Hour + "_" + now.Minute + "_" + now.Second + "_" + now.Millisecond + ".txt";
-            return path;
+            return "log_eeplayer_" + now.Day + "_" + now.Month + "_" + now.Year + "_" + now.Hour + "_" + now.Minute + "_" + now.Second + "_" + now.Millisecond + ".txt";
         }
         #endregion PrivateNetworkSearch
 
@@ -216,8 +215,8 @@ namespace BelreRel
                 case StartupMode.LoadApplication:
                     {
                         int applicationId;
-                        int eonContentRepoAppId;
-                        Globals.ExtractApplicationIDForDownload(e.Args[0], out eonContentRepoAppId, out applicationId);
+                        int userId;
+                        Globals.ExtractApplicationIDForDownload(e.Args[0], out userId, out applicationId);
 
                         MainWindowViewModel mainWindowVM = new MainWindowViewModel
                         {
@@ -310,14 +309,14 @@ namespace BelreRel
                     }
                 case StartupMode.LoadSimulation:
                     {
-                        int sceneId = Globals.ExtractSimulationIdForLoading(e.Args[0]);
+                        int simulationId = Globals.ExtractSimulationIdForLoading(e.Args[0]);
 
                         MainWindowViewModel mainWindowVM = new MainWindowViewModel
                         {
                             RequestedRunningMode = RunningMode.SIMULATION,
                             IsLoadContentOnStartup = true,
                             ContentLoadingMode = LoadingMode.Remote,
-                            ContentID = sceneId
+                            ContentID = simulationId
                         };
                         MainWindow = new BelreRelWindow();
                         MainWindow.DataContext = mainWindowVM;

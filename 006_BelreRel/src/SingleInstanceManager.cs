@@ -91,7 +91,7 @@ namespace BelreRel
             var eonwindow = app.MainWindow as BelreRelWindow;
             if (eonwindow != null)
             {
-                var mainviewwindow = eonwindow.DataContext as BelreRel.ViewModel.MainWindowViewModel;
+                var mainViewModel = eonwindow.DataContext as BelreRel.ViewModel.MainWindowViewModel;
                 // Meeting modes are handled by a full restart rather than by reusing the current
                 // window.
                 if (sm == StartupMode.JoinMeeting || sm == StartupMode.NormalColiseum || sm == StartupMode.StartMeeting)
@@ -108,38 +108,38 @@ namespace BelreRel
                             // The id is read from the first forwarded argument only; at least one
                             // argument is assumed.
                             int protoid = Globals.ExtractPrototypeIdForLoading(eventArgs.CommandLine.ToArray()[0]);
-                            mainviewwindow.RequestedRunningMode = RunningMode.PROTOTYPE;
-                            mainviewwindow.IsLoadContentOnStartup = true;
-                            mainviewwindow.ContentLoadingMode = LoadingMode.Remote;
-                            mainviewwindow.ContentID = protoid;
-                            mainviewwindow.FinalInitialize();
+                            mainViewModel.RequestedRunningMode = RunningMode.PROTOTYPE;
+                            mainViewModel.IsLoadContentOnStartup = true;
+                            mainViewModel.ContentLoadingMode = LoadingMode.Remote;
+                            mainViewModel.ContentID = protoid;
+                            mainViewModel.FinalInitialize();
                             break;
 
                         case StartupMode.LoadSimulation:
                             int simuid = Globals.ExtractSimulationIdForLoading(eventArgs.CommandLine.ToArray()[0]);
-                            mainviewwindow.RequestedRunningMode = RunningMode.SIMULATION;
-                            mainviewwindow.IsLoadContentOnStartup = true;
-                            mainviewwindow.ContentLoadingMode = LoadingMode.Remote;
-                            mainviewwindow.ContentID = simuid;
-                            mainviewwindow.FinalInitialize();
+                            mainViewModel.RequestedRunningMode = RunningMode.SIMULATION;
+                            mainViewModel.IsLoadContentOnStartup = true;
+                            mainViewModel.ContentLoadingMode = LoadingMode.Remote;
+                            mainViewModel.ContentID = simuid;
+                            mainViewModel.FinalInitialize();
                             break;
                         case StartupMode.LoadScene:
                             int sceneid = Globals.ExtractSceneIdForLoading(eventArgs.CommandLine.ToArray()[0]);
-                            mainviewwindow.RequestedRunningMode = RunningMode.SCENE;
-                            mainviewwindow.IsLoadContentOnStartup = true;
-                            mainviewwindow.ContentLoadingMode = LoadingMode.Remote;
-                            mainviewwindow.ContentID = sceneid;
-                            mainviewwindow.FinalInitialize();
+                            mainViewModel.RequestedRunningMode = RunningMode.SCENE;
+                            mainViewModel.IsLoadContentOnStartup = true;
+                            mainViewModel.ContentLoadingMode = LoadingMode.Remote;
+                            mainViewModel.ContentID = sceneid;
+                            mainViewModel.FinalInitialize();
                             break;
                         case StartupMode.LoadApplication:
-                            int appid;
-                            int colorid;
-                            Globals.ExtractApplicationIDForDownload(eventArgs.CommandLine.ToArray()[0], out appid, out colorid);
-                            mainviewwindow.RequestedRunningMode = RunningMode.APPLICATION;
-                            mainviewwindow.IsLoadContentOnStartup = true;
-                            mainviewwindow.ContentLoadingMode = LoadingMode.Remote;
-                            mainviewwindow.ApplicationID = colorid;
-                            mainviewwindow.FinalInitialize();
+                            int userId;
+                            int applicationId;
+                            Globals.ExtractApplicationIDForDownload(eventArgs.CommandLine.ToArray()[0], out userId, out applicationId);
+                            mainViewModel.RequestedRunningMode = RunningMode.APPLICATION;
+                            mainViewModel.IsLoadContentOnStartup = true;
+                            mainViewModel.ContentLoadingMode = LoadingMode.Remote;
+                            mainViewModel.ApplicationID = applicationId;
+                            mainViewModel.FinalInitialize();
                             break;
                     }
                    
@@ -168,10 +168,10 @@ namespace BelreRel
 
                     // A missing file or a non-EEPML argument still reaches FinalInitialize with
                     // loading off; the path is empty unless the argument was EEPML.
-                    mainviewwindow.IsLoadContentOnStartup = isloading;
-                    mainviewwindow.ContentLoadingMode = LoadingMode.Local;
-                    mainviewwindow.LocalContentPath = localsceneid;
-                    mainviewwindow.FinalInitialize();
+                    mainViewModel.IsLoadContentOnStartup = isloading;
+                    mainViewModel.ContentLoadingMode = LoadingMode.Local;
+                    mainViewModel.LocalContentPath = localsceneid;
+                    mainViewModel.FinalInitialize();
                 }
             }
             else

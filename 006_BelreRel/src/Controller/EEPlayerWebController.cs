@@ -34,7 +34,7 @@ namespace BelreRel.Controller
             HTMLDocument doc = (HTMLDocument)_webcontrol.Document;
             // A page under the portal URL whose title lacks "*Experience Player* " is taken as an
             // expired session. The title check is case-sensitive.
-            if (doc != null && !doc.title.Contains("*Experience Player* ") && (e.Uri.AbsoluteUri.ToString().StartsWith(Settings.Default.AlvavelExpWebUrl, StringComparison.InvariantCultureIgnoreCase)))
+            if (doc != null && !doc.title.Contains("*Experience Player* ") && (e.Uri.AbsoluteUri.StartsWith(Settings.Default.AlvavelExpWebUrl, StringComparison.InvariantCultureIgnoreCase)))
             {_IsLogin = false;
                 log.Info("Session Expired!");
 
@@ -78,10 +78,10 @@ namespace BelreRel.Controller
         }
 
 
-        public EEPlayerWebController(WebBrowser _wc)
+        public EEPlayerWebController(WebBrowser webBrowser)
         {
             
-            _webcontrol = _wc;
+            _webcontrol = webBrowser;
 
 
             _webcontrol.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(_webcontrol_LoadCompleted);
@@ -120,13 +120,13 @@ namespace BelreRel.Controller
             // The "appid" key is matched case-sensitively, and the last match wins. A URL with no
             // appid pair raises no event.
             string query = url.IndexOf('?') >= 0 ? url.Split('?')[1] : string.Empty;
-            var v = query.Split('&');
-            foreach (var item in v)
+            var pairs = query.Split('&');
+            foreach (var item in pairs)
             {
-                var j = item.Split('=');
-                if (string.Compare(j[0], "appid") == 0)
+                var keyValue = item.Split('=');
+                if (string.Compare(keyValue[0], "appid") == 0)
                 {
-                    int.TryParse(j[1], out appid);
+                    int.TryParse(keyValue[1], out appid);
                 }
             }
             if (appid != -1)

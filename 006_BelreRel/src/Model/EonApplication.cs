@@ -433,10 +433,10 @@ namespace BelreRel.Model
             NewAppDownload = true;
             DownloadProgressPercentage = 0;
             InstallStatus = MelroNoStatus.DOWNLOADING;
-            DownloadEventFinishedHandler delegateob = new DownloadEventFinishedHandler(DownloadCompleteHandler);
+            DownloadEventFinishedHandler onDownloadFinished = new DownloadEventFinishedHandler(DownloadCompleteHandler);
             try
             {
-                downloadindex = ApplicationRepositoryFactory.GetApplicationManager().StartDownloadEonApplication(_appinforepository.ApplicationId, delegateob);
+                downloadindex = ApplicationRepositoryFactory.GetApplicationManager().StartDownloadEonApplication(_appinforepository.ApplicationId, onDownloadFinished);
                 stateTimer.Start();
             }
             catch (Exception ex)
@@ -469,10 +469,10 @@ namespace BelreRel.Model
             NewVersionFound = false;
             DownloadProgressPercentage = 0;
             InstallStatus = MelroNoStatus.DOWNLOADING;
-            DownloadEventFinishedHandler delegateob = new DownloadEventFinishedHandler(DownloadCompleteHandler_Upgrade);
+            DownloadEventFinishedHandler onDownloadFinished = new DownloadEventFinishedHandler(DownloadCompleteHandler_Upgrade);
             try
             {
-                downloadindex = ApplicationRepositoryFactory.GetApplicationManager().StartDownloadEonApplication(_appinforepository.ApplicationId, delegateob);
+                downloadindex = ApplicationRepositoryFactory.GetApplicationManager().StartDownloadEonApplication(_appinforepository.ApplicationId, onDownloadFinished);
                 stateTimer.Start();
             }
             catch (Exception ex)

@@ -59,12 +59,12 @@ namespace BelreRel.Model
                     }
                     // The result is a list of application IDs. Each ID flags the first item with
                     // that ApplicationID, and IDs with no installed item are ignored.
-                    List<int> _list = e.Result as List<int>;
-                    foreach (int di in _list)
+                    List<int> updatedAppIds = e.Result as List<int>;
+                    foreach (int appId in updatedAppIds)
                     {
                         foreach (EonApplication item in this)
                         {
-                            if (item.ApplicationID == di)
+                            if (item.ApplicationID == appId)
                             {
                                 item.NewVersionFound = true;
                                 break;
@@ -120,12 +120,12 @@ namespace BelreRel.Model
         /// Adds one item per local record, then subscribes to disconnection and starts network
         /// monitoring.
         /// </summary>
-        public void InitializeEonApplicationCollection(List<ApplicationRepository.LocalApplicationInfor> _list)
+        public void InitializeEonApplicationCollection(List<ApplicationRepository.LocalApplicationInfor> localApps)
         {
             EonApplication app;
-            foreach (ApplicationRepository.LocalApplicationInfor li in _list)
+            foreach (ApplicationRepository.LocalApplicationInfor appInfo in localApps)
             {
-                app = new EonApplication(li);
+                app = new EonApplication(appInfo);
                 this.Add(app);
             }
 

@@ -60,8 +60,7 @@ namespace BelreRel.View
         void LorveVioWindow_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // The new value must be a MainWindowViewModel; the calls below dereference it.
-            var dc = e.NewValue as MainWindowViewModel;
-            _MainWindowViewModel = dc;
+            _MainWindowViewModel = e.NewValue as MainWindowViewModel;
             LoadRecentDocument();
             _MainWindowViewModel.RecentDocuments = recentDocManager;
 
@@ -103,9 +102,9 @@ namespace BelreRel.View
 
                 string qatfile = System.IO.Path.Combine(App.GetCurrentApplicationData(), eepqat);
 
-                StreamWriter sr = new StreamWriter(qatfile);
-                sr.WriteLine(workspace);
-                sr.Close();
+                StreamWriter writer = new StreamWriter(qatfile);
+                writer.WriteLine(workspace);
+                writer.Close();
             }
             catch (Exception ex  )
             {

@@ -444,8 +444,6 @@ namespace BelreRel.ViewModel
             IDESKPROTOTYPEVIEWERPATH = System.IO.Path.Combine(Configurations.UserSimulationPath, "IdeskPrototypeViewer.edz");
             IDESKEOSVIEWERPATH = System.IO.Path.Combine(Configurations.UserSimulationPath, "IdeskEosViewer.edz");
 
-            MainWindowViewModel copyOfThis = this;
-
             // Does nothing when the folder already exists.
             Directory.CreateDirectory(ProductUpdatesDirPath);
             autoupdate.CheckForUpdateStartUp = BelreRel.Properties.Settings.Default.CheckForUpdateStartUp;
@@ -479,7 +477,7 @@ namespace BelreRel.ViewModel
 
             autoupdate.CheckUpdateFinished += delegate()
             {
-                copyOfThis.IsCheckUpdateEnabled = true;
+                IsCheckUpdateEnabled = true;
             };
 
             ViewMakerUserData = new ObservableCollection<Viewpoint>();
@@ -1012,10 +1010,10 @@ namespace BelreRel.ViewModel
             }
             if (talmeZoControl == null)
             {
-                AxQuavoTro.AxControl2 onx = new AxQuavoTro.AxControl2();
+                AxQuavoTro.AxControl2 newControl = new AxQuavoTro.AxControl2();
                 System.Windows.Forms.Integration.WindowsFormsHost eonhostwindow = (_MainView as BelreRelWindow).eonhostwindow;
-                eonhostwindow.Child = onx;
-                InitializeTalmeZo(onx);
+                eonhostwindow.Child = newControl;
+                InitializeTalmeZo(newControl);
                 // StopCurrentTalmeZo drops the old controller and every handler on it, including a
                 // DeplayOpenEnvironment subscription made by StartOpenningScene. In scene mode it
                 // is therefore attached again on the new controller.
@@ -1456,7 +1454,7 @@ namespace BelreRel.ViewModel
             {
                 // The id arrives as a JSON string value; {"destinationId":"42"} gives 42, and a
                 // missing key gives 0.
-                int contentID = Convert.ToInt32((string)((JObject)JObject.Parse(json))["destinationId"]);
+                int contentID = Convert.ToInt32((string)JObject.Parse(json)["destinationId"]);
 
                 log.Debug("[Loading scene " + contentID + "] - receive load scene request");
                 ShowPlanLoadingWindow();
@@ -1703,9 +1701,9 @@ namespace BelreRel.ViewModel
             }
         }
 
-        internal void PassingView(BelreRelWindow AlnoRaWindow)
+        internal void PassingView(BelreRelWindow view)
         {
-            _MainView = AlnoRaWindow;
+            _MainView = view;
         }
 
         /// <summary>
@@ -1926,17 +1924,17 @@ namespace BelreRel.ViewModel
                     }
                 }
             }
-            bool bIsSameOnx = false;
+            bool bIsSameViewerRunning = false;
             if (talmeZoControl != null)
             {
-                bIsSameOnx = string.Compare(this.talmeZoControl.SimulationFile, SimPath, true) == 0;
+                bIsSameViewerRunning = string.Compare(this.talmeZoControl.SimulationFile, SimPath, true) == 0;
             }
 
             // If the same viewer is already running, the new prototype is sent to it instead of
             // restarting the engine.
             if (_IsTalmeZoRunning)
             {
-                if (bIsSameOnx)
+                if (bIsSameViewerRunning)
                 {
                     object fileobj = EOPFilename;
                     talmeZoControl.SendEvent("PrototypeName", ref fileobj);
@@ -2104,16 +2102,16 @@ namespace BelreRel.ViewModel
 
             IsStereoSimulation = !(this.CurrentRenderingMode == StereoMode.NONSTEREO);
 
-            bool bIsSameOnx = false;
+            bool bIsSameViewerRunning = false;
             if (talmeZoControl != null)
             {
-                bIsSameOnx = string.Compare(this.talmeZoControl.SimulationFile, SimPath, true) == 0;
+                bIsSameViewerRunning = string.Compare(this.talmeZoControl.SimulationFile, SimPath, true) == 0;
             }
             // Shown before either path because OpenEnvironment passes the window to OpenPlan and
             // updates its status.
             ShowPlanLoadingWindow();
             if(_IsTalmeZoRunning){
-                if (bIsSameOnx)
+                if (bIsSameViewerRunning)
                 {
                     OpenEnvironment(vFilename);
                     return;
@@ -2139,8 +2137,7 @@ namespace BelreRel.ViewModel
         {
             if (e.Parameter is IDocumentReference)
             {
-                string filePathString = (e.Parameter as IDocumentReference).Location.LocalPath;
-                OpenFileFromFilename(filePathString);
+                OpenFileFromFilename((e.Parameter as IDocumentReference).Location.LocalPath);
             }
         }
 
@@ -2892,14 +2889,14 @@ namespace BelreRel.ViewModel
             if (changeTalmeZo)
             {
                 this.StopCurrentTalmeZo();
-                AxQuavoTro.AxControl2 onx = new AxQuavoTro.AxControl2();
+                AxQuavoTro.AxControl2 newControl = new AxQuavoTro.AxControl2();
                 System.Windows.Forms.Integration.WindowsFormsHost eonhostwindow = (_MainView as BelreRelWindow).eonhostwindow;
-                eonhostwindow.Child = onx;
+                eonhostwindow.Child = newControl;
                 // The window's stereo start-complete handler is attached before InitializeTalmeZo and
                 // SwitchCurrentViewMode. SwitchCurrentViewMode is what starts the simulation, and
                 // StartSimulation then reuses this control instead of building another.
-                onx.OnStartComplete += (_MainView as BelreRelWindow).talmeZoControl_OnStereoStartComplete;
-                InitializeTalmeZo(onx);
+                newControl.OnStartComplete += (_MainView as BelreRelWindow).talmeZoControl_OnStereoStartComplete;
+                InitializeTalmeZo(newControl);
                 SwitchCurrentViewMode(stereoMode);
             }
             else
