@@ -145,10 +145,10 @@ namespace AlnoRa.UI.ImportContentTool
             // The first pattern allows only ASCII letters, digits and whitespace. The second
             // rejects a name that is whitespace alone, although the earlier IsNullOrWhiteSpace
             // check already returns for that case.
-            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex("^[a-zA-Z0-9\\s]*$");
-            System.Text.RegularExpressions.Regex r1 = new System.Text.RegularExpressions.Regex(@"^[\s]*$"); // check for blank spaces
+            System.Text.RegularExpressions.Regex alphanumericPattern = new System.Text.RegularExpressions.Regex("^[a-zA-Z0-9\\s]*$");
+            System.Text.RegularExpressions.Regex blankOnlyPattern = new System.Text.RegularExpressions.Regex(@"^[\s]*$"); // check for blank spaces
 
-            if (!r.IsMatch(this.Name) || r1.IsMatch(this.Name))
+            if (!alphanumericPattern.IsMatch(this.Name) || blankOnlyPattern.IsMatch(this.Name))
             {
                 MessageBox.Show("You have provided an invalid name. Name should contain only alphanumeric characters", "Invalid name");
                 return;
@@ -285,7 +285,7 @@ namespace AlnoRa.UI.ImportContentTool
             cd.cbData = System.Text.Encoding.GetEncoding(0).GetBytes(strJson).Length + 1;
 
             // WM_COPYDATA
-            SharedComponent.Model.WindowsMessageHelper.SendMessage((IntPtr)TargetHwnd, 74u, (IntPtr)(int)PrivacySetting, ref cd);
+            SharedComponent.Model.WindowsMessageHelper.SendMessage((IntPtr)TargetHwnd, SharedComponent.Model.WindowsMessageHelper.WM_COPYDATA, (IntPtr)(int)PrivacySetting, ref cd);
 
             // The window closes after the message is sent, which also stops the preview control.
             CloseCommandExecute(args);
