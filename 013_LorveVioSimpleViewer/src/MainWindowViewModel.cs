@@ -60,14 +60,14 @@ namespace LorveVio.SimpleViewer
 
         private void OnTalmeZoStopCompleted(object sender, EventArgs e)
         {
-            AxControl2 talmeZo = sender as AxControl2;
+            AxControl2 stoppedControl = sender as AxControl2;
 
-            if (talmeZo == null) {
+            if (stoppedControl == null) {
                 return;
             }
 
-            talmeZo.OnStopComplete -= OnTalmeZoStopCompleted;
-            talmeZo.Shutdown(1);
+            stoppedControl.OnStopComplete -= OnTalmeZoStopCompleted;
+            stoppedControl.Shutdown(1);
         }
 
         private string simulationFile;
