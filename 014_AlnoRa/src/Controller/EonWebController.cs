@@ -160,10 +160,12 @@ namespace AlnoRa.Controller
         public void NavigateHomePage(string username, string password)
         {
             string url = Settings.Default.EonExpWebUrl;
-            url += "/Login/CreatorLogin.aspx?cruid=" + Uri.EscapeDataString(username ?? string.Empty) + "&crpwd=" + Uri.EscapeDataString(password ?? string.Empty) + "&cruact=1";
+            url += "/Login/CreatorLogin.aspx?cruact=1";
+            // The credentials go in a form-encoded POST body, not in the address.
+            string form = "cruid=" + Uri.EscapeDataString(username ?? string.Empty) + "&crpwd=" + Uri.EscapeDataString(password ?? string.Empty);
             Uri u = new Uri(url, UriKind.RelativeOrAbsolute);
 
-            this.NavigateTo(u);
+            this.NavigateTo(u, System.Text.Encoding.UTF8.GetBytes(form));
         }
 
         public void NavigateHomePageSocialNetwork(string socialNetworkID)
@@ -189,12 +191,19 @@ namespace AlnoRa.Controller
             this.NavigateTo(u);
         }
 
-        private void NavigateTo(Uri uri)
+        private void NavigateTo(Uri uri, byte[] postData = null)
         {
             try
             {
                 log.Debug("Navigate to " + uri.AbsolutePath);
-                _webcontrol.Navigate(uri);
+                if (postData == null)
+                {
+                    _webcontrol.Navigate(uri);
+                }
+                else
+                {
+                    _webcontrol.Navigate(uri, null, postData, "Content-Type: application/x-www-form-urlencoded\r\n");
+                }
             }
             catch (Exception ex)
             {
