@@ -530,6 +530,35 @@ namespace AlnoRa.Model
                 jsonWriter.WriteEnd();
             }
 
+            // IsSmartObject reads false when unset, so only a smart object carries the flag.
+            if (sceneObject.IsSmartObject == true)
+            {
+                jsonWriter.WritePropertyName("isSmartObject");
+                jsonWriter.WriteValue(true);
+            }
+
+            if (sceneObject.BBoxSize != null)
+            {
+                jsonWriter.WritePropertyName("bboxSize");
+                jsonWriter.WriteStartArray();
+                foreach (float value in sceneObject.BBoxSize)
+                {
+                    jsonWriter.WriteValue(value);
+                }
+                jsonWriter.WriteEndArray();
+            }
+
+            if (sceneObject.BBoxCenter != null)
+            {
+                jsonWriter.WritePropertyName("bboxCenter");
+                jsonWriter.WriteStartArray();
+                foreach (float value in sceneObject.BBoxCenter)
+                {
+                    jsonWriter.WriteValue(value);
+                }
+                jsonWriter.WriteEndArray();
+            }
+
             jsonWriter.WriteEndObject();
         }
     }

@@ -26,7 +26,8 @@ namespace Apps.Tests.P014
             ""displayName"": ""Chair"", ""type"": ""object"", ""categories"": ""Furniture"", ""remoteID"": 12,
             ""fileSize"": 2048, ""version"": 3, ""description"": ""A chair"", ""keywords"": ""seat"", ""author"": ""Demo"",
             ""OrderID"": 4, ""visible"": false, ""locked"": true,
-            ""position"": [1.5, 0, -2], ""orientation"": [0, 90, 0], ""scale"": [2, 2, 2] }";
+            ""position"": [1.5, 0, -2], ""orientation"": [0, 90, 0], ""scale"": [2, 2, 2],
+            ""isSmartObject"": true, ""bboxSize"": [0.5, 1, 0.5], ""bboxCenter"": [0, 0.5, 0] }";
 
         [Fact]
         public void EngineObjectJsonIsReadAndWrittenBack()
@@ -43,7 +44,7 @@ namespace Apps.Tests.P014
             Assert.Equal(90, so.Orientation.Y);
             Assert.Equal(12, so.RemoteID);
 
-            // remoteID, fileSize and version go back as strings; the vectors as floats.
+            // remoteID, fileSize and version go back as strings; the vectors and box as floats.
             JObject written = JObject.Parse(SceneObjectHelper.SceneObjectToEonObjectString(so));
             foreach (JProperty p in engine.Properties().Where(p => p.Name != "type"))
             {
