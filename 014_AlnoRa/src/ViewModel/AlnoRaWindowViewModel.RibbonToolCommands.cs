@@ -97,9 +97,9 @@ namespace AlnoRa.ViewModel
                                 ChangeStereoMode(LorveVio.SharedComponent.ViewModel.StereoMode.Off);
                             }
 
-                            // Only edit mode marks the data as changed. Entering run mode clears
-                            // the flag.
-                            _IsDataDirty = !_IsLockPlan;
+                            // Entering edit mode marks the data as changed. Entering run mode
+                            // keeps the flag, so edits made before it still ask for a save.
+                            _IsDataDirty = _IsDataDirty || !_IsLockPlan;
 
                             SetObjectViewVisibility = (value == true ? Visibility.Collapsed : Visibility.Visible);
 
@@ -352,10 +352,10 @@ namespace AlnoRa.ViewModel
                 IsLockPlan = false;
             }
 
-            (_EonController as CreatorEonController).ScaleSelectedObject(1.25);
-            // A factor of 1.25 followed by 0.8 gives 1.0, so one press of each button returns the
+            (_EonController as CreatorEonController).ScaleSelectedObject(0.8);
+            // A factor of 0.8 followed by 1.25 gives 1.0, so one press of each button returns the
             // object to its size.
-            log.Debug("Scale selected object by 1.25");
+            log.Debug("Scale selected object by 0.80");
 
             _IsDataDirty = true;
         }
@@ -377,10 +377,10 @@ namespace AlnoRa.ViewModel
                 IsLockPlan = false;
             }
 
-            (_EonController as CreatorEonController).ScaleSelectedObject(0.8);
+            (_EonController as CreatorEonController).ScaleSelectedObject(1.25);
 
-            // A factor of 0.8 turns a 2.0 scale into 1.6.
-            log.Debug("Scale selected object by 0.80");
+            // A factor of 1.25 turns a 2.0 scale into 2.5.
+            log.Debug("Scale selected object by 1.25");
             _IsDataDirty = true;
         }
 
