@@ -141,7 +141,13 @@ namespace CylaDor.ExperienceServices
         {
             CreatorServices.EonContent content = null;
             var key = (contentID, fileType);
-            if (!HashContent.Contains(key))
+            // The cache is shared by every thread, so each use of it holds its lock.
+            bool cached;
+            lock (HashContent)
+            {
+                cached = HashContent.Contains(key);
+            }
+            if (!cached)
             {
                 using (CreatorServices.CreatorServiceClient client = new CreatorServices.CreatorServiceClient())
                 {
@@ -158,13 +164,19 @@ namespace CylaDor.ExperienceServices
                 // next call.
                 if (content != null)
                 {
-                    // HybridDictionary.Add throws on a duplicate key. This line only runs after
-                    // the Contains check above found none.
-                    HashContent.Add(key, content);
+                    // Another thread may have stored the same key since the check above, so the
+                    // entry is set rather than added.
+                    lock (HashContent)
+                    {
+                        HashContent[key] = content;
+                    }
                 }
                 return content;
             }
-            return (HashContent[key] as CreatorServices.EonContent);
+            lock (HashContent)
+            {
+                return (HashContent[key] as CreatorServices.EonContent);
+            }
         }
 
         public static CreatorServices.EonMediaCollection GetPowerpointListByUser(int userID)
