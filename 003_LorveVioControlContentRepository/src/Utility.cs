@@ -95,10 +95,10 @@ namespace LorveVio.Control.ContentRepository
                 {
                     filename += ".zip";
                 }
-                else if (metadata.Type == ContentType.Video)
+                else if (metadata.Type == ContentType.Video || metadata.Type == ContentType.Audio)
                 {   
-                    // Video keeps the source file's own extension; if Source has none, nothing is
-                    // appended and the name has no extension at all.
+                    // Video and audio keep the source file's own extension; if Source has none,
+                    // nothing is appended and the name has no extension at all.
                     string ext = Path.GetExtension(metadata.Source);
                     filename += ext;
                 }
@@ -113,7 +113,7 @@ namespace LorveVio.Control.ContentRepository
                 else
                 {
                     // Caught just below, so callers receive null rather than an exception for
-                    // Audio or any other unlisted type.
+                    // any unlisted type.
                     throw new NotSupportedException("Unsupported content type");
                 }
             }

@@ -86,7 +86,8 @@ namespace Apps.Tests.P003
         [InlineData(ContentType.Video, "clip.mp4", ".mp4")]
         [InlineData(ContentType.Space, "room.eop", ".eop")]
         [InlineData(ContentType.Application, "app.eop", ".eop")]
-        [InlineData(ContentType.Audio, "song.mp3", null)]
+        [InlineData(ContentType.Audio, "song.mp3", ".mp3")]
+        [InlineData(ContentType.Scene, "scene.eos", null)]
         public void FilenameFollowsContentType(ContentType type, string source, string extension)
         {
             EonLocalContent content = new EonLocalContent { Name = "My  clip", Type = type, Source = source };
