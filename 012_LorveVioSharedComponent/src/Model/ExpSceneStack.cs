@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace LorveVio.SharedComponent.Model
 {
@@ -10,11 +11,12 @@ namespace LorveVio.SharedComponent.Model
             ExpScene ret;
             if (Count > 0)
             {
+                // An ID that is not in the stack returns null and keeps every scene.
+                if (!this.Any(scene => scene != null && scene.ID == ID))
+                    return null;
                 try
                 {
-                    // Scenes above the target, including null entries, are discarded. If the ID is
-                    // absent, Pop on the emptied stack throws, and the catch returns null with the
-                    // stack left empty.
+                    // Scenes above the target, including null entries, are discarded.
                     ret = Pop();
                     while (ret == null || ret.ID != ID) ret = Pop();
                 } catch { ret = null; }

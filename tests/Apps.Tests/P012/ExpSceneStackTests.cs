@@ -21,14 +21,14 @@ namespace Apps.Tests.P012
         }
 
         [Fact]
-        public void PopToAnUnknownSceneEmptiesTheStack()
+        public void PopToAnUnknownSceneKeepsTheStack()
         {
             var stack = new ExpSceneStack();
             Assert.Null(stack.PopTo(0));
 
             stack.Push(new ExpScene());
             Assert.Null(stack.PopTo(-1));
-            Assert.Empty(stack);
+            Assert.Single(stack);
         }
     }
 }
