@@ -49,8 +49,8 @@ namespace Alvavel.Libs.SceneFileManager
         #region Save Save
         /// <summary>
         /// Writes environment.metadata into the working directory, then zips the snapshot if any,
-        /// the scene source and the metadata into DestinationPath. Packaging errors are only
-        /// logged, so the caller gets no sign of failure.
+        /// the scene source and the metadata into DestinationPath. Packaging errors are logged
+        /// and thrown on to the caller.
         /// </summary>
         public void Save(EoSInformation information, string DestinationPath)
         {
@@ -99,6 +99,7 @@ namespace Alvavel.Libs.SceneFileManager
             catch (System.Exception ex)
             {
                 log.Error("Unable to package .eos file", ex);
+                throw;
             }
         }
         /// <summary>
